@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.IO;
 using LorreTro.Migration.Aws;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
-using LorreTro.Migration.ManagementModelV2;
+using LorreTro.Migration.ManagementModel;
 using LorreTro.Migration.Storage;
 
 namespace LorreTro.Migration

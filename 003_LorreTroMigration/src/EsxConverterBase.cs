@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
-using LorreTro.Migration.ManagementModelV2;
+using LorreTro.Migration.ManagementModel;
 using LorreTro.Migration.Storage;
 
 namespace LorreTro.Migration

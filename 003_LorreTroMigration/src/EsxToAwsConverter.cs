@@ -3,7 +3,7 @@ using System.IO;
 using System.Linq;
 using LorreTro.Migration.Aws;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
-using LorreTro.Migration.ManagementModelV2;
+using LorreTro.Migration.ManagementModel;
 
 namespace LorreTro.Migration
 {

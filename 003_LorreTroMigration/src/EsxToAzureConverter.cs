@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.IO;
 using LorreTro.Migration.Azure;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
-using LorreTro.Migration.ManagementModelV2;
+using LorreTro.Migration.ManagementModel;
 
 namespace LorreTro.Migration
 {

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.IO;
 
 using LorreTro.Migration.HyperV;
-using LorreTro.Migration.ManagementModelV2;
+using LorreTro.Migration.ManagementModel;
 using LorreTro.Migration.Storage;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
 

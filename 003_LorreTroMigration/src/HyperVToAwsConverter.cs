@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using LorreTro.Migration.Aws;
 using LorreTro.Migration.HyperV;
-using LorreTro.Migration.ManagementModelV2;
+using LorreTro.Migration.ManagementModel;
 using LorreTro.Migration.Storage;
 
 namespace LorreTro.Migration

@@ -6,12 +6,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using DiscUtils;
+using DiscUtils.Streams;
 using LorreTro.Migration.Diagnostic;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
 using Microsoft.Samples.HyperV.Common;
 using Microsoft.Samples.HyperV.Storage;
 using NativeMethods = LorreTro.Migration.Storage.NativeMethods;
-using Utils = LorreTro.Migration.Diagnostic.Utils;
+using Utils = LorreTro.Migration.Utils;
 
 namespace LorreTro.Migration.Storage
 {
@@ -231,7 +232,7 @@ namespace LorreTro.Migration.Storage
                         outFileUrl,
                         sourceDisk.Capacity,
                         sourceDisk.Geometry,
-                        string.Empty, string.Empty))
+                        string.Empty, string.Empty, null))
                 {
                     if (outputDisk.Capacity < sourceDisk.Capacity)
                     {

@@ -1068,5 +1068,101 @@ namespace LorreTro.Migration.ManagementModel
                 this.SetProperty("SnapshotTrees", value);
             }
         }
+
+        /// <summary>
+        /// Generation of the virtual machine to create on Hyper-V, 1 or 2.
+        /// </summary>
+       [PropertyContainer.PropertyAttribute("Generation")]
+        public int Generation
+        {
+            get
+            {
+                return this.GetProperty<int>("Generation");
+            }
+            set
+            {
+                this.SetProperty("Generation", value);
+            }
+        }
+
+        /// <summary>
+        /// Whether a Hyper-V source is snapshotted and exported before its disks are read.
+        /// </summary>
+       [PropertyContainer.PropertyAttribute("MakeSnapshot")]
+        public bool MakeSnapshot
+        {
+            get
+            {
+                return this.GetProperty<bool>("MakeSnapshot");
+            }
+            set
+            {
+                this.SetProperty("MakeSnapshot", value);
+            }
+        }
+
+        /// <summary>
+        /// The S3 bucket that AWS imports the disks from.
+        /// </summary>
+       [PropertyContainer.PropertyAttribute("S3Bucket")]
+        public string S3Bucket
+        {
+            get
+            {
+                return this.GetProperty<string>("S3Bucket");
+            }
+            set
+            {
+                this.SetProperty("S3Bucket", value);
+            }
+        }
+
+        /// <summary>
+        /// The EC2 instance type to start the imported image as.
+        /// </summary>
+       [PropertyContainer.PropertyAttribute("EC2InstanceType")]
+        public string EC2InstanceType
+        {
+            get
+            {
+                return this.GetProperty<string>("EC2InstanceType");
+            }
+            set
+            {
+                this.SetProperty("EC2InstanceType", value);
+            }
+        }
+
+        /// <summary>
+        /// The subnet the EC2 instance starts in.
+        /// </summary>
+       [PropertyContainer.PropertyAttribute("EC2Subnet")]
+        public string EC2Subnet
+        {
+            get
+            {
+                return this.GetProperty<string>("EC2Subnet");
+            }
+            set
+            {
+                this.SetProperty("EC2Subnet", value);
+            }
+        }
+
+        /// <summary>
+        /// The network adapters the EC2 instance gets.
+        /// </summary>
+       [PropertyContainer.PropertyAttribute("AwsNetworkAdapters")]
+        public NetworkAdapter[] AwsNetworkAdapters
+        {
+            get
+            {
+                return this.GetProperty<NetworkAdapter[]>("AwsNetworkAdapters");
+            }
+            set
+            {
+                this.SetProperty("AwsNetworkAdapters", value);
+            }
+        }
     }
 }

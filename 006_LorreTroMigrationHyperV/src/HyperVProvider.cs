@@ -8,7 +8,7 @@ using System.Management;
 using System.Security.Principal;
 using LorreTro.Migration.Diagnostic.Logging;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
-using LorreTro.Migration.ManagementModelV2;
+using LorreTro.Migration.ManagementModel;
 
 using LorreTro.Migration.HyperV.WmiTools;
 
@@ -306,6 +306,11 @@ namespace LorreTro.Migration.HyperV
 				context.DuplicateToken = IntPtr.Zero;
 			}
 		}
+
+		// SHELL: to be written
+		public bool GetGuestHardDisks(GuestConfiguration config, string localPath, BackgroundWorker worker) { throw new NotImplementedException(); }
+		public bool CleanupGuestConfiguration(GuestConfiguration config) { throw new NotImplementedException(); }
+		public object GetPropertyValue(PlatformProperties property, params object[] parameters) { throw new NotImplementedException(); }
 
 		/// <summary>
 		/// Disposes the instance of platform provider.

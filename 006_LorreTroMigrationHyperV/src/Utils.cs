@@ -1,10 +1,11 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Management;
 
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
 
-namespace LorreTro.Migration.HyperV
+namespace LorreTro.Migration
 {
 	/// <summary>
 	/// Provides set of utility methods.
@@ -52,6 +53,27 @@ namespace LorreTro.Migration.HyperV
             return default(T);
         }
         
+        /// <summary>
+        /// Creates the folder tempPath\name, the name escaped to be a valid folder name, and
+        /// returns it; an empty tempPath means the system temp folder. Null when it can't be
+        /// created.
+        /// </summary>
+        public static string CreateTemporaryPath(string tempPath, string name)
+        {
+            try
+            {
+                string path = (string.IsNullOrEmpty(tempPath) ? Path.GetTempPath() : tempPath).TrimEnd('\\') + "\\" + Uri.EscapeDataString(name);
+                Directory.CreateDirectory(path);
+                return path;
+            }
+            catch (Exception x)
+            {
+                if (ExceptionPolicy.HandleException(x))
+                    throw;
+            }
+            return null;
+        }
+
         public static T GetPropertyValue<T>(ManagementBaseObject container, string propertyName)
         {
             if (container == null || string.IsNullOrEmpty(propertyName))

@@ -1,0 +1,5 @@
+// SHELL: part of the ESX stand-in, to be written
+namespace Vim25Api
+{
+	public enum VirtualMachinePowerState { poweredOff, poweredOn, suspended }
+}
