@@ -1,4 +1,4 @@
-// SHELL: part of the ESX stand-in, to be written
+// Stand-in for VMware's vSphere API client library (Vim25Api): the power state of a virtual machine.
 namespace Vim25Api
 {
 	public enum VirtualMachinePowerState { poweredOff, poweredOn, suspended }
