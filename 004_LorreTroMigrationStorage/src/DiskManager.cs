@@ -35,6 +35,15 @@ namespace LorreTro.Migration.Storage
 
         private string _password = "PASSWORD_PLACEHOLDER";
 
+        /// <summary>
+        /// Lets DiscUtils open VHD and VMDK files.
+        /// </summary>
+        static DiskManager()
+        {
+            DiscUtils.Setup.SetupHelper.RegisterAssembly(typeof(DiscUtils.Vhd.Disk).Assembly);
+            DiscUtils.Setup.SetupHelper.RegisterAssembly(typeof(DiscUtils.Vmdk.Disk).Assembly);
+        }
+
         private DiskManager()
         {
         }
