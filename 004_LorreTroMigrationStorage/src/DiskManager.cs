@@ -370,7 +370,7 @@ namespace LorreTro.Migration.Storage
             // Open the input disk
             using (VirtualDisk sourceDisk =
                    VirtualDisk.OpenDisk(
-                       inFileUrl, FileAccess.Read, string.Empty, string.Empty))
+                       Path.GetFullPath(inFileUrl), FileAccess.Read, string.Empty, string.Empty))
             {
                 // Begin converting the source. Open the output disk for write.
                 var vhdPath = outFileUrl;
@@ -450,7 +450,7 @@ namespace LorreTro.Migration.Storage
 
 
                 using (VirtualDisk outputDisk = VirtualDisk.OpenDisk(
-                        outFileUrl, FileAccess.ReadWrite, string.Empty, string.Empty))
+                        Path.GetFullPath(outFileUrl), FileAccess.ReadWrite, string.Empty, string.Empty))
                 {
                     // The host sized the disk, so its capacity is checked again before copying. A
                     // smaller disk returns false, and the created file is not removed.

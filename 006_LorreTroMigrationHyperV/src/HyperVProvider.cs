@@ -307,10 +307,34 @@ namespace LorreTro.Migration.HyperV
 			}
 		}
 
-		// SHELL: to be written
-		public bool GetGuestHardDisks(GuestConfiguration config, string localPath, BackgroundWorker worker) { throw new NotImplementedException(); }
-		public bool CleanupGuestConfiguration(GuestConfiguration config) { throw new NotImplementedException(); }
-		public object GetPropertyValue(PlatformProperties property, params object[] parameters) { throw new NotImplementedException(); }
+		/// <summary>
+		/// Not offered: a Hyper-V guest's disks are read where they are, or from an exported
+		/// snapshot (see <see cref="ExportSnapshot"/>).
+		/// </summary>
+		public bool GetGuestHardDisks(GuestConfiguration config, string localPath, BackgroundWorker worker)
+		{
+			ExceptionPolicy.RaiseException(new NotSupportedException("Hyper-V guests' disks are read from their paths or from an exported snapshot."));
+			return false;
+		}
+
+		/// <summary>
+		/// A Hyper-V guest's configuration holds nothing to clean up.
+		/// </summary>
+		public bool CleanupGuestConfiguration(GuestConfiguration config)
+		{
+			if (config == null)
+				ExceptionPolicy.RaiseException(new ArgumentNullException("config"));
+			return true;
+		}
+
+		/// <summary>
+		/// Hyper-V offers no platform property.
+		/// </summary>
+		public object GetPropertyValue(PlatformProperties property, params object[] parameters)
+		{
+			ExceptionPolicy.RaiseException(new ArgumentOutOfRangeException("property", property, "Hyper-V offers no such property."));
+			return null;
+		}
 
 		/// <summary>
 		/// Disposes the instance of platform provider.

@@ -1,0 +1,259 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Management;
+using System.Runtime.InteropServices;
+using DiscUtils;
+using DiscUtils.Streams;
+using LorreTro.Migration.HyperV;
+using LorreTro.Migration.HyperV.WmiTools;
+using LorreTro.Migration.ManagementModel;
+using LorreTro.Migration.Storage;
+using Xunit;
+
+namespace LorreTro.Migration.Tests
+{
+    /// <summary>
+    /// A fresh Hyper-V stand-in host (folder) per test class, with three switches.
+    /// </summary>
+    public sealed class HyperVHostFolder : IDisposable
+    {
+        public HyperVHostFolder()
+        {
+            Root = Path.Combine(Path.GetTempPath(), "hyperv-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Root);
+            File.WriteAllLines(Path.Combine(Root, "switches.txt"), new[] { "External LAN", "Internal Host only", "Private Lab" });
+        }
+
+        public string Root { get; private set; }
+
+        public void Dispose()
+        {
+            Directory.Delete(Root, true);
+        }
+    }
+
+    [CollectionDefinition("HyperV")]
+    public class HyperVCollection
+    {
+    }
+
+    [Collection("HyperV")]
+    public class HyperVTests : IClassFixture<HyperVHostFolder>, IDisposable
+    {
+        readonly HyperVHostFolder host;
+        readonly ConversionEngine engine = ConversionEngine.GetInstance();
+        readonly ProviderSession session;
+
+        public HyperVTests(HyperVHostFolder host)
+        {
+            this.host = host;
+            Environment.SetEnvironmentVariable("HYPERV_STANDIN_ROOT", host.Root);
+            session = engine.CreateSession(Platform.Hyperv, Environment.MachineName, null, null);
+        }
+
+        public void Dispose()
+        {
+            session.Dispose();
+        }
+
+        [Fact]
+        public void ReadsTheHostConfiguration()
+        {
+            var config = (HostConfiguration)engine.GetHostConfiguration(session).Properties["HostConfiguration"];
+
+            Assert.Equal(Environment.MachineName, config.Name);
+            Assert.Equal(Environment.ProcessorCount, config.TotalPhysicalCores);
+            Assert.True(config.AvailableSpaceMB > 0);
+            Assert.Equal(host.Root.Replace('/', '\\') + @"\Virtual Machines", config.DefaultVMLocation);
+            Assert.Equal(new[] { "LAN External", "Host only Internal", "Lab private" },
+                config.VirtualNetworks.Select(n => n.Name + " " + (n.GetBindingInfo() == null ? "private" : n.GetBindingInfo().ConnectionType.ToString())));
+        }
+
+        [Fact]
+        public void DeploysAGuestAndReadsItBack()
+        {
+            string disk = NewDisk("web.vhd");
+            GuestConfiguration config = Deploy(NewGuest("Web 01", 1, disk));
+
+            Assert.Equal(config.Id, engine.FindGuest(session, null, "Web 01"));
+            GuestConfiguration read = engine.GetGuestConfiguration(session, config.Id);
+            Assert.Equal(new object[] { "Web 01", GuestState.SHUTDOWN, 2048L, Math.Min(2L, Environment.ProcessorCount), 1, StartupAction.AlwaysStart, 30L, ShutdownAction.ShutDown },
+                new object[] { read.Name, read.State, read.Memory, read.CPU.LogicalProcessors, read.Generation, read.AutomaticStartupAction, read.StartupDelay, read.AutomaticShutdownAction });
+            Assert.Equal(disk, read.IDEControllers[0].Disks.OfType<GuestHardDiskDrive>().Single().Connection);
+            Assert.IsType<GuestDVDDrive>(read.IDEControllers[1].Disks.Single());
+            NetworkAdapter adapter = read.NetworkAdapters.Single();
+            Assert.Equal(new object[] { "00155D010203", true, "LAN" }, new object[] { adapter.Address, adapter.IsStaticMacAddress, adapter.VirtualSwitchName });
+            Assert.True(Directory.Exists(read.Location.Replace('\\', '/')));
+        }
+
+        [Fact]
+        public void StartsAndStopsAGuest()
+        {
+            string id = Deploy(NewGuest("Db", 1, NewDisk("db.vhd"))).Id;
+
+            Assert.True(engine.SetGuestState(session, id, GuestState.RUN));
+            Assert.Equal(GuestState.RUN, engine.GetGuestConfiguration(session, id).State);
+            Assert.True(engine.SetGuestState(session, id, GuestState.SHUTDOWN));
+            Assert.Equal(GuestState.SHUTDOWN, engine.GetGuestConfiguration(session, id).State);
+        }
+
+        [Fact]
+        public void RefusesToStopAStoppedGuest()
+        {
+            string id = Deploy(NewGuest("Idle", 1, NewDisk("idle.vhd"))).Id;
+
+            Assert.False(engine.SetGuestState(session, id, GuestState.SHUTDOWN));
+        }
+
+        [Fact]
+        public void ExportsASnapshotWithTheGuestsDisks()
+        {
+            string disk = NewDisk("mail.vhd");
+            string id = Deploy(NewGuest("Mail", 1, disk)).Id;
+            string export = Path.Combine(host.Root, "export");
+
+            string exported = ((HyperVProvider)session.Provider).ExportSnapshot(id, export, null);
+
+            Assert.Equal(Path.Combine(export, "Mail"), exported);
+            Assert.Equal(File.ReadAllBytes(disk.Replace('\\', '/')), File.ReadAllBytes(Path.Combine(exported, "Virtual Hard Disks", "mail.vhd")));
+            Assert.Null(WmiProvider.GetLastVirtualSystemSnapshot(Utility.GetTargetComputer(id, session.Provider.GetManagementScope())));
+        }
+
+        [Fact]
+        public void Generation2PutsTheIdeDisksOnScsi()
+        {
+            string disk = NewDisk("gen2.vhd");
+            string id = Deploy(NewGuest("Gen2", 2, disk)).Id;
+
+            GuestConfiguration read = engine.GetGuestConfiguration(session, id);
+            Assert.Empty(read.IDEControllers);
+            Assert.Equal(disk, read.SCSIControllers.SelectMany(c => c.Disks).OfType<GuestHardDiskDrive>().Single().Connection);
+        }
+
+        [Fact]
+        public void DeployFailsWhenADiskFileIsMissing()
+        {
+            GuestConfiguration config = NewGuest("Broken", 1, host.Root.Replace('/', '\\') + @"\missing.vhd");
+
+            Assert.True(session.Provider.FixupGuestConfiguration(config));
+            Assert.False(session.Provider.DeployGuest(config));
+        }
+
+        [Theory]
+        [InlineData(null, null, false)]
+        [InlineData("admin", "wrong", false)]
+        [InlineData("admin", "secret", true)]
+        public void HostWithCredentialsDeniesOtherAccounts(string user, string password, bool admitted)
+        {
+            Environment.SetEnvironmentVariable("HYPERV_STANDIN_USER", "admin");
+            Environment.SetEnvironmentVariable("HYPERV_STANDIN_PASSWORD", "secret");
+            try
+            {
+                Func<ProviderSession> connect = () => engine.CreateSession(Platform.Hyperv, Environment.MachineName, user, password);
+                if (admitted)
+                    connect().Dispose();
+                else
+                    Assert.Throws<UnauthorizedAccessException>(connect);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("HYPERV_STANDIN_USER", null);
+                Environment.SetEnvironmentVariable("HYPERV_STANDIN_PASSWORD", null);
+            }
+        }
+
+        [Fact]
+        public void UnknownHostCantBeReached()
+        {
+            Assert.Throws<COMException>(() => engine.CreateSession(Platform.Hyperv, "host-" + Guid.NewGuid().ToString("N"), null, null));
+        }
+
+        [Fact]
+        public void DiskManagerCreatesAVhdOnTheHostAndCopiesTheDisk()
+        {
+            string source = NewDisk("source.vhd").Replace('\\', '/');
+            string target = Path.Combine(host.Root, "converted", "target.vhd");
+
+            Assert.True(new DiskManager(Environment.MachineName).Convert(DiskFormat.VMDKFlat, DiskFormat.Vhd, source, target, Worker()));
+
+            using (var created = new DiscUtils.Vhd.Disk(target, FileAccess.Read))
+            using (var original = new DiscUtils.Vhd.Disk(source, FileAccess.Read))
+            {
+                Assert.Equal("fixed", created.DiskTypeInfo.Variant);
+                Assert.True(created.Capacity >= original.Capacity);
+                Assert.Equal(Read(original.Content), Read(created.Content));
+            }
+        }
+
+        [Fact]
+        public void DiskManagerFailsCleanlyForVhdx()
+        {
+            string target = Path.Combine(host.Root, "vhdx", "target.vhdx");
+
+            Assert.Throws<ManagementException>(() => new DiskManager(Environment.MachineName).Convert(DiskFormat.VMDKFlat, DiskFormat.Vhdx, NewDisk("vhdx.vhd").Replace('\\', '/'), target, Worker()));
+            Assert.False(File.Exists(target));
+        }
+
+        /// <summary>
+        /// A 4 MiB dynamic VHD with data at its start, named Windows-style as the host names it.
+        /// </summary>
+        string NewDisk(string name)
+        {
+            string path = Path.Combine(host.Root, "disks", name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            using (var stream = File.Create(path))
+            using (var disk = DiscUtils.Vhd.Disk.InitializeDynamic(stream, Ownership.None, 4 * 1024 * 1024))
+                disk.Content.Write(new byte[] { 1, 2, 3, 4 }, 0, 4);
+            return path.Replace('/', '\\');
+        }
+
+        /// <summary>
+        /// A guest as a source provider describes it: its disk on IDE 0, a DVD drive on IDE 1, one adapter.
+        /// </summary>
+        GuestConfiguration NewGuest(string name, int generation, string disk)
+        {
+            var ide = new GuestIDEController() { Address = "0" };
+            ide.AddDisk(new GuestHardDiskDrive() { Connection = disk, Address = "0" });
+            var cdrom = new GuestIDEController() { Address = "1" };
+            cdrom.AddDisk(new GuestDVDDrive() { Address = "0" });
+            return new GuestConfiguration("source-" + name)
+            {
+                Name = name,
+                Memory = 2048,
+                CPU = new CPU(2, 8),
+                Generation = generation,
+                AutomaticStartupAction = StartupAction.AlwaysStart,
+                StartupDelay = 30,
+                AutomaticShutdownAction = ShutdownAction.ShutDown,
+                Location = host.Root.Replace('/', '\\') + @"\Virtual Machines\" + name,
+                IDEControllers = new Controller[] { ide, cdrom },
+                SCSIControllers = new Controller[0],
+                NetworkAdapters = new NetworkAdapter[] { new NetworkAdapter() { Address = "00:15:5D:01:02:03" } },
+                UseNetwork = "LAN"
+            };
+        }
+
+        GuestConfiguration Deploy(GuestConfiguration config)
+        {
+            Assert.True(session.Provider.FixupGuestConfiguration(config));
+            Assert.True(session.Provider.DeployGuest(config));
+            return config;
+        }
+
+        static BackgroundWorker Worker()
+        {
+            DiscUtils.Setup.SetupHelper.RegisterAssembly(typeof(DiscUtils.Vhd.Disk).Assembly);
+            return new BackgroundWorker() { WorkerReportsProgress = true };
+        }
+
+        static byte[] Read(Stream content)
+        {
+            var buffer = new byte[content.Length];
+            content.Position = 0;
+            content.Read(buffer, 0, buffer.Length);
+            return buffer;
+        }
+    }
+}
