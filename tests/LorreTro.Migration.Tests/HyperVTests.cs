@@ -56,6 +56,7 @@ namespace LorreTro.Migration.Tests
         public void Dispose()
         {
             session.Dispose();
+            Environment.SetEnvironmentVariable("HYPERV_STANDIN_ROOT", null);
         }
 
         [Fact]
