@@ -1,0 +1,180 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using AzureStandIn;
+using DiscUtils;
+using LorreTro.Migration.Aws;
+using LorreTro.Migration.ManagementModel;
+using LorreTro.Stubs.Aws;
+using Microsoft.Azure.Management.Compute.Models;
+using Xunit;
+
+namespace LorreTro.Migration.Tests
+{
+	/// <summary>
+	/// Whole conversions through ConversionEngine, from the ESX and Hyper-V stand-ins to the Hyper-V,
+	/// AWS and Azure stand-ins.
+	/// </summary>
+	[Collection(EsxDatastore.Collection)]
+	public sealed class ConversionTests : IDisposable
+	{
+		readonly ConversionEngine engine = ConversionEngine.GetInstance();
+		readonly string hyperVRoot = Path.Combine(Path.GetTempPath(), "conversion-hyperv-" + Guid.NewGuid().ToString("N"));
+		readonly string temp = Path.Combine(Path.GetTempPath(), "conversion-temp-" + Guid.NewGuid().ToString("N"));
+		readonly ProviderSession esx;
+		readonly ProviderSession hyperV;
+
+		public ConversionTests()
+		{
+			Directory.CreateDirectory(hyperVRoot);
+			Directory.CreateDirectory(temp);
+			File.WriteAllLines(Path.Combine(hyperVRoot, "switches.txt"), new[] { "External LAN" });
+			Environment.SetEnvironmentVariable("HYPERV_STANDIN_ROOT", hyperVRoot);
+			esx = EsxDatastore.OpenSession();
+			hyperV = engine.CreateSession(Platform.Hyperv, Environment.MachineName, null, null);
+		}
+
+		public void Dispose()
+		{
+			esx.Dispose();
+			hyperV.Dispose();
+			Environment.SetEnvironmentVariable("HYPERV_STANDIN_ROOT", null);
+			Directory.Delete(hyperVRoot, true);
+			Directory.Delete(temp, true);
+		}
+
+		[Fact]
+		public void ConvertMovesAGuestFromEsxToHyperV()
+		{
+			using (var vm = EsxDatastore.AddVm("web01", running: true))
+			{
+				var config = engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
+				config.UseNetwork = "LAN";
+				Assert.True(engine.SetGuestState(esx, config.Id, GuestState.SHUTDOWN));
+
+				string errors;
+				Assert.True(engine.Convert(config, null, esx, hyperV, temp.Replace('/', '\\'), Worker(), out errors), errors);
+
+				AssertDeployed(vm, config);
+			}
+		}
+
+		[Fact]
+		public void ConvertFromEsxToHyperVMovesAGuest()
+		{
+			using (var vm = EsxDatastore.AddVm("web02"))
+			{
+				var config = engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
+				config.UseNetwork = "LAN";
+
+				string errors;
+				Assert.True(engine.ConvertFromEsxToHyperV(config, null, esx, hyperV, temp.Replace('/', '\\'), Worker(), false, false, out errors), errors);
+
+				AssertDeployed(vm, config);
+			}
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ConvertFromEsxOrHyperVToAwsRunsTheGuestAsAnInstance(bool fromHyperV)
+		{
+			using (var vm = EsxDatastore.AddVm(fromHyperV ? "aws02" : "aws01"))
+			using (var aws = new AwsStandIn(Path.Combine(temp, "aws"), "AKID", "secret"))
+			{
+				aws.Start();
+				aws.CreateBucket("disks");
+				var amazon = engine.CreateSession(Platform.Amazon, aws.Url, "AKID", "secret");
+				((AmazonProvider)amazon.Provider).PollInterval = TimeSpan.FromMilliseconds(20);
+				var config = fromHyperV ? OnHyperV(vm) : engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
+				config.MakeSnapshot = true;
+				config.S3Bucket = "disks";
+				config.EC2InstanceType = "t2.micro";
+				config.EC2Subnet = "subnet-1";
+
+				string errors;
+				Assert.True(fromHyperV
+					? engine.ConvertFromHyperVToAws(config, hyperV, amazon, temp, Worker(), out errors)
+					: engine.ConvertFromEsxToAws(config, esx, amazon, temp, Worker(), out errors), errors);
+
+				var instance = aws.Instances.Values.Single();
+				Assert.Equal(new object[] { "t2.micro", "subnet-1" }, new object[] { instance.InstanceType, instance.SubnetId });
+				string disk = aws.Images[instance.ImageId].Disks.Single();
+				Assert.True(vm.Disk.SequenceEqual(ReadVhd(aws.GetObjectPath("disks", disk.Substring("disks/".Length)))));
+				amazon.Dispose();
+			}
+		}
+
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ConvertFromEsxOrHyperVToAzureCreatesTheMachine(bool fromHyperV)
+		{
+			const string key = "c3RhbmQtaW4gYWNjb3VudCBrZXk=";
+			string subscription = Guid.NewGuid().ToString();
+			using (var vm = EsxDatastore.AddVm(fromHyperV ? "azure02" : "azure01"))
+			using (var storage = BlobStorageServer.Start("standin", key))
+			{
+				AzureCloud.AddSubscription(subscription, "token", "group");
+				var azure = engine.CreateSession(Platform.Azure, storage.Endpoint + "/vhds", subscription + "/group/westeurope", key + ";token");
+				var config = fromHyperV ? OnHyperV(vm) : engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
+
+				string errors;
+				Assert.True(fromHyperV
+					? engine.ConvertFromHyperVToAzure(config, hyperV, azure, temp, Worker(), out errors)
+					: engine.ConvertFromEsxToAzure(config, esx, azure, temp, Worker(), out errors), errors);
+
+				var machine = AzureCloud.Read<VirtualMachine>(AzureCloud.ResourceId(subscription, "group", "Microsoft.Compute/virtualMachines", vm.Name));
+				Assert.Equal(OperatingSystemTypes.Windows, machine.StorageProfile.OsDisk.OsType);
+				Assert.True(vm.Disk.SequenceEqual(ReadVhd(AzureCloud.BlobFile(new Uri(machine.StorageProfile.OsDisk.Vhd.Uri)))));
+				azure.Dispose();
+			}
+		}
+
+		/// <summary>
+		/// Brings the ESX guest to Hyper-V first and returns its configuration there.
+		/// </summary>
+		GuestConfiguration OnHyperV(EsxTestVm vm)
+		{
+			var config = engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
+			string errors;
+			Assert.True(engine.Convert(config, null, esx, hyperV, temp.Replace('/', '\\'), Worker(), out errors), errors);
+			return engine.GetGuestConfiguration(hyperV, config.Id);
+		}
+
+		static byte[] ReadVhd(string path)
+		{
+			using (var vhd = new DiscUtils.Vhd.Disk(path, FileAccess.Read))
+			{
+				var content = new byte[vhd.Capacity];
+				vhd.Content.Read(content, 0, content.Length);
+				return content;
+			}
+		}
+
+		/// <summary>
+		/// The guest now on Hyper-V has the source's settings and a VHD holding the source disk's bytes.
+		/// </summary>
+		void AssertDeployed(EsxTestVm vm, GuestConfiguration converted)
+		{
+			var guest = engine.GetGuestConfiguration(hyperV, converted.Id);
+			Assert.Equal(new object[] { vm.Name, (long)EsxDatastore.MemoryMB, GuestState.SHUTDOWN },
+				new object[] { guest.Name, guest.Memory, guest.State });
+			var disk = guest.IDEControllers.Concat(guest.SCSIControllers).SelectMany(c => c.Disks).OfType<GuestHardDiskDrive>().Single();
+			Assert.EndsWith(".vhd", disk.Connection);
+			using (var vhd = VirtualDisk.OpenDisk(Path.GetFullPath(disk.Connection), FileAccess.Read))
+			{
+				var content = new byte[vm.Disk.Length];
+				vhd.Content.Read(content, 0, content.Length);
+				Assert.True(vm.Disk.SequenceEqual(content));
+			}
+			Assert.Empty(Directory.GetFileSystemEntries(temp));
+		}
+
+		static BackgroundWorker Worker()
+		{
+			return new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+		}
+	}
+}
