@@ -104,7 +104,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard
 
             try
             {
-                VMWareSession = Engine.CreateSession(Platform.VMWare, hostAddress, userName, password);
+                VMWareSession = Engine.CreateSession(Platform.VMware, hostAddress, userName, password);
 
                 // A null session is turned into an exception so it goes through the same catch
                 // path as other failures.

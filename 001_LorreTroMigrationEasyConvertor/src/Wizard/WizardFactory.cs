@@ -31,13 +31,13 @@ namespace LorreTro.Migration.EasyConvertor.Wizard
                         HeaderImage = AssemblyResources.Resource.ConvertWizardHeaderImage,
                         Steps = new WizardPage[]
                                     {
-                                        new Wizard.MigrateFromESXToHyperVSimple.SelectSource(),
-                                        new Wizard.MigrateFromESXToHyperVSimple.SelectVirtualMachine(),
-                                        new Wizard.MigrateFromESXToHyperVSimple.VirtualMachineConfiguration(),
-                                        new Wizard.MigrateFromESXToHyperVSimple.SelectHost(),
-                                        new Wizard.MigrateFromESXToHyperVSimple.HostResources(),
-                                        new Wizard.MigrateFromESXToHyperVSimple.SelectTempPath(),
-                                        new Wizard.MigrateFromESXToHyperVSimple.Summary()
+                                        new MigrateFromESXToHyperVSimple.SelectSource(),
+                                        new MigrateFromESXToHyperVSimple.SelectVirtualMachine(),
+                                        new MigrateFromESXToHyperVSimple.VirtualMachineConfiguration(),
+                                        new MigrateFromESXToHyperVSimple.SelectHost(),
+                                        new MigrateFromESXToHyperVSimple.HostResources(),
+                                        new MigrateFromESXToHyperVSimple.SelectTempPath(),
+                                        new MigrateFromESXToHyperVSimple.Summary()
                                     },
                         CompletionCallback = Convertor.ConvertFromWizard,
                         Context = context
@@ -54,15 +54,15 @@ namespace LorreTro.Migration.EasyConvertor.Wizard
                         HeaderImage = AssemblyResources.Resource.ConvertWizardHeaderImage,
                         Steps = new WizardPage[]
                                     {
-                                        new Wizard.MigrateFromESXToHyperVMultiple.SelectSource(),
-                                        new Wizard.MigrateFromESXToHyperVMultiple.SelectVirtualMachine(),
-                                        new Wizard.MigrateFromESXToHyperVMultiple.VirtualMachineConfiguration(),
-                                        new Wizard.MigrateFromESXToHyperVMultiple.SelectHost(),
-                                        new Wizard.MigrateFromESXToHyperVMultiple.HostResources(),
-                                        new Wizard.MigrateFromESXToHyperVMultiple.SelectTempPath(),
-                                        new Wizard.MigrateFromESXToHyperVMultiple.Summary()
+                                        new MigrateFromESXToHyperVMultiple.SelectSource(),
+                                        new MigrateFromESXToHyperVMultiple.SelectVirtualMachine(),
+                                        new MigrateFromESXToHyperVMultiple.VirtualMachineConfiguration(),
+                                        new MigrateFromESXToHyperVMultiple.SelectHost(),
+                                        new MigrateFromESXToHyperVMultiple.HostResources(),
+                                        new MigrateFromESXToHyperVMultiple.SelectTempPath(),
+                                        new MigrateFromESXToHyperVMultiple.Summary()
                                     },
-                        CompletionCallback = Wizard.MigrateFromESXToHyperVMultiple.Convertor.ConvertFromWizard,
+                        CompletionCallback = MigrateFromESXToHyperVMultiple.Convertor.ConvertFromWizard,
                         Context = context
                     };
                     break;

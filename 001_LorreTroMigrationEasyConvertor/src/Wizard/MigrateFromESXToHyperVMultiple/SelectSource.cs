@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
 using LorreTro.Migration.EasyConvertor.Dialogs;
+using ESXConnectionContext = LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple.ESXConnectionContext;
 
 namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using LorreTro.Migration.EasyConvertor.AssemblyResources;
+using Resource = LorreTro.Migration.EasyConvertor.AssemblyResources.Resource;
 using System.Windows.Forms;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
 using LorreTro.Migration.EasyConvertor.Dialogs;

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using LorreTro.Migration.EasyConvertor.AssemblyResources;
+using Resource = LorreTro.Migration.EasyConvertor.AssemblyResources.Resource;
 using LorreTro.Migration.EasyConvertor.Controls;
 using LorreTro.Migration.EasyConvertor.Dialogs;
 using LorreTro.Migration.ManagementModel;
@@ -272,7 +273,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                     // only after credentials have been entered.
                     if (session == null || credentialsChecked)
                     {                        
-                        session = context.Engine.CreateSession(Platform.HyperV, hostAddress, user, password);
+                        session = context.Engine.CreateSession(Platform.Hyperv, hostAddress, user, password);
                     }
                     break;
                 }

@@ -7,6 +7,7 @@ using System.Drawing;
 using LorreTro.Migration.EasyConvertor.Controls;
 using System.IO;
 using LorreTro.Migration.EasyConvertor.AssemblyResources;
+using Resource = LorreTro.Migration.EasyConvertor.AssemblyResources.Resource;
 using LorreTro.Migration.EasyConvertor.Dialogs;
 
 namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple

@@ -1,0 +1,16 @@
+namespace LorreTro.Migration.EasyConvertor.Dialogs
+{
+    /// <summary>
+    /// Background dialog for an action on one machine of the multiple-migration lists.
+    /// </summary>
+    internal sealed class BackgroundHyperVMultipleActionDlg : BackgroundHyperVActionDlg
+    {
+        /// <summary>
+        /// Sets the action (null: message only); index is passed to it as the machine's index.
+        /// </summary>
+        public void SetAction(HyperVMultipleActionDelegate action, object context, int index, string message)
+        {
+            SetAction(action == null ? null : (HyperVActionDelegate)(actionContext => action(actionContext, index)), context, message);
+        }
+    }
+}
