@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
 
@@ -107,7 +108,10 @@ namespace LorreTro.Migration.EasyConvertor.Dialogs
             IBackgroundJobTracker tracker = actionContext as IBackgroundJobTracker;
             if (e.Error != null)
             {
-                ExceptionPolicy.HandleException(e.Error);
+                if (ExceptionPolicy.HandleException(e.Error))
+                {
+                    ExceptionDispatchInfo.Capture(e.Error).Throw();
+                }
                 Errors = e.Error.Message;
                 DialogResult = DialogResult.No;
             }
