@@ -6,8 +6,9 @@ using System.Windows.Forms;
 namespace LorreTro.Migration.EasyConvertor
 {
     /// <summary>
-    /// Lets the user pick a folder (or file) on the target host: this machine's drives through
-    /// LocalFileBrowser, another host's through RemoteFileBrowser.
+    /// Lets the user pick a folder (or file): on the TargetConnection's host through
+    /// RemoteFileBrowser (WMI, which also serves a local host), else on this machine through
+    /// LocalFileBrowser.
     /// </summary>
     internal sealed class SelectFileDlg : Form
     {
@@ -54,7 +55,7 @@ namespace LorreTro.Migration.EasyConvertor
             base.OnLoad(e);
             FileBrowserOptions options = (Options & SelectFileOptions.SelectFile) == SelectFileOptions.SelectFile ?
                 FileBrowserOptions.Files | FileBrowserOptions.Directories : FileBrowserOptions.Directories;
-            browser = RemoteFileBrowser.IsLocalHyperVServer(TargetConnection.Target) ?
+            browser = string.IsNullOrEmpty(TargetConnection.Target) ?
                 (FileBrowser)new LocalFileBrowser(options) : new RemoteFileBrowser(options, TargetConnection);
             AddEntries(tvEntries.Nodes, browser.GetRoots());
         }

@@ -23,7 +23,9 @@ namespace System.Management
 		{
 			if (Same(className, "Win32_LogicalDisk"))
 			{
-				// DriveType 3: a local fixed disk. The mount point is the name, "/" for the root.
+				// DriveType 3: a local fixed disk. The name is the mount point written Windows-style
+				// without a drive letter: "" for the root, "\work" for /work, so that name + "\V2V"
+				// is a folder.
 				return DriveInfo.GetDrives().Where(d => d.DriveType == DriveType.Fixed && d.IsReady).Select(d => Make(className,
 					"DeviceID", Mount(d), "Name", Mount(d), "DriveType", 3u, "Size", (ulong)d.TotalSize,
 					"FreeSpace", (ulong)d.AvailableFreeSpace, "FileSystem", d.DriveFormat,
@@ -61,7 +63,7 @@ namespace System.Management
 			List<Link> links = new List<Link>();
 			if (Same(source.ClassName, "Win32_LogicalDisk"))
 			{
-				links.Add(new Link("Win32_LogicalDiskRootDirectory", Entry(new DirectoryInfo(Text(source, "Name"))), "PartComponent", "GroupComponent"));
+				links.Add(new Link("Win32_LogicalDiskRootDirectory", Entry(new DirectoryInfo((Text(source, "Name") + "\\").Replace('\\', Path.DirectorySeparatorChar))), "PartComponent", "GroupComponent"));
 			}
 			else if (Same(source.ClassName, "Win32_Directory"))
 			{
@@ -82,7 +84,7 @@ namespace System.Management
 
 		static string Mount(DriveInfo drive)
 		{
-			return drive.Name.Length > 1 ? drive.Name.TrimEnd('/') : drive.Name;
+			return drive.Name.TrimEnd('/').Replace('/', '\\');
 		}
 
 		static ManagementBaseObject Entry(FileSystemInfo entry)

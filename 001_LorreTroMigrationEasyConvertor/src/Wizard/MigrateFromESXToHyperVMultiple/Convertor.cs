@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
 using LorreTro.Migration.EasyConvertor.AssemblyResources;
 using LorreTro.Migration.EasyConvertor.Dialogs;
-using LorreTro.Migration.ManagementModel;
 using ESXToHyperVSimpleContext = LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple.ESXToHyperVSimpleContext;
 
 namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
@@ -75,13 +74,11 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
         }
 
         /// <summary>
-        /// Converts machine i on the dialog's worker: shuts the source down, converts it to the
-        /// chosen host and starts the new machine when asked. Failures raise; a cancel returns
-        /// false.
+        /// Converts machine i on the dialog's worker as the single conversion does, with machine i
+        /// as the context's current one.
         /// </summary>
         private static bool PerformConvertion(object context, int i)
         {
-            IBackgroundJobTracker workerTracker = context as IBackgroundJobTracker;
             ESXToHyperVSimpleContext convertionJobContext = context as ESXToHyperVSimpleContext;
             if ((null == convertionJobContext) || (null == convertionJobContext.MigrationContext))
             {
@@ -89,64 +86,10 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
             }
 
             MigrationContext migrationContext = convertionJobContext.MigrationContext;
-            GuestConfiguration configuration = migrationContext.TargetVmsConfiguration[i];
-            workerTracker.Worker.ReportProgress(10, MultipleResource.ConvertWizardProgress10);
-            workerTracker.Worker.ReportProgress(20, string.Format(MultipleResource.ConvertWizardProgress20, configuration.Name));
-            if ((GuestState.SHUTDOWN != configuration.State) &&
-                !migrationContext.Engine.SetGuestState(migrationContext.VMWareSession, configuration.Id, GuestState.SHUTDOWN))
-            {
-                ExceptionPolicy.RaiseException(new InvalidOperationException(string.Format(
-                    "Failed to shutdown of VM '{0}'", configuration.Name)));
-            }
-
-            workerTracker.Worker.ReportProgress(30, string.Format(MultipleResource.ConvertWizardProgress30, configuration.Name));
-            // As in the single conversion, no separate destination is passed when the disks go
-            // under the VM location.
-            string vhdPath = migrationContext.TargetVHDPaths[i];
-            string destinationPath = null;
-            if (string.IsNullOrEmpty(vhdPath) || string.IsNullOrEmpty(configuration.Location) ||
-                !vhdPath.StartsWith(configuration.Location, StringComparison.OrdinalIgnoreCase))
-            {
-                destinationPath = vhdPath;
-            }
-
-            string errorMessage;
-            bool converted = migrationContext.Engine.Convert(configuration, destinationPath,
-                migrationContext.VMWareSession, migrationContext.HyperVSession,
-                migrationContext.TempPath, workerTracker.Worker, out errorMessage);
-            workerTracker.Worker.ReportProgress(90, MultipleResource.ConvertWizardProgress90);
-
-            if ((null != convertionJobContext.BackgroundJob) && convertionJobContext.BackgroundJob.WasCancelRequested)
-            {
-                return false;
-            }
-
-            if (!converted)
-            {
-                ExceptionPolicy.RaiseException(new InvalidOperationException(
-                    string.IsNullOrEmpty(errorMessage) ? "Conversion failed." : errorMessage));
-            }
-
-            // The new machine is found on the host by name, since configuration.Id is the source
-            // machine's id. A failure to start it does not fail its conversion.
-            if (migrationContext.StartVmsAfterMigration[i])
-            {
-                try
-                {
-                    migrationContext.Engine.SetGuestState(migrationContext.HyperVSession,
-                        migrationContext.Engine.FindGuest(migrationContext.HyperVSession, null, configuration.Name), GuestState.RUN);
-                }
-                catch (Exception ex)
-                {
-                    if (ExceptionPolicy.HandleException(ex))
-                    {
-                        throw;
-                    }
-                }
-            }
-
-            workerTracker.Worker.ReportProgress(100, MultipleResource.ConvertWizardProgress100);
-            return true;
+            migrationContext.TargetVmConfiguration = migrationContext.TargetVmsConfiguration[i];
+            migrationContext.TargetVHDPath = migrationContext.TargetVHDPaths[i];
+            migrationContext.StartVmAfterMigration = migrationContext.StartVmsAfterMigration[i];
+            return MigrateFromESXToHyperVSimple.Convertor.PerformConvertion(context);
         }
     }
 }

@@ -74,7 +74,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 		/// <summary>
         /// Performs Convertion
         /// </summary>
-        private static bool PerformConvertion(object context)
+        internal static bool PerformConvertion(object context)
         {
 			// The same object is read both as the job tracker and as the conversion context, so it
 			// must implement IBackgroundJobTracker and be an ESXToHyperVSimpleContext.
