@@ -184,7 +184,7 @@ namespace LorreTro.Migration
             var vhdFileName = Path.GetFileNameWithoutExtension(vhdxPath) + ".vhd";
             var vhdPath = Path.Combine(folder, vhdFileName);
 
-            Tracer.TraceInformation(string.Format("Converting image from VHDX to VHD format.", vhdxPath));
+            Tracer.TraceInformation("Converting image {0} from VHDX to VHD format.", vhdxPath);
             if (dm.Convert(DiskFormat.VHDx, DiskFormat.VHD, vhdxPath, vhdPath, worker))
                 return vhdPath;
             

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
@@ -11,12 +12,120 @@ using LorreTro.Migration.EasyConvertor.Dialogs;
 using LorreTro.Migration.EasyConvertor.Wizard;
 using LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple;
 using LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple;
+using LorreTro.Migration.ManagementModel;
 using Xunit;
 
 namespace LorreTro.Migration.Tests
 {
+    [Collection(EsxDatastore.Collection)]
     public class UiTests
     {
+        [Fact]
+        public void SimpleWizardConvertsTheChosenMachine()
+        {
+            using (HyperVHostFolder host = new HyperVHostFolder())
+            using (EsxTestVm vm = EsxDatastore.AddVm("wizard01", running: true))
+            {
+                RunWizard(host, false, (definition, wizard) =>
+                {
+                    ((ListView)Find(definition.Steps[1], "lvVMs")).Items.Cast<ListViewItem>().Single(item => item.Text == vm.Name).Selected = true;
+                    Click(wizard, "btnNext");
+                    ((NumericUpDown)Find(definition.Steps[2], "nupMemory")).Value = 2048;
+                });
+
+                GuestConfiguration converted = OnHyperV(vm.Name);
+                Assert.Equal(new object[] { 2048L, GuestState.RUN }, new object[] { converted.Memory, converted.State });
+                Assert.False(Directory.Exists(Path.Combine(vm.Folder, vm.Name + ".vmx.lck")));
+            }
+        }
+
+        [Fact]
+        public void MultipleWizardConvertsEveryChosenMachineToItsDiskPath()
+        {
+            using (HyperVHostFolder host = new HyperVHostFolder())
+            using (EsxTestVm first = EsxDatastore.AddVm("batch01"))
+            using (EsxTestVm second = EsxDatastore.AddVm("batch02"))
+            {
+                string disks = host.Root.Replace('/', '\\') + @"\Disks of batch01";
+                RunWizard(host, true, (definition, wizard) =>
+                {
+                    foreach (ListViewItem item in ((ListView)Find(definition.Steps[1], "lvVMs")).Items)
+                        item.Checked = item.Text == first.Name || item.Text == second.Name;
+                    Click(wizard, "btnNext");
+                }, definition =>
+                {
+                    // A disk path chosen for one machine must survive looking at the other, which
+                    // goes to another folder.
+                    ComboBox machines = (ComboBox)Find(definition.Steps[4], "cbxSelectForReview");
+                    machines.SelectedIndex = 1;
+                    Find(definition.Steps[4], "txtStoreVMPath").Text = host.Root.Replace('/', '\\') + @"\Other machines";
+                    machines.SelectedIndex = 0;
+                    Find(definition.Steps[4], "txtStoreVMDiskPath").Text = disks;
+                    machines.SelectedIndex = 1;
+                    machines.SelectedIndex = 0;
+                });
+
+                Assert.Equal(GuestState.SHUTDOWN, OnHyperV(second.Name).State);
+                Assert.StartsWith(disks + @"\", OnHyperV(first.Name).IDEControllers[0].Disks.Single().Connection);
+            }
+        }
+
+        /// <summary>
+        /// Runs a wizard against the ESX stand-in and the Hyper-V stand-in in host (which stays
+        /// set for the test): this machine as source, selectVms on the machine page (it leaves
+        /// the page), the defaults elsewhere, onResources on the host resources page, every
+        /// network and the first temporary volume; Finish answers the closing message box.
+        /// </summary>
+        private static void RunWizard(HyperVHostFolder host, bool multiple, Action<WizardDefinition, Form> selectVms, Action<WizardDefinition> onResources = null)
+        {
+            Environment.SetEnvironmentVariable("HYPERV_STANDIN_ROOT", host.Root);
+            RunOnUiThread(() =>
+            {
+                using (MigrationContext context = new MigrationContext())
+                {
+                    WizardDefinition definition = WizardFactory.GetWizardDefinition(
+                        multiple ? WizardType.MigrateFromESXToHyperVMultiple : WizardType.MigrateFromESXToHyperVSimple, context);
+                    using (Form wizard = multiple ? (Form)new ESXToHyperVMultipleWizard(definition) : new ESXToHyperVSimpleWizard(definition))
+                    {
+                        wizard.Show();
+                        Find(definition.Steps[0], "txtAddress").Text = Environment.MachineName;
+                        Click(wizard, "btnNext");
+                        selectVms(definition, wizard);
+                        Click(wizard, "btnNext");
+                        Find(definition.Steps[3], "cbxHostAddress").Text = "localhost";
+                        Click(definition.Steps[3], "butAssess");
+                        ((ListView)Find(definition.Steps[3], "lvAvailalbleHosts")).Items[0].Selected = true;
+                        Click(wizard, "btnNext");
+                        foreach (ListViewItem network in ((ListView)Find(definition.Steps[4], "lvNetworks")).Items)
+                            network.Checked = true;
+                        if (onResources != null)
+                            onResources(definition);
+                        Click(wizard, "btnNext");
+                        ((ListView)Find(definition.Steps[5], "lvAvailalbleTempDisks")).Items[0].Selected = true;
+                        Click(wizard, "btnNext");
+                        ((CheckBox)Find(definition.Steps[6], "cbxStartAfterDeploying")).Checked = !multiple;
+                        using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 })
+                        {
+                            answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
+                            answer.Start();
+                            Click(wizard, "btnFinish");
+                        }
+                        Assert.Equal(DialogResult.OK, wizard.DialogResult);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// The configuration of the guest named name on the Hyper-V stand-in (its root must be set).
+        /// </summary>
+        private static GuestConfiguration OnHyperV(string name)
+        {
+            ConversionEngine engine = ConversionEngine.GetInstance();
+            using (ProviderSession session = engine.CreateSession(Platform.Hyperv, Environment.MachineName, null, null))
+                return engine.GetGuestConfiguration(session, engine.FindGuest(session, null, name));
+        }
+
         [Theory]
         [InlineData(false)]
         [InlineData(true)]

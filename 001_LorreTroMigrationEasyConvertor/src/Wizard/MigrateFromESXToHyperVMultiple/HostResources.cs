@@ -140,8 +140,10 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
             if (sender != cbxSelectForReview)
                 return;
 
+            // Read before the VM path is shown: showing it derives and stores a new disk path.
+            string vhdPath = context.TargetVHDPaths[this.cbxSelectForReview.SelectedIndex];
             this.txtStoreVMPath.Text = context.TargetVmsConfiguration[this.cbxSelectForReview.SelectedIndex].Location;
-            this.txtStoreVMDiskPath.Text = context.TargetVHDPaths[this.cbxSelectForReview.SelectedIndex];
+            this.txtStoreVMDiskPath.Text = vhdPath;
             // Unhook ItemChecked while the check boxes are reset and reloaded. Otherwise each
             // uncheck would run lvNetworks_ItemChecked and overwrite the selected machine's stored
             // network list before it is read back in the loop below.

@@ -100,7 +100,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 					convertionJobContext.MigrationContext.TargetVmConfiguration.Id, GuestState.SHUTDOWN)))
 				{
 					ExceptionPolicy.RaiseException(new InvalidOperationException(string.Format(
-						"Failed to shutdown of VM '{0}'", convertionJobContext.MigrationContext.TargetVmConfiguration)));
+						"Failed to shutdown of VM '{0}'", convertionJobContext.MigrationContext.TargetVmConfiguration.Name)));
 				}
             }
 

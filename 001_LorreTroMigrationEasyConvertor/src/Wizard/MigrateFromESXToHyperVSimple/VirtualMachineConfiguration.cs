@@ -145,6 +145,8 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             }
 
             aPrivateConfiguration.Name = this.txtName.Text;
+            aPrivateConfiguration.Memory = (long)this.nupMemory.Value;
+            aPrivateConfiguration.CPU.LogicalProcessors = (long)this.nupProcessors.Value;
             // A delay that fails to parse or is negative keeps the stored value.
             int aStartupDelay = -1;
             if (int.TryParse(this.txtStartupDelay.Text, out aStartupDelay) && aStartupDelay >= 0)
