@@ -9,7 +9,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 	/// <summary>
 	/// Represents ESX -> HyperV Conversion Wizard
 	/// </summary>
-	internal sealed class ESXToHyperVSimpleWizard : Wizard
+	internal class ESXToHyperVSimpleWizard : Wizard
 	{
 		#region Constructors
 
