@@ -6,11 +6,11 @@ namespace LorreTro.Migration.EasyConvertor.Dialogs
     internal sealed class BackgroundHyperVMultipleActionDlg : BackgroundHyperVActionDlg
     {
         /// <summary>
-        /// Sets the action (null: message only); index is passed to it as the machine's index.
+        /// Sets the action; index is passed to it as the machine's index.
         /// </summary>
         public void SetAction(HyperVMultipleActionDelegate action, object context, int index, string message)
         {
-            SetAction(action == null ? null : (HyperVActionDelegate)(actionContext => action(actionContext, index)), context, message);
+            SetAction(actionContext => action(actionContext, index), context, message);
         }
     }
 }

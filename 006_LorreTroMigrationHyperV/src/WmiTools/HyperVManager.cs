@@ -72,7 +72,7 @@ namespace LorreTro.Migration.HyperV.WmiTools
 			{
 				ulong free = 0;
 				foreach (ManagementObject disk in Utility.Query(hostScope, "SELECT * FROM Win32_LogicalDisk WHERE DriveType=3"))
-					free += Convert.ToUInt64(disk["FreeSpace"], CultureInfo.InvariantCulture);
+					free += Utils.GetPropertyValue<ulong>(disk, "FreeSpace");
 				return free / (1024 * 1024);
 			}
 		}
@@ -91,7 +91,7 @@ namespace LorreTro.Migration.HyperV.WmiTools
 		{
 			uint cores = 0;
 			foreach (ManagementObject processor in Utility.Query(hostScope, "SELECT * FROM Win32_Processor"))
-				cores += Convert.ToUInt32(processor["NumberOfCores"], CultureInfo.InvariantCulture);
+				cores += Utils.GetPropertyValue<uint>(processor, "NumberOfCores");
 			return cores;
 		}
 
@@ -163,12 +163,12 @@ namespace LorreTro.Migration.HyperV.WmiTools
 
 			GuestConfiguration config = new GuestConfiguration(id);
 			config.Name = (string)settings["ElementName"];
-			config.State = (GuestState)Convert.ToInt32(vm["EnabledState"], CultureInfo.InvariantCulture);
+			config.State = Utils.GetPropertyValue<GuestState>(vm, "EnabledState");
 			config.Generation = ((string)settings["VirtualSystemSubType"]).EndsWith("2", StringComparison.Ordinal) ? 2 : 1;
 			config.Location = (string)settings["ConfigurationDataRoot"];
 			// Hyper-V numbers the actions from 2 in the wizard's order.
-			config.AutomaticStartupAction = (StartupAction)(Convert.ToInt32(settings["AutomaticStartupAction"], CultureInfo.InvariantCulture) - 2);
-			config.AutomaticShutdownAction = (ShutdownAction)(Convert.ToInt32(settings["AutomaticShutdownAction"], CultureInfo.InvariantCulture) - 2);
+			config.AutomaticStartupAction = (StartupAction)(Utils.GetPropertyValue<int>(settings, "AutomaticStartupAction") - 2);
+			config.AutomaticShutdownAction = (ShutdownAction)(Utils.GetPropertyValue<int>(settings, "AutomaticShutdownAction") - 2);
 			config.StartupDelay = (long)ManagementDateTimeConverter.ToTimeSpan((string)settings["AutomaticStartupActionDelay"]).TotalSeconds;
 
 			List<Controller> ideControllers = new List<Controller>();
@@ -179,14 +179,14 @@ namespace LorreTro.Migration.HyperV.WmiTools
 				switch ((string)resource["ResourceSubType"])
 				{
 					case memoryType:
-						config.Memory = Convert.ToInt64(resource["VirtualQuantity"], CultureInfo.InvariantCulture);
+						config.Memory = Utils.GetPropertyValue<long>(resource, "VirtualQuantity");
 						break;
 					case processorType:
-						config.CPU = new CPU(Convert.ToInt64(resource["VirtualQuantity"], CultureInfo.InvariantCulture), GetTotalPhysicalCores())
+						config.CPU = new CPU(Utils.GetPropertyValue<long>(resource, "VirtualQuantity"), GetTotalPhysicalCores())
 						{
-							Limit = Convert.ToInt64(resource["Limit"], CultureInfo.InvariantCulture),
-							Weight = Convert.ToInt32(resource["Weight"], CultureInfo.InvariantCulture),
-							Reservation = Convert.ToInt64(resource["Reservation"], CultureInfo.InvariantCulture)
+							Limit = Utils.GetPropertyValue<long>(resource, "Limit"),
+							Weight = Utils.GetPropertyValue<int>(resource, "Weight"),
+							Reservation = Utils.GetPropertyValue<long>(resource, "Reservation")
 						};
 						break;
 					case ideControllerType:
