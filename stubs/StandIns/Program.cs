@@ -1,0 +1,34 @@
+// Starts one of the stand-in servers in this folder and keeps it running until Enter is pressed or
+// the process ends; see README for each one's arguments.
+using System;
+using System.Threading;
+
+namespace LorreTro.Stubs
+{
+	static class Program
+	{
+		static int Main(string[] args)
+		{
+			IDisposable server;
+			switch (args.Length > 0 ? args[0] : "")
+			{
+				case "aws":
+					// aws <folder> <access key id> <secret key>: prints the URL it serves.
+					var aws = new Aws.AwsStandIn(args[1], args[2], args[3]);
+					Console.WriteLine(aws.Start());
+					server = aws;
+					break;
+				default:
+					Console.Error.WriteLine("usage: StandIns aws|esx ...");
+					return 1;
+			}
+			using (server)
+			{
+				if (Console.IsInputRedirected)
+					Thread.Sleep(Timeout.Infinite);
+				Console.ReadLine();
+			}
+			return 0;
+		}
+	}
+}
