@@ -135,29 +135,6 @@ namespace LorreTro.Migration
         }
 
         /// <summary>
-        /// Converts a guest from ESX to Hyper-V, keeping the target host's disk format.
-        /// </summary>
-        /// <param name="config">The guest configuration.</param>
-        /// <param name="virtualDiskLocation">The virtual disk location on Hyper-V Server; null puts the disks beside the guest.</param>
-        /// <param name="sessionSourceProvider">The provider session to ESX Server.</param>
-        /// <param name="sessionTargetProvider">The provider session to Hyper-V Server.</param>
-        /// <param name="tempPath">The temp directory path.</param>
-        /// <param name="worker">The BackgroundWorker instance.</param>
-        /// <param name="errors">Out the occurred errors message.</param>
-        /// <returns>True if succeeded; False if failed.</returns>
-        public bool Convert(GuestConfiguration config, string virtualDiskLocation, ProviderSession sessionSourceProvider, ProviderSession sessionTargetProvider, string tempPath, BackgroundWorker worker, out string errors)
-        {
-            if (config == null)
-                ExceptionPolicy.RaiseException(new ArgumentNullException("config"));
-
-            ValidateSession(sessionSourceProvider);
-            ValidateSession(sessionTargetProvider);
-
-            var converter = new Converter(config, virtualDiskLocation, sessionSourceProvider, sessionTargetProvider, tempPath, worker);
-            return converter.Convert(out errors);
-        }
-
-        /// <summary>
         /// Converts from ESX to Hyper-V.
         /// </summary>
         /// <param name="config">The guest configuration.</param>

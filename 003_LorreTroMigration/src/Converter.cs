@@ -315,10 +315,10 @@ namespace LorreTro.Migration
                     return false;
                 }
             }
-            DiskManager manager = new DiskManager(this.sessionTargetProvider.HostAddress);
+            DiskManager manager = new DiskManager();
 
-            if (!ConvertControllerDisks(manager, this.config.IDEControllers, fromFormat, toFormat, targetPath, localHostPath, worker)
-                || !ConvertControllerDisks(manager, this.config.SCSIControllers, fromFormat, toFormat, targetPath, localHostPath, worker))
+            if (!ConvertControllerDisks(manager, this.config.IDEControllers, fromFormat, toFormat, targetPath, localHostPath)
+                || !ConvertControllerDisks(manager, this.config.SCSIControllers, fromFormat, toFormat, targetPath, localHostPath))
             {
                 Tracer.TraceError("ConversionEngine.ConvertDisks: failed to convert disks.");
                 return false;
@@ -344,7 +344,7 @@ namespace LorreTro.Migration
         /// disk that fails to convert, and disks already done stay converted. Null or empty
         /// controller and disk lists count as success.
         /// </summary>
-        private static bool ConvertControllerDisks(DiskManager diskManager, Controller[] controllers, DiskFormat fromFormat, DiskFormat toFormat, string targetPath,string localHostPath, System.ComponentModel.BackgroundWorker worker)
+        private static bool ConvertControllerDisks(DiskManager diskManager, Controller[] controllers, DiskFormat fromFormat, DiskFormat toFormat, string targetPath,string localHostPath)
         {
             if (controllers == null || controllers.Length == 0)
             {
@@ -383,7 +383,7 @@ namespace LorreTro.Migration
 
                     Tracer.TraceVerbose("ConversionEngine.ConvertControllerDisks: converting '{0}' from {1} to {2}.", drive.Connection, fromFormat, toFormat);
 
-                    if (!diskManager.Convert(fromFormat, toFormat, drive.Connection, targetFile, worker))
+                    if (!diskManager.Convert(fromFormat, toFormat, drive.Connection, targetFile))
                     {
                         Tracer.TraceError("ConversionEngine.ConvertControllerDisks: failed to convert '{0}'.", drive.Connection);
                         return false;

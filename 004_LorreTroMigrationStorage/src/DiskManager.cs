@@ -334,7 +334,7 @@ namespace LorreTro.Migration.Storage
                 {
                     // The reported value is negative, running from 0 down to -100. For example, 2
                     // GiB copied of 8 GiB reports -25.
-                    worker.ReportProgress((int)(-100 * numWritten / InputStream.Length));
+                    worker?.ReportProgress((int)(-100 * numWritten / InputStream.Length));
                 }
             }
 
@@ -352,7 +352,7 @@ namespace LorreTro.Migration.Storage
                     OutputStream.WriteByte((byte)val);
                 }
             }
-            worker.ReportProgress(-100);
+            worker?.ReportProgress(-100);
         }
 
         /// <summary>
@@ -440,7 +440,7 @@ namespace LorreTro.Migration.Storage
                     bSupportsPersistentReservations);
 
                 var status = "Creating virtual disk...";
-                worker.ReportProgress(0, status);
+                worker?.ReportProgress(0, status);
                 Tracer.TraceInformation(status);
 
                 using (ManagementObject imageService = PublicStorageUtilities.GetImageManagementService(scope))
@@ -471,7 +471,7 @@ namespace LorreTro.Migration.Storage
                     }
 
                     // Copy (convert) disk's contents.
-                    worker.ReportProgress(0, string.Format("Converting virtual disk...\n{0}", sourceVolumeName));
+                    worker?.ReportProgress(0, string.Format("Converting virtual disk...\n{0}", sourceVolumeName));
                     // 4 KiB is the zero-skip granularity: one non-zero byte makes the whole 4,096
                     // byte chunk get written.
                     CopySparseStream(sourceDisk.Content, outputDisk.Content, 1024*4, worker);

@@ -170,8 +170,10 @@ namespace LorreTro.Migration.HyperV
 		{
 			ValidateState();
 			string guestId;
-			// The id of the new guest is discarded; callers only learn success.
-			return hyperVManager.CreateVM(config, out guestId);
+			bool created = hyperVManager.CreateVM(config, out guestId);
+			if (created)
+				config.Id = guestId;
+			return created;
 		}
 
 		/// <summary>
@@ -609,19 +611,12 @@ namespace LorreTro.Migration.HyperV
 			}
 
 			/// <summary>
-			/// Only controllers[0] is examined, so a hard disk on any later controller is not
-			/// counted.
+			/// True when any of the controllers holds a hard disk.
 			/// </summary>
 			private static bool ControllersHaveHardDisk(Controller[] controllers)
 			{
-				if (controllers != null && 
-					controllers.Length > 0 && 
-					controllers[0].Disks != null && controllers[0].Disks.Count > 0)
-				{
-					return controllers[0].Disks.FirstOrDefault(d => d is GuestHardDiskDrive) != null;
-				}
-
-				return false;
+				return controllers != null &&
+					controllers.Any(c => c.Disks != null && c.Disks.FirstOrDefault(d => d is GuestHardDiskDrive) != null);
 			}
 
 			// It will move the bootable disk to the IDE controller is the device is currently on the SCSI.
@@ -685,11 +680,9 @@ namespace LorreTro.Migration.HyperV
                                     Status = DeviceStatus.NotConfigured
                                 };
 
-                                // Always takes index 0 because each removal shifts the rest down;
-                                // disk order is preserved.
-                                while (c.Disks.Count > 0)
+                                // A copy of the list is walked, since RemoveDisk keeps disks marked Existing.
+                                foreach (DiskDrive d in c.Disks.ToList())
                                 {
-                                    DiskDrive d = c.Disks[0];
                                     c.RemoveDisk(d);
                                     newSCSIControllers[nSCSIControllerId].AddDisk(d);
                                 }

@@ -45,22 +45,6 @@ namespace LorreTro.Migration.Tests
 		}
 
 		[Fact]
-		public void ConvertMovesAGuestFromEsxToHyperV()
-		{
-			using (var vm = EsxDatastore.AddVm("web01", running: true))
-			{
-				var config = engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
-				config.UseNetwork = "LAN";
-				Assert.True(engine.SetGuestState(esx, config.Id, GuestState.SHUTDOWN));
-
-				string errors;
-				Assert.True(engine.Convert(config, null, esx, hyperV, temp.Replace('/', '\\'), Worker(), out errors), errors);
-
-				AssertDeployed(vm, config);
-			}
-		}
-
-		[Fact]
 		public void ConvertFromEsxToHyperVMovesAGuest()
 		{
 			using (var vm = EsxDatastore.AddVm("web02"))
@@ -139,7 +123,7 @@ namespace LorreTro.Migration.Tests
 		{
 			var config = engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
 			string errors;
-			Assert.True(engine.Convert(config, null, esx, hyperV, temp.Replace('/', '\\'), Worker(), out errors), errors);
+			Assert.True(engine.ConvertFromEsxToHyperV(config, null, esx, hyperV, temp.Replace('/', '\\'), Worker(), false, false, out errors), errors);
 			return engine.GetGuestConfiguration(hyperV, config.Id);
 		}
 

@@ -133,6 +133,23 @@ namespace LorreTro.Migration.Tests
             Assert.Equal(disk, read.SCSIControllers.SelectMany(c => c.Disks).OfType<GuestHardDiskDrive>().Single().Connection);
         }
 
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void FixupKeepsAnExistingDiskOnTheSecondIdeController(int generation)
+        {
+            string disk = NewDisk("ide1-" + generation + ".vhd");
+            GuestConfiguration config = NewGuest("Ide1Gen" + generation, generation, disk);
+            DiskDrive drive = config.IDEControllers[0].Disks[0];
+            config.IDEControllers[0].RemoveDisk(drive);
+            drive.Address = "1";
+            drive.Status = DeviceStatus.Existing;
+            config.IDEControllers[1].AddDisk(drive);
+
+            GuestConfiguration read = engine.GetGuestConfiguration(session, Deploy(config).Id);
+            Assert.Equal(disk, read.IDEControllers.Concat(read.SCSIControllers).SelectMany(c => c.Disks).OfType<GuestHardDiskDrive>().Single().Connection);
+        }
+
         [Fact]
         public void DeployFailsWhenADiskFileIsMissing()
         {
@@ -172,19 +189,21 @@ namespace LorreTro.Migration.Tests
         }
 
         [Fact]
-        public void DiskManagerCreatesAVhdOnTheHostAndCopiesTheDisk()
+        public void DiskManagerConvertsAFlatVmdkToAVhdOnTheHost()
         {
-            string source = NewDisk("source.vhd").Replace('\\', '/');
+            var content = new byte[4 * 1024 * 1024];
+            new Random(7).NextBytes(content);
+            string folder = Directory.CreateDirectory(Path.Combine(host.Root, "esx")).FullName;
+            File.WriteAllBytes(Path.Combine(folder, "source-flat.vmdk"), content);
+            File.WriteAllText(Path.Combine(folder, "source.vmdk"), "# Disk DescriptorFile\nversion=1\ncreateType=\"vmfs\"\nRW 8192 VMFS \"source-flat.vmdk\"\n");
             string target = Path.Combine(host.Root, "converted", "target.vhd");
 
-            Assert.True(new DiskManager(Environment.MachineName).Convert(DiskFormat.VMDKFlat, DiskFormat.Vhd, source, target, Worker()));
+            Assert.True(new DiskManager(Environment.MachineName).Convert(DiskFormat.VMDKFlat, DiskFormat.Vhd, Path.Combine(folder, "source.vmdk"), target, null));
 
             using (var created = new DiscUtils.Vhd.Disk(target, FileAccess.Read))
-            using (var original = new DiscUtils.Vhd.Disk(source, FileAccess.Read))
             {
                 Assert.Equal("fixed", created.DiskTypeInfo.Variant);
-                Assert.True(created.Capacity >= original.Capacity);
-                Assert.Equal(Read(original.Content), Read(created.Content));
+                Assert.Equal(content, Read(created.Content).Take(content.Length));
             }
         }
 

@@ -219,7 +219,7 @@ namespace LorreTro.Migration.HyperV.WmiTools
 		/// Defines a virtual machine from a configuration fixed up for Hyper-V: settings, memory,
 		/// processors, controllers with the disks at their Connection paths and empty DVD drives
 		/// (generation 2 puts IDE drives on SCSI controllers), and network adapters on the switch
-		/// named by VirtualSwitchName. Sets config.Id to the new id; false when the host refuses.
+		/// named by VirtualSwitchName. False when the host refuses.
 		/// </summary>
 		public bool CreateVM(GuestConfiguration config, out string id)
 		{
@@ -239,7 +239,6 @@ namespace LorreTro.Migration.HyperV.WmiTools
 
 				ManagementObject vm = new ManagementObject(scope, new ManagementPath((string)defined["ResultingSystem"]), null);
 				id = (string)vm["Name"];
-				config.Id = id;
 				ManagementObject vmSettings = Utility.Related(vm, "Msvm_VirtualSystemSettingData", "Msvm_SettingsDefineState").First();
 				List<ManagementObject> resources = Utility.Related(vmSettings, null, "Msvm_VirtualSystemSettingDataComponent");
 

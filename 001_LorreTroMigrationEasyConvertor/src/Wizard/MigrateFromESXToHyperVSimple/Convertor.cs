@@ -117,10 +117,10 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 			}
 
 			string errorMessage;
-			retWithoutErrors = convertionJobContext.MigrationContext.Engine.Convert(
+			retWithoutErrors = convertionJobContext.MigrationContext.Engine.ConvertFromEsxToHyperV(
 				convertionJobContext.MigrationContext.TargetVmConfiguration, destinationPath,
 				convertionJobContext.MigrationContext.VMWareSession, convertionJobContext.MigrationContext.HyperVSession,
-				convertionJobContext.MigrationContext.TempPath, workerTracker.Worker, out errorMessage);
+				convertionJobContext.MigrationContext.TempPath, workerTracker.Worker, false, false, out errorMessage);
 
 			workerTracker.Worker.ReportProgress(90, Resource.ConvertWizardProgress90);
 
