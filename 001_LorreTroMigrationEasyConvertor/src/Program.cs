@@ -9,8 +9,8 @@ namespace LorreTro.Migration.EasyConvertor
     internal static class Program
     {
         /// <summary>
-        /// Checks the licence, then runs the conversion wizard: the one for several machines
-        /// with the argument /multiple, otherwise the one for a single machine.
+        /// Checks the licence, then runs the conversion wizard that the optional first argument
+        /// names (a WizardType; the one for a single machine by default).
         /// </summary>
         [STAThread]
         private static void Main(string[] args)
@@ -21,17 +21,16 @@ namespace LorreTro.Migration.EasyConvertor
             string status;
             if (!LicenseInstaller.Check(out status))
             {
-                MessageBox.Show("No valid licence: " + status, AssemblyResources.Resource.ConvertVirtualMachine,
+                MessageBox.Show("No valid licence: " + status, AssemblyResources.MultipleResource.ConvertVirtualMachine,
                     MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
 
-            bool multiple = Array.Exists(args, arg => string.Equals(arg, "/multiple", StringComparison.OrdinalIgnoreCase));
+            WizardType type = args.Length > 0 ? (WizardType)Enum.Parse(typeof(WizardType), args[0]) : WizardType.MigrateFromESXToHyperVSimple;
             using (MigrationContext context = new MigrationContext())
             {
-                WizardDefinition definition = WizardFactory.GetWizardDefinition(
-                    multiple ? WizardType.MigrateFromESXToHyperVMultiple : WizardType.MigrateFromESXToHyperVSimple, context);
-                Application.Run(multiple ? (Form)new ESXToHyperVMultipleWizard(definition) : new ESXToHyperVSimpleWizard(definition));
+                WizardDefinition definition = WizardFactory.GetWizardDefinition(type, context);
+                Application.Run(type == WizardType.MigrateFromESXToHyperVMultiple ? new ESXToHyperVMultipleWizard(definition) : new ESXToHyperVSimpleWizard(definition));
             }
         }
     }

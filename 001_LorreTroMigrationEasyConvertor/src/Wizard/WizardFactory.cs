@@ -26,9 +26,9 @@ namespace LorreTro.Migration.EasyConvertor.Wizard
                     // temp path, then summary.
                     result = new WizardDefinition
                     {
-                        Title = AssemblyResources.Resource.ConvertVirtualMachine,
-                        WizardIcon = AssemblyResources.Resource.ConvertWizardIcon,
-                        HeaderImage = AssemblyResources.Resource.ConvertWizardHeaderImage,
+                        Title = AssemblyResources.MultipleResource.ConvertVirtualMachine,
+                        WizardIcon = AssemblyResources.MultipleResource.ConvertWizardIcon1,
+                        HeaderImage = AssemblyResources.MultipleResource.ConvertWizardHeaderImage,
                         Steps = new WizardPage[]
                                     {
                                         new MigrateFromESXToHyperVSimple.SelectSource(),
@@ -49,9 +49,9 @@ namespace LorreTro.Migration.EasyConvertor.Wizard
                     // converter.
                     result = new WizardDefinition
                     {
-                        Title = AssemblyResources.Resource.ConvertVirtualMachine,
-                        WizardIcon = AssemblyResources.Resource.ConvertWizardIcon,
-                        HeaderImage = AssemblyResources.Resource.ConvertWizardHeaderImage,
+                        Title = AssemblyResources.MultipleResource.ConvertVirtualMachine,
+                        WizardIcon = AssemblyResources.MultipleResource.ConvertWizardIcon1,
+                        HeaderImage = AssemblyResources.MultipleResource.ConvertWizardHeaderImage,
                         Steps = new WizardPage[]
                                     {
                                         new MigrateFromESXToHyperVMultiple.SelectSource(),

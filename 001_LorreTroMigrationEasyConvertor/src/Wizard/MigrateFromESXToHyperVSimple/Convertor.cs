@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using LorreTro.Migration.EasyConvertor.AssemblyResources;
-using Resource = LorreTro.Migration.EasyConvertor.AssemblyResources.Resource;
 using System.Windows.Forms;
 using LorreTro.Migration.Diagnostic.ExceptionHandling;
 using LorreTro.Migration.EasyConvertor.Dialogs;
@@ -37,7 +36,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 				ESXToHyperVSimpleContext actionContext = new ESXToHyperVSimpleContext() {MigrationContext = context, CanCancel = true};
 				// PerformConvertion runs on the dialog's background worker with actionContext as
 				// its argument, so it must not touch wizard controls.
-				backgroundActionDlg.SetAction(PerformConvertion, actionContext, Resource.BackgroundStatusConverting);
+				backgroundActionDlg.SetAction(PerformConvertion, actionContext, MultipleResource.BackgroundStatusConverting);
 				// The dialog is centred over the wizard page, which only takes effect because
 				// StartPosition is set to Manual next.
 				backgroundActionDlg.Location = wizard.GetBackgroundMessageLocation(backgroundActionDlg);
@@ -45,19 +44,19 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 DialogResult dialogResult = backgroundActionDlg.ShowDialog(wizard);
                 if (DialogResult.OK == dialogResult)
                 {
-                    string successMessage = string.Format(Resource.ConversionSuccessFormat, context.TargetVmConfiguration.Name);
+                    string successMessage = string.Format(MultipleResource.ConversionSuccessFormat, context.TargetVmConfiguration.Name);
                     wizard.ShowMessage(successMessage, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     result = true;
                 }
                 else if (DialogResult.No == dialogResult)
                 {
-                    string errorMessage = string.Format(Resource.ErrorConversionFailedFormat, context.TargetVmConfiguration.Name, backgroundActionDlg.Errors);
+                    string errorMessage = string.Format(MultipleResource.ErrorConversionFailedFormat, context.TargetVmConfiguration.Name, backgroundActionDlg.Errors);
                     wizard.ShowMessage(errorMessage, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     result = false;
                 }
                 else if (DialogResult.Cancel == dialogResult)
                 {
-                    string warningMessage = Resource.ConvertWizardProgressCanceled;
+                    string warningMessage = MultipleResource.ConvertWizardProgressCanceled;
                     wizard.ShowMessage(warningMessage, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     result = false;
                 }
@@ -79,7 +78,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 			// The same object is read both as the job tracker and as the conversion context, so it
 			// must implement IBackgroundJobTracker and be an ESXToHyperVSimpleContext.
 			IBackgroundJobTracker workerTracker = context as IBackgroundJobTracker;
-			workerTracker.Worker.ReportProgress(10, Resource.ConvertWizardProgress10);
+			workerTracker.Worker.ReportProgress(10, MultipleResource.ConvertWizardProgress10);
 			ESXToHyperVSimpleContext convertionJobContext = context as ESXToHyperVSimpleContext;
 			if ((null == convertionJobContext) || (null == convertionJobContext.MigrationContext) ||
 				(null == convertionJobContext.MigrationContext.TargetVmConfiguration))
@@ -87,7 +86,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 				ExceptionPolicy.RaiseException(new ArgumentException("Invalid context", "context"));
 			}
 			
-            workerTracker.Worker.ReportProgress(20, string.Format(Resource.ConvertWizardProgress20,
+            workerTracker.Worker.ReportProgress(20, string.Format(MultipleResource.ConvertWizardProgress20,
                                     convertionJobContext.MigrationContext.TargetVmConfiguration.Name));
             bool retWithoutErrors = false;
 
@@ -104,7 +103,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 				}
             }
 
-            workerTracker.Worker.ReportProgress(30, string.Format(Resource.ConvertWizardProgress30,
+            workerTracker.Worker.ReportProgress(30, string.Format(MultipleResource.ConvertWizardProgress30,
                 convertionJobContext.MigrationContext.TargetVmConfiguration.Name));
 			// A null destination is passed when the VHD path lies under the VM location, or when
 			// either of them is empty.
@@ -122,7 +121,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 				convertionJobContext.MigrationContext.VMWareSession, convertionJobContext.MigrationContext.HyperVSession,
 				convertionJobContext.MigrationContext.TempPath, workerTracker.Worker, false, false, out errorMessage);
 
-			workerTracker.Worker.ReportProgress(90, Resource.ConvertWizardProgress90);
+			workerTracker.Worker.ReportProgress(90, MultipleResource.ConvertWizardProgress90);
 
 			// A requested cancel is checked before the error result, so a cancelled job returns
 			// false instead of raising a failure.
@@ -157,7 +156,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 				
 			}
 
-			workerTracker.Worker.ReportProgress(100, Resource.ConvertWizardProgress100);
+			workerTracker.Worker.ReportProgress(100, MultipleResource.ConvertWizardProgress100);
 			return true;
 		}
 	}

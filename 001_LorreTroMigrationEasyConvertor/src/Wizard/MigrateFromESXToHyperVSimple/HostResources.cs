@@ -14,20 +14,20 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 		{
 			InitializeComponent();
 
-			Header = Resource.ConvertWizardHostResourcesHeader;
-			lPrompt.Text = Resource.ConvertWizardHostResourcesPrompt;
-			lSelectedHost.Text = Resource.ConvertWizardHostResourcesSelectedHost;
-			lVMPathGroup.Text = Resource.ConvertWizardHostResourcesVirtualMachinePathsGroup;
-			lStoreVMLocation.Text = Resource.ConvertWizardHostResourcesVMLocation;
-			lStoreVMDiskLocation.Text = Resource.ConvertWizardHostResourcesVMDiskLocation;
-			lVirtualNetworksGroup.Text = Resource.ConvertWizardHostResourcesVirtualNetworksGroup;
-			lVirtualNetworks.Text = Resource.ConvertWizardHostResourcesVirtualNetworks;
+			Header = MultipleResource.ConvertWizardHostResourcesHeader;
+			lPrompt.Text = MultipleResource.ConvertWizardHostResourcesPrompt;
+			lSelectedHost.Text = MultipleResource.ConvertWizardHostResourcesSelectedHost;
+			lVMPathGroup.Text = MultipleResource.ConvertWizardHostResourcesVirtualMachinePathsGroup;
+			lStoreVMLocation.Text = MultipleResource.ConvertWizardHostResourcesVMLocation;
+			lStoreVMDiskLocation.Text = MultipleResource.ConvertWizardHostResourcesVMDiskLocation;
+			lVirtualNetworksGroup.Text = MultipleResource.ConvertWizardHostResourcesVirtualNetworksGroup;
+			lVirtualNetworks.Text = MultipleResource.ConvertWizardHostResourcesVirtualNetworks;
 
 			// Column weights 2 and 1 split the list width about 67% and 33% between network name
 			// and connection type.
 			virtualNetworksHeader = new LorreTro.Migration.EasyConvertor.Controls.ListViewHeader(lvNetworks, new int[2] { 2, 1 } /* 67% 33% */,
-																								 new string [] { Resource.VirtualNetworkHeader,
-																								 Resource.ConnectionTypeHeader});
+																								 new string [] { MultipleResource.VirtualNetworkHeader,
+																								 MultipleResource.ConnectionTypeHeader});
 			virtualNetworksHeader.InitializeListViewHeader();
 
 			txtStoreVMPath.TextChanged += OnPathTextChanged;
@@ -158,11 +158,11 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 				// Private is also the fallback label for any connection type not listed here.
 				case VPortConnectionType.Private:
 				default:
-					return Resource.PrivateNetwork;
+					return MultipleResource.PrivateNetwork;
 				case VPortConnectionType.Internal:
-					return Resource.InternalNetwork;
+					return MultipleResource.InternalNetwork;
 				case VPortConnectionType.External:
-					return Resource.ExternalNetwork;
+					return MultipleResource.ExternalNetwork;
 			}
 		}
 

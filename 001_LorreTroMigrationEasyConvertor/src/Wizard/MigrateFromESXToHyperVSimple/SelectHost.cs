@@ -6,7 +6,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using LorreTro.Migration.EasyConvertor.AssemblyResources;
-using Resource = LorreTro.Migration.EasyConvertor.AssemblyResources.Resource;
 using LorreTro.Migration.EasyConvertor.Controls;
 using LorreTro.Migration.EasyConvertor.Dialogs;
 using LorreTro.Migration.ManagementModel;
@@ -35,18 +34,18 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 
             // The images are added in rating order, so index N shows rating N. AddHost passes the
             // rating as the item's image index, and GetHostRating never returns more than 5.
-            this.imageList.Images.Add(Resource.RatingZeroImage);
-            this.imageList.Images.Add(Resource.RatingOneImage);
-            this.imageList.Images.Add(Resource.RatingTwoImage);
-            this.imageList.Images.Add(Resource.RatingThreeImage);
-            this.imageList.Images.Add(Resource.RatingFourImage);
-            this.imageList.Images.Add(Resource.RatingFiveImage);
+            this.imageList.Images.Add(MultipleResource.RatingZeroImage);
+            this.imageList.Images.Add(MultipleResource.RatingOneImage);
+            this.imageList.Images.Add(MultipleResource.RatingTwoImage);
+            this.imageList.Images.Add(MultipleResource.RatingThreeImage);
+            this.imageList.Images.Add(MultipleResource.RatingFourImage);
+            this.imageList.Images.Add(MultipleResource.RatingFiveImage);
 
-            this.Header = Resource.ConvertWizardSelectHostHeader;
-            this.lPrompt.Text = Resource.ConvertWizardSelectHostPrompt;
-            this.lHostAddress.Text = Resource.ConvertWizardSelectHostAddress;
-            this.butAssess.Text = Resource.ConvertWizardSelectHostAssess;
-            this.lAvailableHosts.Text = Resource.ConvertWizardSelectHostAvailalbleHosts;
+            this.Header = MultipleResource.ConvertWizardSelectHostHeader;
+            this.lPrompt.Text = MultipleResource.ConvertWizardSelectHostPrompt;
+            this.lHostAddress.Text = MultipleResource.ConvertWizardSelectHostAddress;
+            this.butAssess.Text = MultipleResource.ConvertWizardSelectHostAssess;
+            this.lAvailableHosts.Text = MultipleResource.ConvertWizardSelectHostAvailalbleHosts;
 
             this.butAssess.Click += this.OnAssess;
             this.cbxHostAddress.TextChanged += this.OnHostAddressChanged;
@@ -55,7 +54,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             // The width weights 4, 4, 5, 3 line up with the four sub-items AddHost creates:
             // rating, name, OS and available space.
             this.hostHeader = new ListViewHeader(this.lvAvailalbleHosts, new int[] { 4, 4, 5, 3 },
-                new string[] { Resource.RatingHeader, Resource.NameHeader, Resource.OSHeader, Resource.AvailabalbeSpaceHeader });
+                new string[] { MultipleResource.RatingHeader, MultipleResource.NameHeader, MultipleResource.OSHeader, MultipleResource.AvailabalbeSpaceHeader });
             this.hostHeader.InitializeListViewHeader();
         }
 
@@ -287,7 +286,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 }                
                 catch
                 {
-                    this.ShowMessage(Resource.CanNotConnectHyperVHostError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    this.ShowMessage(MultipleResource.CanNotConnectHyperVHostError, MessageBoxButtons.OK, MessageBoxIcon.Error);
                     return;
                 }
                 finally
@@ -305,7 +304,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 Control backgroundMessage = null;
                 try
                 {                    
-                    backgroundMessage = this.Wizard.ShowBackgroundMessage(Resource.BackgroundStatusCheckingHostConfiguration);
+                    backgroundMessage = this.Wizard.ShowBackgroundMessage(MultipleResource.BackgroundStatusCheckingHostConfiguration);
                     // The typed text, not the machine-name substitute, is what gets stored in the
                     // combo box history.
                     this.AddHost(this.cbxHostAddress.Text, session);

@@ -28,13 +28,13 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         {
             this.InitializeComponent();
 
-            this.Header = Resource.ConvertWizardSelectSourceHeader;
-            this.lDescription.Text = Resource.ConvertWizardSelectSourceDescription;
-            this.lPrompt.Text = Resource.ConvertWizardSelectSourcePrompt;
-            this.lAddress.Text = Resource.ConvertWizardSelectSourceAddress;
-            this.lUserName.Text = Resource.ConvertWizardSelectSourceUserName;
-            this.lPassword.Text = Resource.ConvertWizardSelectSourcePassword;
-            this.cbxUseWindowsCredentials.Text = Resource.ConvertWizardSelectSourceUseWindowsSessionCredentials;
+            this.Header = MultipleResource.ConvertWizardSelectSourceHeader;
+            this.lDescription.Text = MultipleResource.ConvertWizardSelectSourceDescription;
+            this.lPrompt.Text = MultipleResource.ConvertWizardSelectSourcePrompt;
+            this.lAddress.Text = MultipleResource.ConvertWizardSelectSourceAddress;
+            this.lUserName.Text = MultipleResource.ConvertWizardSelectSourceUserName;
+            this.lPassword.Text = MultipleResource.ConvertWizardSelectSourcePassword;
+            this.cbxUseWindowsCredentials.Text = MultipleResource.ConvertWizardSelectSourceUseWindowsSessionCredentials;
 
             this.txtAddress.TextChanged += this.OnAddressChanged;
         }
@@ -72,7 +72,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 ESXConnectionContext eSXConnectionContext= new ESXConnectionContext() { MigrationContext = context, Host = txtAddress.Text, User = txtUserName.Text, Password = txtPassword.Text };
                 // The connection runs through the background dialog. A result other than OK counts
                 // as failure.
-                hyperVDlg.SetAction(SelectSource.StartSession, eSXConnectionContext, Resource.BackgroundStatusConnectingVMWareHost);
+                hyperVDlg.SetAction(SelectSource.StartSession, eSXConnectionContext, MultipleResource.BackgroundStatusConnectingVMWareHost);
                 hyperVDlg.Location = this.Wizard.GetBackgroundMessageLocation(hyperVDlg);
                 hyperVDlg.StartPosition = FormStartPosition.Manual;
 
@@ -97,7 +97,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 
             if (!ok)
             {
-                this.ShowMessage(Resource.ConvertWizardSelectSourceError);
+                this.ShowMessage(MultipleResource.ConvertWizardSelectSourceError);
                 e.Cancel = isCancelable;
             }
         }       

@@ -7,7 +7,6 @@ using System.Drawing;
 using LorreTro.Migration.EasyConvertor.Controls;
 using System.IO;
 using LorreTro.Migration.EasyConvertor.AssemblyResources;
-using Resource = LorreTro.Migration.EasyConvertor.AssemblyResources.Resource;
 using LorreTro.Migration.EasyConvertor.Dialogs;
 
 namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
@@ -37,23 +36,23 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             InitializeComponent();
 			// Images are added in rating order, so image index equals the rating 0 to 5 returned
 			// by GetDiskRating.
-			imageList.Images.Add(Resource.RatingZeroImage);
-			imageList.Images.Add(Resource.RatingOneImage);
-			imageList.Images.Add(Resource.RatingTwoImage);
-			imageList.Images.Add(Resource.RatingThreeImage);
-			imageList.Images.Add(Resource.RatingFourImage);
-			imageList.Images.Add(Resource.RatingFiveImage);
-			Header = Resource.ConvertWizardSelectTempDiskHeader;
-			lPrompt.Text = Resource.ConvertWizardSelectTempDiskPrompt;
-			lSelectTempDisk.Text = Resource.ConvertWizardSelectTempDiskLabel;
-			lSelectedPath.Text = Resource.ConvertWizardSelectTempDiskSelectedPath;
-			fbdSelectTempFolder.Description = Resource.ConvertWizardSelectTempDiskSelectFolder;
+			imageList.Images.Add(MultipleResource.RatingZeroImage);
+			imageList.Images.Add(MultipleResource.RatingOneImage);
+			imageList.Images.Add(MultipleResource.RatingTwoImage);
+			imageList.Images.Add(MultipleResource.RatingThreeImage);
+			imageList.Images.Add(MultipleResource.RatingFourImage);
+			imageList.Images.Add(MultipleResource.RatingFiveImage);
+			Header = MultipleResource.ConvertWizardSelectTempDiskHeader;
+			lPrompt.Text = MultipleResource.ConvertWizardSelectTempDiskPrompt;
+			lSelectTempDisk.Text = MultipleResource.ConvertWizardSelectTempDiskLabel;
+			lSelectedPath.Text = MultipleResource.ConvertWizardSelectTempDiskSelectedPath;
+			fbdSelectTempFolder.Description = MultipleResource.ConvertWizardSelectTempDiskSelectFolder;
 			btnChangePath.Click += OnChangePathClick;
 			lvAvailalbleTempDisks.SelectedIndexChanged += OnSelectedTempDiskChanged;
 			// One relative width per column, in the same order as the header texts.
 			tempDiskHeader = new ListViewHeader(lvAvailalbleTempDisks,
 				new int[] { 4, 4, 3, 5},
-				new string[]{Resource.RatingHeader, Resource.DiskVolumeHeader, Resource.DiskSizeHeader, Resource.DiskFreeSpaceHeader});
+				new string[]{MultipleResource.RatingHeader, MultipleResource.DiskVolumeHeader, MultipleResource.DiskSizeHeader, MultipleResource.DiskFreeSpaceHeader});
 			tempDiskHeader.InitializeListViewHeader();
 		}
 
@@ -121,7 +120,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             // KB times 1024 gives bytes, then three divisions by 1024 give GB; for example
             // 20971520 KB is shown as 20 GB.
             lNeededFreeSpace.Text = string.Format(System.Globalization.CultureInfo.CurrentCulture,
-                Resource.ConvertWizardSelectTempDiskNeedFreeSpace, Math.Round(needFreeSpaceInKB * 1024.0 / 1024 / 1024, 2));
+                MultipleResource.ConvertWizardSelectTempDiskNeedFreeSpace, Math.Round(needFreeSpaceInKB * 1024.0 / 1024 / 1024, 2));
             // Continue stays disabled until a disk is selected again, because the list is rebuilt
             // from scratch.
             this.Wizard.SetCanContinue(false, false);
@@ -138,7 +137,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             Control loggerControl = null;
             try
             {
-                loggerControl = this.Wizard.ShowBackgroundMessage(Resource.BackgroundStatusReadingConfiguration);
+                loggerControl = this.Wizard.ShowBackgroundMessage(MultipleResource.BackgroundStatusReadingConfiguration);
                 GetAvailableDisks(needFreeSpaceInKB);
             }
             finally

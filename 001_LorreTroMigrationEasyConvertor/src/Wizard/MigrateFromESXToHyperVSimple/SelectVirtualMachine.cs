@@ -19,24 +19,24 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 			// Images are added in the same order as the ImageIndex members, so each member's value
 			// is its position in imageList. Adding, removing or reordering an image here means
 			// changing the enum to match.
-			imageList.Images.Add(Resource.ESXImage);
-			imageList.Images.Add(Resource.FolderImage);
-			imageList.Images.Add(Resource.DataCenterImage);
-			imageList.Images.Add(Resource.ESXHostImage);
-			imageList.Images.Add(Resource.ESXGuestImage);
-			imageList.Images.Add(Resource.ESXGuestRunningImage);
+			imageList.Images.Add(MultipleResource.ESXImage);
+			imageList.Images.Add(MultipleResource.FolderImage);
+			imageList.Images.Add(MultipleResource.DataCenterImage);
+			imageList.Images.Add(MultipleResource.ESXHostImage);
+			imageList.Images.Add(MultipleResource.ESXGuestImage);
+			imageList.Images.Add(MultipleResource.ESXGuestRunningImage);
 
 			tvHosts.AfterSelect += OnAfterContainerSelect;
 			lvVMs.SelectedIndexChanged += OnSelectedVMChanged;
 
-			Header = Resource.ConvertWizardSelectVMHeader;
+			Header = MultipleResource.ConvertWizardSelectVMHeader;
 
-			lPrompt.Text = Resource.ConvertWizardSelectVMPrompt;
-			lAvailableHosts.Text = Resource.ConvertWizardSelectVMAvailableHosts;
-			lConvertibleMachines.Text = Resource.ConvertWizardSelectVMConvertibleMachines;
+			lPrompt.Text = MultipleResource.ConvertWizardSelectVMPrompt;
+			lAvailableHosts.Text = MultipleResource.ConvertWizardSelectVMAvailableHosts;
+			lConvertibleMachines.Text = MultipleResource.ConvertWizardSelectVMConvertibleMachines;
 
 			vmHeader = new ListViewHeader(lvVMs, new int[] { 2, 4, 1 },
-				new string[] { Resource.NameHeader, Resource.OSHeader, Resource.ConvertWizardSelectVMStateHeader });
+				new string[] { MultipleResource.NameHeader, MultipleResource.OSHeader, MultipleResource.ConvertWizardSelectVMStateHeader });
 
 			vmHeader.InitializeListViewHeader();
 		}
@@ -92,7 +92,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 			Control dialog = null;
 			try
 			{
-				dialog = Wizard.ShowBackgroundMessage(Resource.BackgroundStatusReadingConfiguration);
+				dialog = Wizard.ShowBackgroundMessage(MultipleResource.BackgroundStatusReadingConfiguration);
 				var context = Wizard == null ? null : Wizard.Context;
 				if (context == null || context.Engine == null || context.VMWareSession == null)
 					return;
@@ -190,9 +190,9 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 					// The State column is derived from the chosen icon, so a VM whose state cannot
 					// be read shows as off.
 					if (imageIndex == (int)ImageIndex.ESXGuestRunningImage)
-						state = Resource.ConvertWizardSelectVMStatusOn;
+						state = MultipleResource.ConvertWizardSelectVMStatusOn;
 					else
-						state = Resource.ConvertWizardSelectVMStatusOff;
+						state = MultipleResource.ConvertWizardSelectVMStatusOff;
 
 					// Get the OS
 					object oName;
@@ -200,7 +200,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 					if (vm.Properties.TryGetValue("OperatingSystem", out oName))
 						os = oName as string;
 					else
-						os = Resource.ConvertWizardSelectVMOSUnknown;
+						os = MultipleResource.ConvertWizardSelectVMOSUnknown;
 
 					ListViewItem lvi = new ListViewItem(
 					  new ListViewItem.ListViewSubItem[] {
@@ -475,7 +475,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 				// why.
 				if ((bool)vm.Properties["hasSnapshots"])
 				{
-					string errMsg = String.Format(Resource.ConvertWizardSelectVMhasSnapshots, vm.Name);
+					string errMsg = String.Format(MultipleResource.ConvertWizardSelectVMhasSnapshots, vm.Name);
 					wizard.ShowMessage(errMsg);
 					wizard.SetCanContinue(false, false);
 					return;

@@ -15,17 +15,17 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         public Summary()
         {
             InitializeComponent();
-            Header = AssemblyResources.Resource.ConvertWizardSummaryHeader;
+            Header = AssemblyResources.MultipleResource.ConvertWizardSummaryHeader;
 
-            lPrompt.Text = AssemblyResources.Resource.ConvertWizardSummaryPrompt;
-            lSelectedSettingsSummary.Text = AssemblyResources.Resource.ConvertWizardSummarySettings;
-            cbxStartAfterDeploying.Text = AssemblyResources.Resource.ConvertWizardSummaryStartAfterDeploying;
-            lNote.Text = AssemblyResources.Resource.ConvertWizardSummaryNote;
+            lPrompt.Text = AssemblyResources.MultipleResource.ConvertWizardSummaryPrompt;
+            lSelectedSettingsSummary.Text = AssemblyResources.MultipleResource.ConvertWizardSummarySettings;
+            cbxStartAfterDeploying.Text = AssemblyResources.MultipleResource.ConvertWizardSummaryStartAfterDeploying;
+            lNote.Text = AssemblyResources.MultipleResource.ConvertWizardSummaryNote;
 
             // The int array and the header titles are passed pairwise for the two columns, Setting
             // and Value.
             this.header = new LorreTro.Migration.EasyConvertor.Controls.ListViewHeader(lvSettings, new int[] { 2, 3 }, new string[] {
-                LorreTro.Migration.EasyConvertor.AssemblyResources.Resource.SettingHeader, LorreTro.Migration.EasyConvertor.AssemblyResources.Resource.ValueHeader
+                LorreTro.Migration.EasyConvertor.AssemblyResources.MultipleResource.SettingHeader, LorreTro.Migration.EasyConvertor.AssemblyResources.MultipleResource.ValueHeader
             });
             this.header.InitializeListViewHeader();
         }
@@ -93,13 +93,13 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 if (aHostConfiguration == null)
                     return;
 
-                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.Resource.SourceSettingName, GetSourceVmName(context));
-                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.Resource.NewVmSettingName, context.TargetVmConfiguration.Name);
-                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.Resource.TargetHostSettingName, aHostConfiguration.Name);
-                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.Resource.TargetVmPathSettingName, context.TargetVmConfiguration.Location);
-                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.Resource.TargetVhdPathSettingName, context.TargetVHDPath);
+                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.MultipleResource.SourceSettingName, GetSourceVmName(context));
+                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.MultipleResource.NewVmSettingName, context.TargetVmConfiguration.Name);
+                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.MultipleResource.TargetHostSettingName, aHostConfiguration.Name);
+                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.MultipleResource.TargetVmPathSettingName, context.TargetVmConfiguration.Location);
+                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.MultipleResource.TargetVhdPathSettingName, context.TargetVHDPath);
                 AddSetting("Use Network(s)", GetVirtualNetworks(context));
-                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.Resource.LocalTempPath, context.TempPath);
+                AddSetting(LorreTro.Migration.EasyConvertor.AssemblyResources.MultipleResource.LocalTempPath, context.TempPath);
             }
             finally
             {
@@ -125,7 +125,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         {
             if (context == null || context.SourceVm == null || context.ESXSourceHost == null)
                 return null;
-            return string.Format(LorreTro.Migration.EasyConvertor.AssemblyResources.Resource.SourceVmFormat, context.SourceVm.Name, context.ESXSourceHost);
+            return string.Format(LorreTro.Migration.EasyConvertor.AssemblyResources.MultipleResource.SourceVmFormat, context.SourceVm.Name, context.ESXSourceHost);
         }
 
         /// <summary>

@@ -32,24 +32,24 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         public VirtualMachineConfiguration()
         {
             this.InitializeComponent();
-            this.Header = AssemblyResources.Resource.ConvertWizardVMConfigurationHeader;
+            this.Header = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationHeader;
 
-            this.lPrompt.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationPrompt;
+            this.lPrompt.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationPrompt;
 
-            this.lNameGroup.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationNameGroup;
-            this.lName.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationName;
+            this.lNameGroup.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationNameGroup;
+            this.lName.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationName;
 
-            this.lHardwareResourcesGroup.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationHardwareResourceGroup;
-            this.lNumberOfProcessors.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationNumberOfProcessors;
-            this.lMemory.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationMemory;
-            this.lMB.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationMemoryMB;
+            this.lHardwareResourcesGroup.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationHardwareResourceGroup;
+            this.lNumberOfProcessors.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationNumberOfProcessors;
+            this.lMemory.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationMemory;
+            this.lMB.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationMemoryMB;
 
-            this.lAutomaticStartActionGroup.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationStartupActionGroup;
-            this.lStartAction.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationStartupAction;
-            this.lStartupDelay.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationStartupDelay;
-            this.lDelaySeconds.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationStartupDelaySeconds;
-            this.lAutomaticStopActionGroup.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationStopActionGroup;
-            this.lAutomaticStopAction.Text = AssemblyResources.Resource.ConvertWizardVMConfigurationStopAction;
+            this.lAutomaticStartActionGroup.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationStartupActionGroup;
+            this.lStartAction.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationStartupAction;
+            this.lStartupDelay.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationStartupDelay;
+            this.lDelaySeconds.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationStartupDelaySeconds;
+            this.lAutomaticStopActionGroup.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationStopActionGroup;
+            this.lAutomaticStopAction.Text = AssemblyResources.MultipleResource.ConvertWizardVMConfigurationStopAction;
 
             // Binding a data source fills Items, which the range checks in OnPageActivated rely
             // on.
@@ -179,7 +179,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             bool isValidDelay;
             if (!int.TryParse(this.txtStartupDelay.Text, out aStartupDelay) || aStartupDelay < 0)
             {
-                this.errorProvider.SetError(this.txtStartupDelay, AssemblyResources.Resource.InvalidNonNegativeInterger);
+                this.errorProvider.SetError(this.txtStartupDelay, AssemblyResources.MultipleResource.InvalidNonNegativeInterger);
                 isValidDelay = false;
             }
             else
