@@ -658,20 +658,16 @@ namespace LorreTro.Migration.ManagementModel
             }
         }
 
-        /// <summary>
-        /// This property is registered as "Location", but its accessors read and write
-        /// "SnapshotDataRoot". It therefore shares a value with SnapshotDataRoot.
-        /// </summary>
         [PropertyContainer.PropertyAttribute("Location")]
         public string Location
         {
             get
             {
-                return this.GetProperty<string>("SnapshotDataRoot");
+                return this.GetProperty<string>("Location");
             }
             set
             {
-                this.SetProperty("SnapshotDataRoot", value);
+                this.SetProperty("Location", value);
             }
         }
 
