@@ -18,6 +18,13 @@ namespace LorreTro.Stubs
 					Console.WriteLine(aws.Start());
 					server = aws;
 					break;
+				case "esx":
+					// esx <datastore folder> <port> [user password] (root and no password when left
+					// out): prints the value for ESX_SDK_URL.
+					var esx = new Esx.EsxStandIn(args[1], args.Length > 4 ? args[3] : "root", args.Length > 4 ? args[4] : "");
+					Console.WriteLine(esx.Start(int.Parse(args[2])));
+					server = esx;
+					break;
 				default:
 					Console.Error.WriteLine("usage: StandIns aws|esx ...");
 					return 1;

@@ -1,180 +1,90 @@
-// Stand-in for VMware's vSphere API client library (Vim25Api) and, at once, for the ESX host it talks
-// to. The host's datastore is a folder on this machine: ESX_STANDIN_DATASTORE, by default
-// <temp>/esx-standin/datastore1; its folder name is the datastore name. It is laid out as on ESX: one
-// folder per virtual machine holding <vm>.vmx, the disk descriptors with their extents and <vm>.vmsd
-// when the machine has snapshots. A machine runs while its <vm>.vmx.lck folder exists and is suspended
-// while <vm>.vmss exists. The host answers to this machine's names only; when ESX_STANDIN_USER or
-// ESX_STANDIN_PASSWORD is set, the login must match it.
+// Stand-in for VMware's vSphere API client library (Vim25Api): a session with the vSphere web
+// service of an ESX host, reduced to the calls VMwareProvider makes. Each call is a form post to
+// <service URL>/<call> answered with its result as XML; the session cookie of the login goes with
+// every later request, and datastore files come from GET /folder/<path>?dcPath=...&dsName=....
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Security.Authentication;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Xml.Serialization;
 
 namespace Vim25Api
 {
 	/// <summary>
-	/// A session with an ESX host.
+	/// A session with an ESX host. A call the host refuses throws InvalidCredentialException for a
+	/// refused login or session and InvalidOperationException with the host's message otherwise; a
+	/// host that can't be reached throws WebException.
 	/// </summary>
-	public sealed class VimService : IDisposable
+	public sealed class VimService
 	{
-		readonly string address;
-		readonly string root;
-		readonly string datastoreName;
-		bool loggedIn;
+		/// <summary>
+		/// The one datacenter of a standalone host.
+		/// </summary>
+		const string Datacenter = "ha-datacenter";
 
-		public VimService(string address)
+		readonly string url;
+		readonly CookieContainer cookies = new CookieContainer();
+
+		/// <param name="url">The service URL, e.g. "https://esx01/sdk".</param>
+		public VimService(string url)
 		{
-			this.address = address;
-			root = Environment.GetEnvironmentVariable("ESX_STANDIN_DATASTORE");
-			if (string.IsNullOrEmpty(root))
-				root = Path.Combine(Path.Combine(Path.GetTempPath(), "esx-standin"), "datastore1");
-			root = Path.GetFullPath(root).TrimEnd(Path.DirectorySeparatorChar);
-			datastoreName = Path.GetFileName(root);
+			this.url = url;
 		}
 
-		public string HostName
+		public void Login(string userName, string password)
 		{
-			get { return Environment.MachineName; }
+			Invoke("Login", "userName", userName, "password", password);
 		}
 
-		public int HostCpuCores
+		public void Logout()
 		{
-			get { return Environment.ProcessorCount; }
+			Invoke("Logout");
 		}
 
 		/// <summary>
-		/// Throws WebException for a host other than this machine and InvalidCredentialException for
-		/// a login the host refuses.
+		/// Every datacenter, folder, host and virtual machine the session sees.
 		/// </summary>
-		public void Login(string userName, string password)
+		public ManagedObjectInfo[] RetrieveInventory()
 		{
-			if (!string.Equals(address, Environment.MachineName, StringComparison.OrdinalIgnoreCase) &&
-				!string.Equals(address, "localhost", StringComparison.OrdinalIgnoreCase) && address != ".")
-				throw new WebException(string.Format("The remote name could not be resolved: '{0}'", address), WebExceptionStatus.NameResolutionFailure);
-
-			if (!Matches("ESX_STANDIN_USER", userName) || !Matches("ESX_STANDIN_PASSWORD", password))
-				throw new InvalidCredentialException("Cannot complete login due to an incorrect user name or password.");
-
-			loggedIn = true;
-		}
-
-		public VirtualMachineSummary[] GetVirtualMachines()
-		{
-			CheckSession();
-			if (!Directory.Exists(root))
-				return new VirtualMachineSummary[0];
-
-			return Directory.GetDirectories(root).SelectMany(folder => Directory.GetFiles(folder))
-				.Where(file => file.EndsWith(".vmx", StringComparison.OrdinalIgnoreCase))
-				.Select(file => Describe(file, ReadSettings(File.ReadAllLines(file)), new VirtualMachineSummary()))
-				.ToArray();
+			return Read<ManagedObjectInfo[]>(Invoke("RetrieveInventory"));
 		}
 
 		public VirtualMachineConfig GetVirtualMachineConfig(string vmId)
 		{
-			string vmx = FindVmx(vmId);
-			Dictionary<string, string> settings = ReadSettings(File.ReadAllLines(vmx));
-			VirtualMachineConfig vm = Describe(vmx, settings, new VirtualMachineConfig());
-			vm.MemoryMB = ParseInt(Get(settings, "memSize"));
-			vm.NumCpu = Math.Max(1, ParseInt(Get(settings, "numvcpus")));
-			vm.Firmware = Get(settings, "firmware") ?? "bios";
-
-			string folder = vmId.Substring(0, vmId.LastIndexOf('/') + 1);
-			var devices = new List<VirtualDeviceInfo>();
-			var nics = new SortedDictionary<int, VirtualNicInfo>();
-			foreach (KeyValuePair<string, string> setting in settings)
-			{
-				if (!string.Equals(setting.Value, "TRUE", StringComparison.OrdinalIgnoreCase))
-					continue;
-
-				Match device = Regex.Match(setting.Key, @"^(ide|scsi|sata|nvme)(\d+):(\d+)\.present$", RegexOptions.IgnoreCase);
-				if (device.Success)
-				{
-					string prefix = setting.Key.Substring(0, setting.Key.Length - ".present".Length);
-					string deviceType = Get(settings, prefix + ".deviceType") ?? string.Empty;
-					string fileName = Get(settings, prefix + ".fileName");
-					bool isCdrom = deviceType.IndexOf("cdrom", StringComparison.OrdinalIgnoreCase) >= 0;
-					if (!isCdrom && (fileName == null || !fileName.EndsWith(".vmdk", StringComparison.OrdinalIgnoreCase)))
-						continue;
-
-					var info = new VirtualDeviceInfo
-					{
-						ControllerType = device.Groups[1].Value.ToLowerInvariant(),
-						BusNumber = ParseInt(device.Groups[2].Value),
-						UnitNumber = ParseInt(device.Groups[3].Value),
-						IsCdrom = isCdrom
-					};
-					// A CD drive holds an image only when it is backed by a file; otherwise it is a
-					// device of the host.
-					if (!isCdrom || string.Equals(deviceType, "cdrom-image", StringComparison.OrdinalIgnoreCase))
-						info.FileName = ToDatastorePath(folder, fileName);
-					if (!isCdrom)
-						DescribeDisk(info);
-					devices.Add(info);
-					continue;
-				}
-
-				Match nic = Regex.Match(setting.Key, @"^ethernet(\d+)\.present$", RegexOptions.IgnoreCase);
-				if (nic.Success)
-				{
-					string prefix = setting.Key.Substring(0, setting.Key.Length - ".present".Length);
-					bool isStatic = string.Equals(Get(settings, prefix + ".addressType"), "static", StringComparison.OrdinalIgnoreCase);
-					int index = ParseInt(nic.Groups[1].Value);
-					nics.Add(index, new VirtualNicInfo
-					{
-						Label = "Network adapter " + (index + 1).ToString(CultureInfo.InvariantCulture),
-						MacAddress = Get(settings, prefix + (isStatic ? ".address" : ".generatedAddress")),
-						IsStaticMacAddress = isStatic,
-						NetworkName = Get(settings, prefix + ".networkName")
-					});
-				}
-			}
-
-			vm.Devices = devices.OrderBy(d => d.ControllerType).ThenBy(d => d.BusNumber).ThenBy(d => d.UnitNumber).ToArray();
-			vm.Nics = nics.Values.ToArray();
-			return vm;
-		}
-
-		public void PowerOffVM(string vmId)
-		{
-			string vmx = FindVmx(vmId);
-			switch (GetPowerState(vmx))
-			{
-				case VirtualMachinePowerState.poweredOn:
-					Directory.Delete(vmx + ".lck", true);
-					break;
-				case VirtualMachinePowerState.suspended:
-					// Powering off a suspended machine discards its saved state.
-					File.Delete(Path.ChangeExtension(vmx, ".vmss"));
-					break;
-				default:
-					throw new InvalidOperationException("The attempted operation cannot be performed in the current state (Powered off).");
-			}
-		}
-
-		public void PowerOnVM(string vmId)
-		{
-			string vmx = FindVmx(vmId);
-			if (GetPowerState(vmx) == VirtualMachinePowerState.poweredOn)
-				throw new InvalidOperationException("The attempted operation cannot be performed in the current state (Powered on).");
-
-			// A suspended machine resumes from its saved state, which is then gone.
-			File.Delete(Path.ChangeExtension(vmx, ".vmss"));
-			Directory.CreateDirectory(vmx + ".lck");
+			return Read<VirtualMachineConfig>(Invoke("GetVirtualMachineConfig", "vm", vmId));
 		}
 
 		/// <summary>
-		/// Copies a datastore file to a local file, reporting bytes copied and the file's size after
-		/// each chunk.
+		/// Powers the machine off; the task has completed when this returns.
+		/// </summary>
+		public void PowerOffVM_Task(string vmId)
+		{
+			Invoke("PowerOffVM_Task", "vm", vmId);
+		}
+
+		/// <summary>
+		/// Powers the machine on; the task has completed when this returns.
+		/// </summary>
+		public void PowerOnVM_Task(string vmId)
+		{
+			Invoke("PowerOnVM_Task", "vm", vmId);
+		}
+
+		/// <summary>
+		/// Downloads a datastore file ("[datastore1] web01/web01.vmdk") to a local file, reporting
+		/// bytes copied and the file's size after each chunk.
 		/// </summary>
 		public void DownloadFile(string datastorePath, string localPath, Action<long, long> progress)
 		{
-			CheckSession();
-			using (FileStream source = File.OpenRead(ToLocalPath(datastorePath)))
+			Match path = Regex.Match(datastorePath, @"^\[([^\]]+)\] (.+)$");
+			var request = (HttpWebRequest)WebRequest.Create(new Uri(new Uri(url), string.Format("/folder/{0}?dcPath={1}&dsName={2}",
+				string.Join("/", path.Groups[2].Value.Split('/').Select(Uri.EscapeDataString)), Datacenter, Uri.EscapeDataString(path.Groups[1].Value))));
+			request.CookieContainer = cookies;
+			using (WebResponse response = Send(request))
+			using (Stream source = response.GetResponseStream())
 			using (FileStream target = File.Create(localPath))
 			{
 				var buffer = new byte[1024 * 1024];
@@ -185,145 +95,60 @@ namespace Vim25Api
 					target.Write(buffer, 0, read);
 					copied += read;
 					if (progress != null)
-						progress(copied, source.Length);
+						progress(copied, response.ContentLength);
 				}
 			}
 		}
 
 		/// <summary>
-		/// Logs out.
+		/// Posts a call with its parameters (name, value, name, value...) and returns the answer.
 		/// </summary>
-		public void Dispose()
+		byte[] Invoke(string call, params string[] parameters)
 		{
-			loggedIn = false;
-		}
+			var request = (HttpWebRequest)WebRequest.Create(url + "/" + call);
+			request.Method = "POST";
+			request.ContentType = "application/x-www-form-urlencoded";
+			request.CookieContainer = cookies;
+			var form = new StringBuilder();
+			for (int i = 0; i < parameters.Length; i += 2)
+				form.AppendFormat("{0}{1}={2}", i == 0 ? "" : "&", parameters[i], Uri.EscapeDataString(parameters[i + 1]));
+			byte[] body = Encoding.UTF8.GetBytes(form.ToString());
+			using (Stream stream = request.GetRequestStream())
+				stream.Write(body, 0, body.Length);
 
-		static bool Matches(string variable, string value)
-		{
-			string expected = Environment.GetEnvironmentVariable(variable);
-			return string.IsNullOrEmpty(expected) || expected == value;
-		}
-
-		void CheckSession()
-		{
-			if (!loggedIn)
-				throw new InvalidOperationException("The session is not authenticated.");
-		}
-
-		string FindVmx(string vmId)
-		{
-			CheckSession();
-			string vmx = ToLocalPath(vmId);
-			if (!File.Exists(vmx))
-				throw new ArgumentException(string.Format("The object '{0}' has already been deleted or has not been completely created.", vmId), "vmId");
-			return vmx;
-		}
-
-		T Describe<T>(string vmx, Dictionary<string, string> settings, T vm) where T : VirtualMachineSummary
-		{
-			string folder = Path.GetFileName(Path.GetDirectoryName(vmx));
-			vm.Id = string.Format("[{0}] {1}/{2}", datastoreName, folder, Path.GetFileName(vmx));
-			vm.Name = Get(settings, "displayName") ?? Path.GetFileNameWithoutExtension(vmx);
-			vm.GuestId = Get(settings, "guestOS");
-			vm.PowerState = GetPowerState(vmx);
-			string vmsd = Path.ChangeExtension(vmx, ".vmsd");
-			vm.HasSnapshots = File.Exists(vmsd) && ParseInt(Get(ReadSettings(File.ReadAllLines(vmsd)), "snapshot.numSnapshots")) > 0;
-			return vm;
-		}
-
-		static VirtualMachinePowerState GetPowerState(string vmx)
-		{
-			if (Directory.Exists(vmx + ".lck"))
-				return VirtualMachinePowerState.poweredOn;
-			if (File.Exists(Path.ChangeExtension(vmx, ".vmss")))
-				return VirtualMachinePowerState.suspended;
-			return VirtualMachinePowerState.poweredOff;
-		}
-
-		/// <summary>
-		/// Reads a disk's descriptor, then those of its parents: the capacity and raw mapping come
-		/// from the disk's own descriptor, the files from the whole chain.
-		/// </summary>
-		void DescribeDisk(VirtualDeviceInfo disk)
-		{
-			var files = new List<string>();
-			for (string descriptor = disk.FileName; descriptor != null; )
+			using (WebResponse response = Send(request))
+			using (var answer = new MemoryStream())
 			{
-				bool isOwn = files.Count == 0;
-				files.Add(descriptor);
-				string folder = descriptor.Substring(0, descriptor.LastIndexOf('/') + 1);
-				string[] lines = File.ReadAllLines(ToLocalPath(descriptor));
-				foreach (string line in lines)
-				{
-					Match extent = Regex.Match(line, "^\\s*(?:RW|RDONLY|NOACCESS)\\s+(\\d+)\\s+\\w+(?:\\s+\"([^\"]+)\")?");
-					if (!extent.Success)
-						continue;
-					if (isOwn)
-						disk.CapacityInKB += long.Parse(extent.Groups[1].Value, CultureInfo.InvariantCulture) / 2;
-					if (extent.Groups[2].Success)
-						files.Add(folder + extent.Groups[2].Value);
-				}
-
-				Dictionary<string, string> settings = ReadSettings(lines);
-				if (isOwn)
-					disk.IsRawDeviceMapping = (Get(settings, "createType") ?? string.Empty).IndexOf("RawDeviceMap", StringComparison.OrdinalIgnoreCase) >= 0;
-				string parent = Get(settings, "parentFileNameHint");
-				descriptor = parent == null ? null : folder + parent;
+				response.GetResponseStream().CopyTo(answer);
+				return answer.ToArray();
 			}
-			disk.Files = files.ToArray();
 		}
 
-		/// <summary>
-		/// Turns a file name of a .vmx file, relative to the machine's folder ("web01.vmdk") or
-		/// absolute ("/vmfs/volumes/datastore1/iso/setup.iso"), into a datastore path.
-		/// </summary>
-		static string ToDatastorePath(string vmFolder, string fileName)
+		static WebResponse Send(HttpWebRequest request)
 		{
-			const string volumes = "/vmfs/volumes/";
-			if (!fileName.StartsWith(volumes, StringComparison.Ordinal))
-				return vmFolder + fileName;
-
-			string path = fileName.Substring(volumes.Length);
-			int separator = path.IndexOf('/');
-			return string.Format("[{0}] {1}", path.Substring(0, separator), path.Substring(separator + 1));
-		}
-
-		/// <summary>
-		/// Maps "[datastore1] web01/web01.vmdk" to the file in the datastore folder.
-		/// </summary>
-		string ToLocalPath(string datastorePath)
-		{
-			Match path = Regex.Match(datastorePath ?? string.Empty, @"^\[([^\]]+)\] (.+)$");
-			if (!path.Success || path.Groups[1].Value != datastoreName)
-				throw new FileNotFoundException(string.Format("File {0} was not found", datastorePath), datastorePath);
-			return Path.Combine(root, path.Groups[2].Value.Replace('/', Path.DirectorySeparatorChar));
-		}
-
-		/// <summary>
-		/// Reads the key = "value" lines of a .vmx, .vmsd or disk descriptor file; keys ignore case.
-		/// </summary>
-		static Dictionary<string, string> ReadSettings(string[] lines)
-		{
-			var settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-			foreach (string line in lines)
+			try
 			{
-				Match setting = Regex.Match(line, "^\\s*([^#=\\s]+)\\s*=\\s*\"(.*)\"\\s*$");
-				if (setting.Success)
-					settings[setting.Groups[1].Value] = setting.Groups[2].Value;
+				return request.GetResponse();
 			}
-			return settings;
+			catch (WebException error)
+			{
+				var response = error.Response as HttpWebResponse;
+				if (response == null)
+					throw;
+
+				string message;
+				using (response)
+				using (var reader = new StreamReader(response.GetResponseStream()))
+					message = reader.ReadToEnd();
+				if (response.StatusCode == HttpStatusCode.Unauthorized)
+					throw new InvalidCredentialException(message);
+				throw new InvalidOperationException(message, error);
+			}
 		}
 
-		static string Get(Dictionary<string, string> settings, string key)
+		static T Read<T>(byte[] xml)
 		{
-			string value;
-			return settings.TryGetValue(key, out value) ? value : null;
-		}
-
-		static int ParseInt(string value)
-		{
-			int result;
-			return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : 0;
+			return (T)new XmlSerializer(typeof(T)).Deserialize(new MemoryStream(xml));
 		}
 	}
 }

@@ -3,13 +3,14 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using LorreTro.Stubs.Esx;
 using Xunit;
 
 namespace LorreTro.Migration.Tests
 {
     /// <summary>
     /// Lays out virtual machines in the datastore of the ESX stand-in, a fresh folder of this test run
-    /// that ESX_STANDIN_DATASTORE points at. Test classes using it join <see cref="Collection"/>, which
+    /// that a stand-in started here serves, with ESX_SDK_URL pointing at it. Test classes using it join <see cref="Collection"/>, which
     /// runs its tests one at a time and apart from all others, since they share environment variables.
     /// </summary>
     [CollectionDefinition(Collection, DisableParallelization = true)]
@@ -22,15 +23,27 @@ namespace LorreTro.Migration.Tests
         public const int Cpus = 2;
         public const string MacAddress = "00:0c:29:5a:3c:01";
         public const string Network = "VM Network";
+        public const string User = "root";
+        public const string Password = "secret";
 
         public static readonly string Folder = CreateFolder();
+
+        /// <summary>
+        /// The address of the stand-in host.
+        /// </summary>
+        public static readonly string Host = EsxStandIn.Host;
 
         static string CreateFolder()
         {
             string folder = Path.Combine(Path.Combine(Path.GetTempPath(), "esx-tests-" + Guid.NewGuid().ToString("N")), Name);
             Directory.CreateDirectory(folder);
-            Environment.SetEnvironmentVariable("ESX_STANDIN_DATASTORE", folder);
-            AppDomain.CurrentDomain.DomainUnload += (sender, e) => Directory.Delete(Path.GetDirectoryName(folder), true);
+            var host = new EsxStandIn(folder, User, Password);
+            Environment.SetEnvironmentVariable("ESX_SDK_URL", host.Start(0));
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) =>
+            {
+                host.Dispose();
+                Directory.Delete(Path.GetDirectoryName(folder), true);
+            };
             return folder;
         }
 
@@ -39,7 +52,7 @@ namespace LorreTro.Migration.Tests
         /// </summary>
         public static ProviderSession OpenSession()
         {
-            return ConversionEngine.GetInstance().CreateSession(Platform.VMware, Environment.MachineName, "", "");
+            return ConversionEngine.GetInstance().CreateSession(Platform.VMware, Host, User, Password);
         }
 
         /// <summary>

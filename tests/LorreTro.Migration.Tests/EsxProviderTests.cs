@@ -61,18 +61,20 @@ namespace LorreTro.Migration.Tests
             }
         }
 
-        [Fact]
-        public void SetGuestStateShutdownPowersTheGuestOff()
+        [Theory]
+        [InlineData(true, GuestState.SHUTDOWN)]
+        [InlineData(false, GuestState.RUN)]
+        public void SetGuestStatePowersTheGuestOffOrOn(bool running, GuestState state)
         {
-            using (var vm = EsxDatastore.AddVm("power01", running: true))
+            using (var vm = EsxDatastore.AddVm("power01", running: running))
             using (var session = EsxDatastore.OpenSession())
             {
                 string id = EsxDatastore.FindVm(session, vm.Name).Id;
 
-                Assert.True(engine.SetGuestState(session, id, GuestState.SHUTDOWN));
+                Assert.True(engine.SetGuestState(session, id, state));
 
-                Assert.Equal(GuestState.SHUTDOWN, engine.GetGuestConfiguration(session, id).State);
-                Assert.False(Directory.Exists(Path.Combine(vm.Folder, "power01.vmx.lck")));
+                Assert.Equal(state, engine.GetGuestConfiguration(session, id).State);
+                Assert.Equal(running, !Directory.Exists(Path.Combine(vm.Folder, "power01.vmx.lck")));
             }
         }
 
@@ -175,27 +177,16 @@ namespace LorreTro.Migration.Tests
         }
 
         [Theory]
-        [InlineData("esx-elsewhere", "secret", typeof(WebException))]
-        [InlineData("", "wrong", typeof(InvalidCredentialException))]
-        [InlineData("", "secret", null)]
-        public void CreateSessionLogsInToThisMachineWithTheHostsCredentialsOnly(string address, string password, Type error)
+        [InlineData("esx-elsewhere", EsxDatastore.Password, typeof(WebException))]
+        [InlineData(null, "wrong", typeof(InvalidCredentialException))]
+        [InlineData(null, EsxDatastore.Password, null)]
+        public void CreateSessionLogsInWithTheHostsCredentialsOnly(string address, string password, Type error)
         {
-            if (address.Length == 0)
-                address = Environment.MachineName;
-            Environment.SetEnvironmentVariable("ESX_STANDIN_USER", "root");
-            Environment.SetEnvironmentVariable("ESX_STANDIN_PASSWORD", "secret");
-            try
-            {
-                if (error != null)
-                    Assert.Throws(error, () => engine.CreateSession(Platform.VMware, address, "root", password));
-                else
-                    engine.CreateSession(Platform.VMware, address, "root", password).Dispose();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("ESX_STANDIN_USER", null);
-                Environment.SetEnvironmentVariable("ESX_STANDIN_PASSWORD", null);
-            }
+            address = address ?? EsxDatastore.Host;
+            if (error != null)
+                Assert.Throws(error, () => engine.CreateSession(Platform.VMware, address, EsxDatastore.User, password));
+            else
+                engine.CreateSession(Platform.VMware, address, EsxDatastore.User, password).Dispose();
         }
     }
 }

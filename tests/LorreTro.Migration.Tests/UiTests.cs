@@ -88,7 +88,9 @@ namespace LorreTro.Migration.Tests
                     using (Form wizard = multiple ? (Form)new ESXToHyperVMultipleWizard(definition) : new ESXToHyperVSimpleWizard(definition))
                     {
                         wizard.Show();
-                        Find(definition.Steps[0], "txtAddress").Text = Environment.MachineName;
+                        Find(definition.Steps[0], "txtAddress").Text = EsxDatastore.Host;
+                        Find(definition.Steps[0], "txtUserName").Text = EsxDatastore.User;
+                        Find(definition.Steps[0], "txtPassword").Text = EsxDatastore.Password;
                         Click(wizard, "btnNext");
                         selectVms(definition, wizard);
                         Click(wizard, "btnNext");

@@ -17,6 +17,11 @@ namespace LorreTro.Migration.VMware
 	/// </summary>
 	public sealed class VMwareProvider : IPlatformProvider
 	{
+		/// <summary>
+		/// The setting that holds the format of the host's service URL, {0} being the address.
+		/// </summary>
+		const string ServiceUrlSetting = "ESX_SDK_URL";
+
 		VimService service;
 
 		#region IPlatformProvider Members
@@ -24,12 +29,14 @@ namespace LorreTro.Migration.VMware
 		/// <summary>
 		/// Logs in to the ESX host; throws when the host can't be reached or refuses the login.
 		/// </summary>
-		/// <param name="address">The host address.</param>
+		/// <param name="address">The host address; the service URL is made of it by the format in the
+		/// ESX_SDK_URL setting, by default "https://{0}/sdk".</param>
 		/// <param name="userName">The login.</param>
 		/// <param name="password">The password.</param>
 		public void Authenticate(string address, string userName, string password)
 		{
-			var session = new VimService(address);
+			string url = Environment.GetEnvironmentVariable(ServiceUrlSetting);
+			var session = new VimService(string.Format(string.IsNullOrEmpty(url) ? "https://{0}/sdk" : url, address));
 			session.Login(userName, password);
 			service = session;
 		}
@@ -43,24 +50,38 @@ namespace LorreTro.Migration.VMware
 		}
 
 		/// <summary>
-		/// Returns the standalone host as the one container, with the guests as its children.
+		/// Returns the inventory's top objects (a standalone host is the one container), each
+		/// holding what sits in it; guests are the children of their host.
 		/// </summary>
 		public ReadOnlyCollection<ManagedEntity> EnumManagementContainers()
 		{
 			ValidateState();
 
-			var host = new ManagedEntity("HostSystem", "ha-host", service.HostName);
-			foreach (VirtualMachineSummary vm in service.GetVirtualMachines())
+			ManagedObjectInfo[] inventory = service.RetrieveInventory();
+			Dictionary<string, ManagedEntity> entities = inventory.ToDictionary(item => item.Id, item => new ManagedEntity(item.Type, item.Id, item.Name));
+			var top = new List<ManagedEntity>();
+			foreach (ManagedObjectInfo item in inventory)
 			{
-				var guest = new ManagedEntity("VirtualMachine", vm.Id, vm.Name) { Parent = host };
-				if (!string.IsNullOrEmpty(vm.GuestId))
-					guest.Properties["OperatingSystem"] = vm.GuestId;
-				guest.Properties["State"] = VMPowerStatesConverter.ConvertTo(vm.PowerState);
-				guest.Properties["hasSnapshots"] = vm.HasSnapshots;
-				host.Children.Add(guest);
+				ManagedEntity entity = entities[item.Id], parent;
+				var vm = item as VirtualMachineSummary;
+				if (vm != null)
+				{
+					if (!string.IsNullOrEmpty(vm.GuestId))
+						entity.Properties["OperatingSystem"] = vm.GuestId;
+					entity.Properties["State"] = VMPowerStatesConverter.ConvertTo(vm.PowerState);
+					entity.Properties["hasSnapshots"] = vm.HasSnapshots;
+				}
+
+				if (item.Parent != null && entities.TryGetValue(item.Parent, out parent))
+				{
+					entity.Parent = parent;
+					parent.Children.Add(entity);
+				}
+				else
+					top.Add(entity);
 			}
 
-			return new ReadOnlyCollection<ManagedEntity>(new[] { host });
+			return new ReadOnlyCollection<ManagedEntity>(top);
 		}
 
 		/// <summary>
@@ -74,7 +95,7 @@ namespace LorreTro.Migration.VMware
 			if (string.IsNullOrEmpty(name))
 				ExceptionPolicy.RaiseException(new ArgumentException("Invalid name", "name"));
 
-			VirtualMachineSummary vm = service.GetVirtualMachines().FirstOrDefault(v => v.Name == name &&
+			VirtualMachineSummary vm = service.RetrieveInventory().OfType<VirtualMachineSummary>().FirstOrDefault(v => v.Name == name &&
 				(string.IsNullOrEmpty(path) || v.Id.StartsWith(path, StringComparison.OrdinalIgnoreCase)));
 			return vm == null ? null : vm.Id;
 		}
@@ -129,7 +150,7 @@ namespace LorreTro.Migration.VMware
 			config.State = vm.PowerState == VirtualMachinePowerState.poweredOn ? GuestState.RUN : GuestState.SHUTDOWN;
 			config.GuestOperatingSystem = vm.GuestId;
 			config.Memory = vm.MemoryMB;
-			config.CPU = new CPU(vm.NumCpu, service.HostCpuCores);
+			config.CPU = new CPU(vm.NumCpu, vm.HostCpuCores);
 			config.Generation = vm.Firmware == "efi" ? 2 : 1;
 			// With the host's automatic startup off, as it is by default, a guest neither starts
 			// with the host nor is shut down gracefully.
@@ -178,9 +199,9 @@ namespace LorreTro.Migration.VMware
 			{
 				VirtualMachinePowerState current = service.GetVirtualMachineConfig(id).PowerState;
 				if (state == GuestState.SHUTDOWN && current != VirtualMachinePowerState.poweredOff)
-					service.PowerOffVM(id);
+					service.PowerOffVM_Task(id);
 				else if (state == GuestState.RUN && current != VirtualMachinePowerState.poweredOn)
-					service.PowerOnVM(id);
+					service.PowerOnVM_Task(id);
 				return true;
 			}
 			catch (Exception error)
@@ -320,7 +341,7 @@ namespace LorreTro.Migration.VMware
 		{
 			if (service != null)
 			{
-				service.Dispose();
+				service.Logout();
 				service = null;
 			}
 		}
