@@ -34,7 +34,8 @@ namespace LorreTro.Migration.Azure
 		string location;
 
 		/// <summary>
-		/// Opens the subscription and the storage container the disks go to.
+		/// Keeps the subscription and the storage container the disks go to; nothing is reached
+		/// before Import, so a wrong key or token fails the import.
 		/// </summary>
 		/// <param name="address">The blob container URI, e.g. https://account.blob.core.windows.net/vhds,
 		/// or path-style http://host:port/account/vhds; the storage account is taken from it.</param>
@@ -58,14 +59,12 @@ namespace LorreTro.Migration.Azure
 			location = names[2];
 			container = new CloudBlobContainer(uri, new StorageCredentials(accountName, secrets[0]));
 			credential = new TokenCredentials(secrets[1]);
-
-			// Reaches the storage account: a wrong key or address throws here.
-			container.Exists();
 		}
 
 		/// <summary>
 		/// Uploads the hard disks (IDE then SCSI; the first is the OS disk) and creates the machine,
-		/// named after the guest, with a public IP, a virtual network and a network interface.
+		/// named after the guest, with a public IP, a virtual network, a network interface and an
+		/// availability set.
 		/// Only VHD files are taken; false when the worker cancels the upload.
 		/// </summary>
 		public bool Import(GuestConfiguration config, BackgroundWorker worker)
@@ -104,6 +103,7 @@ namespace LorreTro.Migration.Azure
 				VirtualMachineHelper.CreatePublicIPAddress(credential, resourceGroup, subscriptionId, location, config.Name + "-ip");
 				VirtualMachineHelper.CreateVirtualNetwork(credential, resourceGroup, subscriptionId, location, config.Name + "-vnet", SubnetName);
 				VirtualMachineHelper.CreateNetworkInterface(credential, resourceGroup, subscriptionId, location, SubnetName, config.Name + "-vnet", config.Name + "-nic");
+				VirtualMachineHelper.CreateAvailabilitySet(credential, resourceGroup, subscriptionId, location, config.Name + "-avset");
 				VirtualMachineHelper.CreateVirtualMachine(credential, resourceGroup, subscriptionId, location, accountName, config.Name,
 					VmSize, new List<string> { config.Name + "-nic" }, storageProfile);
 			}

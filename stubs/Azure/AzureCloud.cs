@@ -1,6 +1,5 @@
-// Stand-in for the Azure cloud behind the management SDK stand-ins and BlobStorageServer: resources
-// live as JSON files under Root, at the path of their resource id, and blobs as files under
-// Root/storage/<account>/<container>/<blob>.
+// Stand-in for Azure Resource Manager behind the management SDK stand-ins: resources live as JSON
+// files under Root, at the path of their resource id. Blob storage is Azurite, not this.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -54,14 +53,6 @@ namespace AzureStandIn
 			if (!File.Exists(file))
 				throw Error("ResourceNotFound", "The resource '{0}' was not found.", resourceId);
 			return JsonConvert.DeserializeObject<T>(File.ReadAllText(file));
-		}
-
-		/// <summary>
-		/// The file holding a blob, given its URI on the stand-in (path-style: /account/container/blob).
-		/// </summary>
-		public static string BlobFile(Uri blobUri)
-		{
-			return Path.Combine(Root, "storage", Uri.UnescapeDataString(blobUri.AbsolutePath.TrimStart('/')));
 		}
 
 		internal static T Write<T>(string resourceId, T resource)

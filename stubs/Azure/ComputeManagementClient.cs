@@ -2,8 +2,6 @@
 // the client, operations and models VirtualMachineHelper uses, kept in the stand-in cloud (AzureCloud).
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using AzureStandIn;
 using Microsoft.Azure.Management.Compute.Models;
 using Microsoft.Rest;
@@ -29,25 +27,16 @@ namespace Microsoft.Azure.Management.Compute
 		public ResourceOperations<VirtualMachine> VirtualMachines { get; private set; }
 
 		/// <summary>
-		/// Azure refuses a machine without an OS disk, or whose network interfaces or disk blobs
-		/// do not exist.
+		/// Azure refuses a machine without an OS disk, or whose network interfaces do not exist.
+		/// The disk blobs are in Azure storage (Azurite here), which this stand-in does not reach.
 		/// </summary>
 		static void CheckReferences(string subscriptionId, string resourceGroup, VirtualMachine vm)
 		{
-			var storage = vm.StorageProfile ?? new StorageProfile();
-			if (storage.OsDisk == null)
+			if (vm.StorageProfile == null || vm.StorageProfile.OsDisk == null)
 				throw AzureCloud.Error("InvalidParameter", "Required parameter 'osDisk' is missing (null).");
 
 			foreach (var nic in (vm.NetworkProfile == null ? null : vm.NetworkProfile.NetworkInterfaces) ?? new List<NetworkInterfaceReference>())
 				AzureCloud.Read<object>(nic.Id);
-
-			var vhds = new[] { storage.OsDisk.Vhd }.Concat((storage.DataDisks ?? new List<DataDisk>()).Select(d => d.Vhd));
-			foreach (var vhd in vhds)
-			{
-				Uri uri;
-				if (vhd == null || !Uri.TryCreate(vhd.Uri, UriKind.Absolute, out uri) || !File.Exists(AzureCloud.BlobFile(uri)))
-					throw AzureCloud.Error("InvalidParameter", "The blob '{0}' of a disk of '{1}' does not exist.", vhd == null ? null : vhd.Uri, vm.Name);
-			}
 		}
 	}
 }

@@ -8,42 +8,37 @@ using LorreTro.Migration.Azure;
 using LorreTro.Migration.ManagementModel;
 using Microsoft.Azure.Management.Compute.Models;
 using Microsoft.Rest.Azure;
-using Microsoft.WindowsAzure.Storage;
 using Xunit;
 
 namespace LorreTro.Migration.Tests
 {
 	/// <summary>
-	/// Each test gets its own stand-in storage account, container and subscription.
+	/// One Azurite for the class; each test gets its own container and subscription.
 	/// </summary>
-	public sealed class AzureTests : IDisposable
+	public sealed class AzureTests : IClassFixture<Azurite>, IDisposable
 	{
-		const string Key = "c3RhbmQtaW4gYWNjb3VudCBrZXk=";
-		readonly BlobStorageServer storage = BlobStorageServer.Start("standin", Key);
+		readonly Azurite storage;
 		readonly string container = "vhds" + Guid.NewGuid().ToString("N");
 		readonly string subscription = Guid.NewGuid().ToString();
 		readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
-		public AzureTests()
+		public AzureTests(Azurite storage)
 		{
+			this.storage = storage;
 			AzureCloud.AddSubscription(subscription, "token", "group");
 			Directory.CreateDirectory(folder);
 		}
 
 		public void Dispose()
 		{
-			storage.Stop();
 			Directory.Delete(folder, true);
 			Directory.Delete(Path.Combine(AzureCloud.Root, "subscriptions", subscription), true);
-			var blobs = AzureCloud.BlobFile(new Uri(storage.Endpoint + "/" + container));
-			if (Directory.Exists(blobs))
-				Directory.Delete(blobs, true);
 		}
 
-		AzureProvider Open(string key = Key, string token = "token")
+		AzureProvider Open(string token = "token")
 		{
 			var session = ConversionEngine.GetInstance().CreateSession(Platform.Azure,
-				storage.Endpoint + "/" + container, subscription + "/group/westeurope", key + ";" + token);
+				storage.Endpoint + "/" + container, subscription + "/group/westeurope", Azurite.Key + ";" + token);
 			return (AzureProvider)session.Provider;
 		}
 
@@ -73,23 +68,20 @@ namespace LorreTro.Migration.Tests
 			return AzureCloud.Read<VirtualMachine>(AzureCloud.ResourceId(subscription, "group", "Microsoft.Compute/virtualMachines", "web"));
 		}
 
-		[Theory]
-		[InlineData("Ubuntu Linux (64-bit)", OperatingSystemTypes.Linux)]
-		[InlineData("Microsoft Windows Server 2016 (64-bit)", OperatingSystemTypes.Windows)]
-		public void ImportUploadsTheDisksAndCreatesTheMachineOnThem(string os, OperatingSystemTypes osType)
+		[Fact]
+		public void ImportUploadsTheDisksAndCreatesALinuxMachineOnThem()
 		{
-			var config = Guest(os, "system.vhd", "data.vhd");
+			var config = Guest("Ubuntu Linux (64-bit)", "system.vhd", "data.vhd");
 
 			Assert.True(Open().Import(config, Worker()));
 
 			var vm = Machine();
 			var containerUri = storage.Endpoint + "/" + container;
 			Assert.Equal(containerUri + "/web-disk0.vhd", vm.StorageProfile.OsDisk.Vhd.Uri);
-			Assert.Equal(osType, vm.StorageProfile.OsDisk.OsType);
+			Assert.Equal(OperatingSystemTypes.Linux, vm.StorageProfile.OsDisk.OsType);
 			Assert.Equal(containerUri + "/web-disk1.vhd", vm.StorageProfile.DataDisks.Single().Vhd.Uri);
-			Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "system.vhd")), File.ReadAllBytes(AzureCloud.BlobFile(new Uri(vm.StorageProfile.OsDisk.Vhd.Uri))));
-			Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "data.vhd")), File.ReadAllBytes(AzureCloud.BlobFile(new Uri(vm.StorageProfile.DataDisks[0].Vhd.Uri))));
-			Assert.EndsWith("/networkInterfaces/web-nic", vm.NetworkProfile.NetworkInterfaces.Single().Id);
+			Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "system.vhd")), storage.Read(vm.StorageProfile.OsDisk.Vhd.Uri));
+			Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "data.vhd")), storage.Read(vm.StorageProfile.DataDisks[0].Vhd.Uri));
 		}
 
 		[Fact]
@@ -98,7 +90,7 @@ namespace LorreTro.Migration.Tests
 			var provider = Open();
 
 			Assert.Throws<NotSupportedException>(() => provider.Import(Guest("Linux", "system.vhd", "data.vhdx"), Worker()));
-			Assert.False(Directory.Exists(AzureCloud.BlobFile(new Uri(storage.Endpoint + "/" + container))));
+			Assert.False(storage.Container(container).Exists());
 		}
 
 		[Fact]
@@ -112,16 +104,9 @@ namespace LorreTro.Migration.Tests
 		}
 
 		[Fact]
-		public void AWrongStorageKeyIsRefusedWhenTheSessionOpens()
-		{
-			var e = Assert.Throws<StorageException>(() => Open(Convert.ToBase64String(new byte[16])));
-			Assert.Equal(403, e.RequestInformation.HttpStatusCode);
-		}
-
-		[Fact]
 		public void AWrongAccessTokenFailsTheImport()
 		{
-			var e = Assert.Throws<CloudException>(() => Open(token: "stale").Import(Guest("Linux", "system.vhd"), Worker()));
+			var e = Assert.Throws<CloudException>(() => Open("stale").Import(Guest("Linux", "system.vhd"), Worker()));
 			Assert.Equal("InvalidAuthenticationToken", e.Body.Code);
 		}
 

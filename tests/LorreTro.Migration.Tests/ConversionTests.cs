@@ -8,6 +8,7 @@ using LorreTro.Migration.Aws;
 using LorreTro.Migration.ManagementModel;
 using LorreTro.Stubs.Aws;
 using Microsoft.Azure.Management.Compute.Models;
+using Microsoft.Azure.Management.Network.Models;
 using Xunit;
 
 namespace LorreTro.Migration.Tests
@@ -111,13 +112,13 @@ namespace LorreTro.Migration.Tests
 		[InlineData(true)]
 		public void ConvertFromEsxOrHyperVToAzureCreatesTheMachine(bool fromHyperV)
 		{
-			const string key = "c3RhbmQtaW4gYWNjb3VudCBrZXk=";
 			string subscription = Guid.NewGuid().ToString();
+			Func<string, string, string> id = (type, name) => AzureCloud.ResourceId(subscription, "group", type, name);
 			using (var vm = EsxDatastore.AddVm(fromHyperV ? "azure02" : "azure01"))
-			using (var storage = BlobStorageServer.Start("standin", key))
+			using (var storage = new Azurite())
 			{
 				AzureCloud.AddSubscription(subscription, "token", "group");
-				var azure = engine.CreateSession(Platform.Azure, storage.Endpoint + "/vhds", subscription + "/group/westeurope", key + ";token");
+				var azure = engine.CreateSession(Platform.Azure, storage.Endpoint + "/vhds", subscription + "/group/westeurope", Azurite.Key + ";token");
 				var config = fromHyperV ? OnHyperV(vm) : engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
 
 				string errors;
@@ -125,10 +126,34 @@ namespace LorreTro.Migration.Tests
 					? engine.ConvertFromHyperVToAzure(config, hyperV, azure, temp, Worker(), out errors)
 					: engine.ConvertFromEsxToAzure(config, esx, azure, temp, Worker(), out errors), errors);
 
-				var machine = AzureCloud.Read<VirtualMachine>(AzureCloud.ResourceId(subscription, "group", "Microsoft.Compute/virtualMachines", vm.Name));
+				AzureCloud.Read<object>(id("Microsoft.Network/publicIPAddresses", vm.Name + "-ip"));
+				AzureCloud.Read<object>(id("Microsoft.Compute/availabilitySets", vm.Name + "-avset"));
+				var nic = AzureCloud.Read<NetworkInterface>(id("Microsoft.Network/networkInterfaces", vm.Name + "-nic"));
+				Assert.Equal(id("Microsoft.Network/virtualNetworks", vm.Name + "-vnet") + "/subnets/default", nic.IpConfigurations.Single().Subnet.Id);
+				var machine = AzureCloud.Read<VirtualMachine>(id("Microsoft.Compute/virtualMachines", vm.Name));
+				Assert.Equal(nic.Id, machine.NetworkProfile.NetworkInterfaces.Single().Id);
 				Assert.Equal(OperatingSystemTypes.Windows, machine.StorageProfile.OsDisk.OsType);
-				Assert.True(vm.Disk.SequenceEqual(ReadVhd(AzureCloud.BlobFile(new Uri(machine.StorageProfile.OsDisk.Vhd.Uri)))));
+				Assert.Equal(storage.Endpoint + "/vhds/" + vm.Name + "-disk0.vhd", machine.StorageProfile.OsDisk.Vhd.Uri);
+				var blob = Path.Combine(temp, "blob.vhd");
+				File.WriteAllBytes(blob, storage.Read(machine.StorageProfile.OsDisk.Vhd.Uri));
+				Assert.True(vm.Disk.SequenceEqual(ReadVhd(blob)));
 				azure.Dispose();
+			}
+		}
+
+		[Fact]
+		public void ConvertFromHyperVToAzureReportsAWrongStorageKey()
+		{
+			using (var storage = new Azurite())
+			{
+				var azure = engine.CreateSession(Platform.Azure, storage.Endpoint + "/vhds", "subscription/group/westeurope", System.Convert.ToBase64String(new byte[64]) + ";token");
+				var ide = new GuestIDEController();
+				ide.AddDisk(new GuestHardDiskDrive { Connection = Path.Combine(temp, "web.vhd") });
+				var config = new GuestConfiguration("id") { Name = "web", IDEControllers = new Controller[] { ide }, SCSIControllers = new Controller[0] };
+
+				string errors;
+				Assert.False(engine.ConvertFromHyperVToAzure(config, hyperV, azure, temp, Worker(), out errors));
+				Assert.StartsWith("The remote server returned an error: (403) Server failed to authenticate the request.", errors);
 			}
 		}
 
