@@ -158,11 +158,12 @@ namespace LorreTro.Migration
         }
 
         /// <summary>
-        /// Requires a non-null worker, unlike Cancel, which treats null as never cancelled.
+        /// Reports nothing without a worker, as Cancel treats null as never cancelled.
         /// </summary>
         private static void ReportProgress(int percent, string message, BackgroundWorker worker)
         {
-            worker.ReportProgress(percent, message);
+            if (worker != null)
+                worker.ReportProgress(percent, message);
         }
 
         private static bool Cancel(BackgroundWorker worker)
