@@ -13,7 +13,8 @@ namespace LorreTro.Stubs
 			switch (args.Length > 0 ? args[0] : "")
 			{
 				case "aws":
-					// aws <folder> <access key id> <secret key>: prints the URL it serves.
+					// aws <folder> <access key id> <secret key>: prints the URL it serves, the value
+					// for the AWS SDK's setting AWS_ENDPOINT_URL.
 					var aws = new Aws.AwsStandIn(args[1], args[2], args[3]);
 					Console.WriteLine(aws.Start());
 					server = aws;

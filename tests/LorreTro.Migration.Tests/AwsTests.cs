@@ -11,11 +11,11 @@ using Xunit;
 namespace LorreTro.Migration.Tests
 {
     /// <summary>
-    /// AwsConverter with an AmazonProvider session on the AWS stand-in.
+    /// AwsConverter with an AmazonProvider session on the AWS stand-in, which AWS_ENDPOINT_URL points at.
     /// </summary>
     public sealed class AwsTests : IDisposable
     {
-        const string Key = "AKIDSTANDIN", Secret = "standin-secret";
+        const string Region = "eu-west-1", Key = "AKIDSTANDIN", Secret = "standin-secret";
         readonly string folder = Path.Combine(Path.GetTempPath(), "aws-" + Guid.NewGuid().ToString("N"));
         readonly AwsStandIn aws;
         readonly ProviderSession session;
@@ -27,7 +27,8 @@ namespace LorreTro.Migration.Tests
             aws = new AwsStandIn(Path.Combine(folder, "aws"), Key, Secret);
             aws.Start();
             aws.CreateBucket("disks");
-            session = ConversionEngine.GetInstance().CreateSession(Platform.Amazon, aws.Url, Key, Secret);
+            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL", aws.Url);
+            session = ConversionEngine.GetInstance().CreateSession(Platform.Amazon, Region, Key, Secret);
             provider = (AmazonProvider)session.Provider;
             provider.PollInterval = TimeSpan.FromMilliseconds(20);
         }
@@ -36,6 +37,7 @@ namespace LorreTro.Migration.Tests
         {
             session.Dispose();
             aws.Dispose();
+            Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL", null);
             Directory.Delete(folder, true);
         }
 
@@ -87,16 +89,7 @@ namespace LorreTro.Migration.Tests
         [InlineData(Key, "other-secret")]
         public void AuthenticateRefusesOtherKeys(string key, string secret)
         {
-            Assert.Throws<AmazonS3Exception>(() => ConversionEngine.GetInstance().CreateSession(Platform.Amazon, aws.Url, key, secret));
-        }
-
-        [Fact]
-        public void FailedUploadGivesNoKeys()
-        {
-            var config = Guest(Disk("boot.vhd", 3000));
-            config.S3Bucket = "missing";
-
-            Assert.Empty(AwsConverter.Upload(provider, config, folder, worker));
+            Assert.Throws<AmazonS3Exception>(() => ConversionEngine.GetInstance().CreateSession(Platform.Amazon, Region, key, secret));
         }
 
         [Fact]

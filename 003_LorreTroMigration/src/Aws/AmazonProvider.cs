@@ -38,29 +38,17 @@ namespace LorreTro.Migration.Aws
 		internal TimeSpan PollInterval { get; set; }
 
 		/// <summary>
-		/// address is a region name ("eu-west-1") or an endpoint URL (http/https) serving both S3,
-		/// addressed path style, and EC2; userName and password are the access key id and secret key.
-		/// Throws when the endpoint refuses the keys.
+		/// address is the region name ("eu-west-1"); userName and password are the access key id and
+		/// secret key. The SDK's standard settings may point the clients elsewhere, e.g. the
+		/// environment variable AWS_ENDPOINT_URL (S3 is addressed path style when its host is an IP
+		/// address). Throws when the endpoint refuses the keys.
 		/// </summary>
 		public void Authenticate(string address, string userName, string password)
 		{
 			var credentials = new BasicAWSCredentials(userName, password);
-			var s3Config = new AmazonS3Config();
-			var ec2Config = new AmazonEC2Config();
-			if (address.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || address.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
-			{
-				s3Config.ServiceURL = address;
-				s3Config.ForcePathStyle = true;
-				ec2Config.ServiceURL = address;
-			}
-			else
-			{
-				s3Config.RegionEndpoint = RegionEndpoint.GetBySystemName(address);
-				ec2Config.RegionEndpoint = s3Config.RegionEndpoint;
-			}
-
-			s3 = new AmazonS3Client(credentials, s3Config);
-			ec2 = new AmazonEC2Client(credentials, ec2Config);
+			var region = RegionEndpoint.GetBySystemName(address);
+			s3 = new AmazonS3Client(credentials, region);
+			ec2 = new AmazonEC2Client(credentials, region);
 
 			// A signed call that needs nothing but valid keys.
 			s3.ListBuckets(new ListBucketsRequest());

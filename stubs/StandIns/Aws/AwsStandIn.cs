@@ -15,9 +15,9 @@ using System.Xml.Linq;
 namespace LorreTro.Stubs.Aws
 {
 	/// <summary>
-	/// Serves S3 (path style) and the EC2 query API on a free localhost port. Requests must be signed
-	/// (Signature V4) with the one key pair given at construction. Start returns the URL to pass
-	/// to AmazonProvider.Authenticate as the address; Stop (or Dispose) ends the server.
+	/// Serves S3 (path style) and the EC2 query API on a free loopback port. Requests must be signed
+	/// (Signature V4) with the one key pair given at construction. Start returns the URL for the
+	/// SDK's setting AWS_ENDPOINT_URL; Stop (or Dispose) ends the server.
 	/// </summary>
 	public sealed partial class AwsStandIn : IDisposable
 	{
@@ -42,12 +42,13 @@ namespace LorreTro.Stubs.Aws
 		}
 
 		/// <summary>
-		/// The endpoint URL, e.g. "http://localhost:41234/"; null until started.
+		/// The endpoint URL, e.g. "http://127.0.0.1:41234/" (an IP address, so that the SDK addresses
+		/// S3 path style); null until started.
 		/// </summary>
 		public string Url { get; private set; }
 
 		/// <summary>
-		/// Starts answering on a free localhost port and returns the endpoint URL.
+		/// Starts answering on a free loopback port and returns the endpoint URL.
 		/// </summary>
 		public string Start()
 		{
@@ -56,7 +57,7 @@ namespace LorreTro.Stubs.Aws
 			var port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
 
-			Url = string.Format("http://localhost:{0}/", port);
+			Url = string.Format("http://{0}:{1}/", IPAddress.Loopback, port);
 			listener = new HttpListener();
 			listener.Prefixes.Add(Url);
 			listener.Start();
