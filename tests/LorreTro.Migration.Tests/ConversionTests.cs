@@ -40,6 +40,7 @@ namespace LorreTro.Migration.Tests
 			esx.Dispose();
 			hyperV.Dispose();
 			Environment.SetEnvironmentVariable("HYPERV_STANDIN_ROOT", null);
+			Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL", null);
 			Directory.Delete(hyperVRoot, true);
 			Directory.Delete(temp, true);
 		}
@@ -82,11 +83,8 @@ namespace LorreTro.Migration.Tests
 		{
 			using (var vm = EsxDatastore.AddVm(fromHyperV ? "aws02" : "aws01"))
 			using (var aws = new AwsStandIn(Path.Combine(temp, "aws"), "AKID", "secret"))
+			using (var amazon = OnAws(aws))
 			{
-				aws.Start();
-				aws.CreateBucket("disks");
-				var amazon = engine.CreateSession(Platform.Amazon, aws.Url, "AKID", "secret");
-				((AmazonProvider)amazon.Provider).PollInterval = TimeSpan.FromMilliseconds(20);
 				var config = fromHyperV ? OnHyperV(vm) : engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
 				config.MakeSnapshot = true;
 				config.S3Bucket = "disks";
@@ -100,9 +98,26 @@ namespace LorreTro.Migration.Tests
 
 				var instance = aws.Instances.Values.Single();
 				Assert.Equal(new object[] { "t2.micro", "subnet-1" }, new object[] { instance.InstanceType, instance.SubnetId });
-				string disk = aws.Images[instance.ImageId].Disks.Single();
-				Assert.True(vm.Disk.SequenceEqual(ReadVhd(aws.GetObjectPath("disks", disk.Substring("disks/".Length)))));
-				amazon.Dispose();
+				// The stand-in's guest has its disk on SCSI 0:0; on Hyper-V it boots from IDE 0:0.
+				string key = vm.Name + (fromHyperV ? "_IDE_1_1" : "_SCSI_1_1");
+				Assert.Equal(new[] { "disks/" + key }, aws.Images[instance.ImageId].Disks);
+				Assert.True(vm.Disk.SequenceEqual(ReadVhd(aws.GetObjectPath("disks", key))));
+			}
+		}
+
+		[Fact]
+		public void ConvertFromEsxToAwsFailsWhenTheBucketIsMissing()
+		{
+			using (var vm = EsxDatastore.AddVm("aws03"))
+			using (var aws = new AwsStandIn(Path.Combine(temp, "aws"), "AKID", "secret"))
+			using (var amazon = OnAws(aws))
+			{
+				var config = engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
+				config.S3Bucket = "missing";
+
+				string errors;
+				Assert.False(engine.ConvertFromEsxToAws(config, esx, amazon, temp, Worker(), out errors));
+				Assert.Empty(aws.ImportTasks);
 			}
 		}
 
@@ -130,6 +145,19 @@ namespace LorreTro.Migration.Tests
 				Assert.True(vm.Disk.SequenceEqual(ReadVhd(AzureCloud.BlobFile(new Uri(machine.StorageProfile.OsDisk.Vhd.Uri)))));
 				azure.Dispose();
 			}
+		}
+
+		/// <summary>
+		/// Starts the AWS stand-in with a bucket "disks", points AWS_ENDPOINT_URL at it and opens a session.
+		/// </summary>
+		ProviderSession OnAws(AwsStandIn aws)
+		{
+			aws.Start();
+			aws.CreateBucket("disks");
+			Environment.SetEnvironmentVariable("AWS_ENDPOINT_URL", aws.Url);
+			var amazon = engine.CreateSession(Platform.Amazon, "eu-west-1", "AKID", "secret");
+			((AmazonProvider)amazon.Provider).PollInterval = TimeSpan.FromMilliseconds(20);
+			return amazon;
 		}
 
 		/// <summary>
