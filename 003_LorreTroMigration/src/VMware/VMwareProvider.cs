@@ -197,10 +197,10 @@ namespace LorreTro.Migration.VMware
 
 			try
 			{
-				VirtualMachinePowerState current = service.GetVirtualMachineConfig(id).PowerState;
-				if (state == GuestState.SHUTDOWN && current != VirtualMachinePowerState.poweredOff)
+				VMPowerStates current = VMPowerStatesConverter.ConvertTo(service.GetVirtualMachineConfig(id).PowerState);
+				if (state == GuestState.SHUTDOWN && current != VMPowerStates.PoweredOff)
 					service.PowerOffVM_Task(id);
-				else if (state == GuestState.RUN && current != VirtualMachinePowerState.poweredOn)
+				else if (state == GuestState.RUN && current != VMPowerStates.PoweredOn)
 					service.PowerOnVM_Task(id);
 				return true;
 			}
