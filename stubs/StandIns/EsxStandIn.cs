@@ -6,10 +6,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Authentication;
 using System.Text;
-using System.Threading;
 using System.Xml.Serialization;
 
 namespace LorreTro.Stubs.Esx
@@ -19,7 +17,7 @@ namespace LorreTro.Stubs.Esx
 	/// Start returns the service URL format for VMwareProvider's ESX_SDK_URL setting; Dispose ends
 	/// the server.
 	/// </summary>
-	public sealed partial class EsxStandIn : IDisposable
+	public sealed partial class EsxStandIn : HttpStandIn
 	{
 		/// <summary>
 		/// The host name clients connect to: the server answers on the loopback address only.
@@ -35,8 +33,6 @@ namespace LorreTro.Stubs.Esx
 		readonly string userName;
 		readonly string password;
 		readonly HashSet<string> sessions = new HashSet<string>();
-		HttpListener listener;
-		Thread server;
 
 		/// <summary>
 		/// datastore is the folder of the host's one datastore, named after it.
@@ -55,69 +51,24 @@ namespace LorreTro.Stubs.Esx
 		/// </summary>
 		public string Start(int port)
 		{
-			if (port == 0)
-			{
-				var probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-			}
-
-			listener = new HttpListener();
-			listener.Prefixes.Add(string.Format("http://{0}:{1}/", Host, port));
-			listener.Start();
-			server = new Thread(Serve) { IsBackground = true, Name = "ESX stand-in" };
-			server.Start();
+			port = Listen(Host, port);
 			return "http://{0}:" + port + "/sdk";
 		}
 
-		public void Dispose()
+		/// <summary>
+		/// A refused call answers with its message.
+		/// </summary>
+		protected override void Fail(HttpListenerContext context, Exception error)
 		{
-			if (listener == null)
-				return;
-			listener.Close();
-			server.Join();
-			listener = null;
+			context.Response.StatusCode = error is InvalidCredentialException ? 401 :
+				error is FileNotFoundException || error is DirectoryNotFoundException ? 404 : 500;
+			byte[] message = Encoding.UTF8.GetBytes(error.Message);
+			context.Response.OutputStream.Write(message, 0, message.Length);
 		}
 
-		void Serve()
+		protected override void Handle(HttpListenerContext context)
 		{
-			while (true)
-			{
-				HttpListenerContext context;
-				try
-				{
-					context = listener.GetContext();
-				}
-				catch (Exception)
-				{
-					// The listener was closed.
-					return;
-				}
-
-				try
-				{
-					Handle(context.Request, context.Response);
-				}
-				catch (Exception error)
-				{
-					// A refused call answers with its message; a client gone mid-download gets nothing.
-					try
-					{
-						context.Response.StatusCode = error is InvalidCredentialException ? 401 :
-							error is FileNotFoundException || error is DirectoryNotFoundException ? 404 : 500;
-						byte[] message = Encoding.UTF8.GetBytes(error.Message);
-						context.Response.OutputStream.Write(message, 0, message.Length);
-					}
-					catch (Exception)
-					{
-					}
-				}
-				finally
-				{
-					context.Response.Close();
-				}
-			}
+			Handle(context.Request, context.Response);
 		}
 
 		void Handle(HttpListenerRequest request, HttpListenerResponse response)

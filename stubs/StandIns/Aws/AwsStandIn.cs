@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -19,14 +18,12 @@ namespace LorreTro.Stubs.Aws
 	/// (Signature V4) with the one key pair given at construction. Start returns the URL for the
 	/// SDK's setting AWS_ENDPOINT_URL; Stop (or Dispose) ends the server.
 	/// </summary>
-	public sealed partial class AwsStandIn : IDisposable
+	public sealed partial class AwsStandIn : HttpStandIn
 	{
 		readonly string folder;
 		readonly string accessKeyId;
 		readonly string secretKey;
 		readonly object gate = new object();
-		HttpListener listener;
-		Thread server;
 		int nextId;
 
 		/// <summary>
@@ -52,32 +49,8 @@ namespace LorreTro.Stubs.Aws
 		/// </summary>
 		public string Start()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-
-			Url = string.Format("http://{0}:{1}/", IPAddress.Loopback, port);
-			listener = new HttpListener();
-			listener.Prefixes.Add(Url);
-			listener.Start();
-			server = new Thread(Serve) { IsBackground = true, Name = "AWS stand-in" };
-			server.Start();
+			Url = string.Format("http://{0}:{1}/", IPAddress.Loopback, Listen(IPAddress.Loopback.ToString(), 0));
 			return Url;
-		}
-
-		public void Stop()
-		{
-			if (listener == null)
-				return;
-			listener.Close();
-			server.Join();
-			listener = null;
-		}
-
-		public void Dispose()
-		{
-			Stop();
 		}
 
 		/// <summary>
@@ -88,37 +61,7 @@ namespace LorreTro.Stubs.Aws
 			Directory.CreateDirectory(Path.Combine(folder, "s3", name));
 		}
 
-		void Serve()
-		{
-			while (true)
-			{
-				HttpListenerContext context;
-				try
-				{
-					context = listener.GetContext();
-				}
-				catch (Exception)
-				{
-					// The listener was closed.
-					return;
-				}
-
-				try
-				{
-					Handle(context);
-				}
-				catch (Exception)
-				{
-					// The client went away mid-request (a cancelled upload); nothing to answer.
-				}
-				finally
-				{
-					context.Response.Close();
-				}
-			}
-		}
-
-		void Handle(HttpListenerContext context)
+		protected override void Handle(HttpListenerContext context)
 		{
 			var request = context.Request;
 			byte[] body;
