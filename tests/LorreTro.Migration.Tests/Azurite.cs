@@ -36,7 +36,7 @@ namespace LorreTro.Migration.Tests
 			probe.Stop();
 
 			var start = new ProcessStartInfo("azurite-blob", string.Format(
-				"--location {0} --blobHost {1} --blobPort {2} --skipApiVersionCheck --loose --silent", folder, host, port))
+				"--location {0} --blobHost {1} --blobPort {2} --skipApiVersionCheck --loose --silent --disableTelemetry", folder, host, port))
 			{ UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
 			try
 			{

@@ -39,11 +39,8 @@ namespace LorreTro.Migration.Tests
             Directory.CreateDirectory(folder);
             var host = new EsxStandIn(folder, User, Password);
             Environment.SetEnvironmentVariable("ESX_SDK_URL", host.Start(0));
-            AppDomain.CurrentDomain.DomainUnload += (sender, e) =>
-            {
-                host.Dispose();
-                Directory.Delete(Path.GetDirectoryName(folder), true);
-            };
+            // The tests run in the test host's own domain (xunit.runner.json): the server ends with the process.
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(Path.GetDirectoryName(folder), true);
             return folder;
         }
 

@@ -276,7 +276,6 @@ namespace LorreTro.Migration.Tests
                         while (File.Exists("/tmp/.X" + number + "-lock"))
                             number++;
                         Process xvfb = Process.Start(new ProcessStartInfo("Xvfb", ":" + number + " -nolisten tcp") { UseShellExecute = false });
-                        AppDomain.CurrentDomain.DomainUnload += (s, e) => xvfb.Kill();
                         AppDomain.CurrentDomain.ProcessExit += (s, e) => xvfb.Kill();
                         for (int i = 0; i < 100 && !File.Exists("/tmp/.X11-unix/X" + number); i++)
                             Thread.Sleep(50);
