@@ -79,43 +79,52 @@ namespace LorreTro.Migration.Tests
         private static void RunWizard(HyperVHostFolder host, bool multiple, Action<WizardDefinition, Form> selectVms, Action<WizardDefinition> onResources = null)
         {
             Environment.SetEnvironmentVariable("HYPERV_STANDIN_ROOT", host.Root);
-            RunOnUiThread(() =>
+            RunOnUiThread(() => ShowWizard(multiple, (definition, wizard) =>
             {
-                using (MigrationContext context = new MigrationContext())
+                Find(definition.Steps[0], "txtAddress").Text = EsxDatastore.Host;
+                Find(definition.Steps[0], "txtUserName").Text = EsxDatastore.User;
+                Find(definition.Steps[0], "txtPassword").Text = EsxDatastore.Password;
+                Click(wizard, "btnNext");
+                selectVms(definition, wizard);
+                Click(wizard, "btnNext");
+                Find(definition.Steps[3], "cbxHostAddress").Text = "localhost";
+                Click(definition.Steps[3], "butAssess");
+                ((ListView)Find(definition.Steps[3], "lvAvailalbleHosts")).Items[0].Selected = true;
+                Click(wizard, "btnNext");
+                foreach (ListViewItem network in ((ListView)Find(definition.Steps[4], "lvNetworks")).Items)
+                    network.Checked = true;
+                if (onResources != null)
+                    onResources(definition);
+                Click(wizard, "btnNext");
+                ((ListView)Find(definition.Steps[5], "lvAvailalbleTempDisks")).Items[0].Selected = true;
+                Click(wizard, "btnNext");
+                ((CheckBox)Find(definition.Steps[6], "cbxStartAfterDeploying")).Checked = !multiple;
+                using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 })
                 {
-                    WizardDefinition definition = WizardFactory.GetWizardDefinition(
-                        multiple ? WizardType.MigrateFromESXToHyperVMultiple : WizardType.MigrateFromESXToHyperVSimple, context);
-                    using (Form wizard = multiple ? (Form)new ESXToHyperVMultipleWizard(definition) : new ESXToHyperVSimpleWizard(definition))
-                    {
-                        wizard.Show();
-                        Find(definition.Steps[0], "txtAddress").Text = EsxDatastore.Host;
-                        Find(definition.Steps[0], "txtUserName").Text = EsxDatastore.User;
-                        Find(definition.Steps[0], "txtPassword").Text = EsxDatastore.Password;
-                        Click(wizard, "btnNext");
-                        selectVms(definition, wizard);
-                        Click(wizard, "btnNext");
-                        Find(definition.Steps[3], "cbxHostAddress").Text = "localhost";
-                        Click(definition.Steps[3], "butAssess");
-                        ((ListView)Find(definition.Steps[3], "lvAvailalbleHosts")).Items[0].Selected = true;
-                        Click(wizard, "btnNext");
-                        foreach (ListViewItem network in ((ListView)Find(definition.Steps[4], "lvNetworks")).Items)
-                            network.Checked = true;
-                        if (onResources != null)
-                            onResources(definition);
-                        Click(wizard, "btnNext");
-                        ((ListView)Find(definition.Steps[5], "lvAvailalbleTempDisks")).Items[0].Selected = true;
-                        Click(wizard, "btnNext");
-                        ((CheckBox)Find(definition.Steps[6], "cbxStartAfterDeploying")).Checked = !multiple;
-                        using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 })
-                        {
-                            answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
-                            answer.Start();
-                            Click(wizard, "btnFinish");
-                        }
-                        Assert.Equal(DialogResult.OK, wizard.DialogResult);
-                    }
+                    answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
+                    answer.Start();
+                    Click(wizard, "btnFinish");
                 }
-            });
+                Assert.Equal(DialogResult.OK, wizard.DialogResult);
+            }));
+        }
+
+        /// <summary>
+        /// Shows the wizard of the given kind on a new migration context, as the program starts it,
+        /// and hands it with its definition to body.
+        /// </summary>
+        private static void ShowWizard(bool multiple, Action<WizardDefinition, Form> body)
+        {
+            using (MigrationContext context = new MigrationContext())
+            {
+                WizardDefinition definition = WizardFactory.GetWizardDefinition(
+                    multiple ? WizardType.MigrateFromESXToHyperVMultiple : WizardType.MigrateFromESXToHyperVSimple, context);
+                using (Form wizard = multiple ? (Form)new ESXToHyperVMultipleWizard(definition) : new ESXToHyperVSimpleWizard(definition))
+                {
+                    wizard.Show();
+                    body(definition, wizard);
+                }
+            }
         }
 
         /// <summary>
@@ -133,29 +142,20 @@ namespace LorreTro.Migration.Tests
         [InlineData(true)]
         public void FirstPageAllowsNextOnlyWithAnAddress(bool multiple)
         {
-            RunOnUiThread(() =>
+            RunOnUiThread(() => ShowWizard(multiple, (definition, wizard) =>
             {
-                using (MigrationContext context = new MigrationContext())
-                {
-                    WizardDefinition definition = WizardFactory.GetWizardDefinition(
-                        multiple ? WizardType.MigrateFromESXToHyperVMultiple : WizardType.MigrateFromESXToHyperVSimple, context);
-                    using (Form wizard = multiple ? (Form)new ESXToHyperVMultipleWizard(definition) : new ESXToHyperVSimpleWizard(definition))
-                    {
-                        wizard.Show();
-                        Application.DoEvents();
-                        TextBox address = (TextBox)definition.Steps[0].Controls.Find("txtAddress", true)[0];
+                Application.DoEvents();
+                TextBox address = (TextBox)definition.Steps[0].Controls.Find("txtAddress", true)[0];
 
-                        Assert.Equal("Select Source", Find(wizard, "lHeader").Text);
-                        Assert.False(Find(wizard, "btnNext").Enabled);
-                        Assert.False(Find(wizard, "btnBack").Enabled);
-                        address.Text = "esx01";
-                        Assert.True(Find(wizard, "btnNext").Enabled);
-                        address.Text = "";
-                        Assert.False(Find(wizard, "btnNext").Enabled);
-                        Assert.False(Find(wizard, "btnFinish").Enabled);
-                    }
-                }
-            });
+                Assert.Equal("Select Source", Find(wizard, "lHeader").Text);
+                Assert.False(Find(wizard, "btnNext").Enabled);
+                Assert.False(Find(wizard, "btnBack").Enabled);
+                address.Text = "esx01";
+                Assert.True(Find(wizard, "btnNext").Enabled);
+                address.Text = "";
+                Assert.False(Find(wizard, "btnNext").Enabled);
+                Assert.False(Find(wizard, "btnFinish").Enabled);
+            }));
         }
 
         [Fact]
