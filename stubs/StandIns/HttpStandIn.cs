@@ -21,18 +21,25 @@ namespace LorreTro.Stubs
 		protected int Listen(string host, int port)
 		{
 			if (port == 0)
-			{
-				var probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-			}
+				port = FreePort();
 
 			listener = new HttpListener();
 			listener.Prefixes.Add(string.Format("http://{0}:{1}/", host, port));
 			listener.Start();
 			server = new Thread(Serve) { IsBackground = true, Name = GetType().Name };
 			server.Start();
+			return port;
+		}
+
+		/// <summary>
+		/// A loopback port that nothing listens on now.
+		/// </summary>
+		public static int FreePort()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
 			return port;
 		}
 

@@ -2,10 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using LorreTro.Stubs;
 using Microsoft.WindowsAzure.Storage.Auth;
 using Microsoft.WindowsAzure.Storage.Blob;
 
@@ -30,10 +30,7 @@ namespace LorreTro.Migration.Tests
 		public Azurite()
 		{
 			var host = Environment.GetEnvironmentVariable("AZURE_STANDIN_HOST") ?? "127.0.0.1";
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = HttpStandIn.FreePort();
 
 			var start = new ProcessStartInfo("azurite-blob", string.Format(
 				"--location {0} --blobHost {1} --blobPort {2} --skipApiVersionCheck --loose --silent --disableTelemetry", folder, host, port))
