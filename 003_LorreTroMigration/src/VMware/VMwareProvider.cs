@@ -295,8 +295,8 @@ namespace LorreTro.Migration.VMware
 		}
 
 		/// <summary>
-		/// Removes what stays behind on the ESX host: raw device mappings and CD images on its
-		/// datastores.
+		/// Drops from the configuration what stays behind on the ESX host: raw device mappings, and
+		/// the CD images on its datastores.
 		/// </summary>
 		public bool CleanupGuestConfiguration(GuestConfiguration config)
 		{
