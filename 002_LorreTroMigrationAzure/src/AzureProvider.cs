@@ -96,7 +96,9 @@ namespace LorreTro.Migration.Azure
 				blobs.Add(blob);
 			}
 
-			var platform = (config.GuestOperatingSystem ?? "").IndexOf("linux", StringComparison.OrdinalIgnoreCase) >= 0 ? "linux" : "windows";
+			// ESX's Windows guest ids all begin with "win"; a guest without one (Hyper-V) stays Windows.
+			var os = config.GuestOperatingSystem;
+			var platform = string.IsNullOrEmpty(os) || os.StartsWith("win", StringComparison.OrdinalIgnoreCase) ? "windows" : "linux";
 			try
 			{
 				var storageProfile = VirtualMachineHelper.CreateStorageProfile(blobs, container.Uri.AbsoluteUri, platform);

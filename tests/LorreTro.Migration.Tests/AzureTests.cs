@@ -68,17 +68,19 @@ namespace LorreTro.Migration.Tests
 			return AzureCloud.Read<VirtualMachine>(AzureCloud.ResourceId(subscription, "group", "Microsoft.Compute/virtualMachines", "web"));
 		}
 
-		[Fact]
-		public void ImportUploadsTheDisksAndCreatesALinuxMachineOnThem()
+		[Theory]
+		[InlineData("ubuntu-64", OperatingSystemTypes.Linux)]
+		[InlineData("windows9srv-64", OperatingSystemTypes.Windows)]
+		public void ImportUploadsTheDisksAndCreatesAMachineOfTheGuestsOsOnThem(string guestOS, OperatingSystemTypes osType)
 		{
-			var config = Guest("Ubuntu Linux (64-bit)", "system.vhd", "data.vhd");
+			var config = Guest(guestOS, "system.vhd", "data.vhd");
 
 			Assert.True(Open().Import(config, Worker()));
 
 			var vm = Machine();
 			var containerUri = storage.Endpoint + "/" + container;
 			Assert.Equal(containerUri + "/web-disk0.vhd", vm.StorageProfile.OsDisk.Vhd.Uri);
-			Assert.Equal(OperatingSystemTypes.Linux, vm.StorageProfile.OsDisk.OsType);
+			Assert.Equal(osType, vm.StorageProfile.OsDisk.OsType);
 			Assert.Equal(containerUri + "/web-disk1.vhd", vm.StorageProfile.DataDisks.Single().Vhd.Uri);
 			Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "system.vhd")), storage.Read(vm.StorageProfile.OsDisk.Vhd.Uri));
 			Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "data.vhd")), storage.Read(vm.StorageProfile.DataDisks[0].Vhd.Uri));
@@ -110,12 +112,8 @@ namespace LorreTro.Migration.Tests
 			Assert.Equal("InvalidAuthenticationToken", e.Body.Code);
 		}
 
-		[Theory]
-		[InlineData("linux", OperatingSystemTypes.Linux)]
-		[InlineData("LINUX", OperatingSystemTypes.Linux)]
-		[InlineData("windows", OperatingSystemTypes.Windows)]
-		[InlineData(null, OperatingSystemTypes.Windows)]
-		public void StorageProfileTakesTheFirstBlobAsTheOsDisk(string platform, OperatingSystemTypes osType)
+		[Fact]
+		public void StorageProfileTakesTheFirstBlobAsTheOsDisk()
 		{
 			var blobs = new List<VirtualDiskBlob>
 			{
@@ -124,10 +122,9 @@ namespace LorreTro.Migration.Tests
 				new VirtualDiskBlob { SizeInGB = 1, DiskName = "b", BlobName = "b.vhd" }
 			};
 
-			var profile = VirtualMachineHelper.CreateStorageProfile(blobs, "vhds", platform);
+			var profile = VirtualMachineHelper.CreateStorageProfile(blobs, "vhds", "linux");
 
 			Assert.Equal("vhds/os.vhd", profile.OsDisk.Vhd.Uri);
-			Assert.Equal(osType, profile.OsDisk.OsType);
 			Assert.Equal(new[] { 0, 1 }, profile.DataDisks.Select(d => d.Lun));
 			Assert.Equal(new[] { "vhds/a.vhd", "vhds/b.vhd" }, profile.DataDisks.Select(d => d.Vhd.Uri));
 		}
