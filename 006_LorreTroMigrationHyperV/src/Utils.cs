@@ -54,15 +54,17 @@ namespace LorreTro.Migration
         }
         
         /// <summary>
-        /// Creates the folder tempPath\name, the name escaped to be a valid folder name, and
-        /// returns it; an empty tempPath means the system temp folder. Null when it can't be
-        /// created.
+        /// Creates the folder tempPath\name, the name escaped to be a valid folder name, empty:
+        /// what an earlier run left there is removed first. An empty tempPath means the system
+        /// temp folder. Null when it can't be created.
         /// </summary>
         public static string CreateTemporaryPath(string tempPath, string name)
         {
             try
             {
                 string path = (string.IsNullOrEmpty(tempPath) ? Path.GetTempPath() : tempPath).TrimEnd('\\') + "\\" + Uri.EscapeDataString(name);
+                if (Directory.Exists(path))
+                    Directory.Delete(path, true);
                 Directory.CreateDirectory(path);
                 return path;
             }

@@ -5,6 +5,7 @@ using System.Linq;
 using AzureStandIn;
 using DiscUtils;
 using LorreTro.Migration.Aws;
+using LorreTro.Migration.HyperV.WmiTools;
 using LorreTro.Migration.ManagementModel;
 using LorreTro.Stubs.Aws;
 using Microsoft.Azure.Management.Compute.Models;
@@ -103,6 +104,27 @@ namespace LorreTro.Migration.Tests
 				string errors;
 				Assert.False(engine.ConvertFromEsxToAws(config, esx, amazon, temp, Worker(), out errors));
 				Assert.Empty(aws.ImportTasks);
+			}
+		}
+
+		[Fact]
+		public void ConvertFromHyperVToAwsTwiceStartsEachRunInAnEmptyFolder()
+		{
+			using (var vm = EsxDatastore.AddVm("aws04"))
+			using (var aws = new AwsStandIn(Path.Combine(temp, "aws"), "AKID", "secret"))
+			using (var amazon = OnAws(aws))
+			{
+				var config = OnHyperV(vm);
+				config.MakeSnapshot = true;
+				config.S3Bucket = "disks";
+
+				for (int run = 1; run <= 2; run++)
+				{
+					string errors;
+					Assert.True(engine.ConvertFromHyperVToAws(config, hyperV, amazon, temp, Worker(), out errors), "run " + run + ": " + errors);
+				}
+				Assert.Equal(2, aws.Instances.Count);
+				Assert.Null(WmiProvider.GetLastVirtualSystemSnapshot(Utility.GetTargetComputer(config.Id, hyperV.Provider.GetManagementScope())));
 			}
 		}
 
