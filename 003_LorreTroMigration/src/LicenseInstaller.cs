@@ -13,6 +13,7 @@ namespace LorreTro.Migration
     /// <summary>
     /// Installer step that asks for a product license and aborts the install without one.
     /// </summary>
+    [RunInstaller(true)]
     public class LicenseInstaller : Installer
     {
         public static int[] ProductCode = { 8001 };
