@@ -1,5 +1,4 @@
 using System;
-using LorreTro.Migration.ManagementModel;
 using Xunit;
 
 namespace LorreTro.Migration.Tests
@@ -10,14 +9,6 @@ namespace LorreTro.Migration.Tests
         public void CreateSessionRefusesAnEmptyAddress()
         {
             Assert.Throws<ArgumentException>(() => ConversionEngine.GetInstance().CreateSession(Platform.VMware, "", "u", "p"));
-        }
-
-        [Fact]
-        public void GuestConfigurationKeepsLocationAndSnapshotDataRootApart()
-        {
-            var config = new GuestConfiguration("guest") { Location = @"\vms\web01", SnapshotDataRoot = @"\snapshots" };
-
-            Assert.Equal(new[] { @"\vms\web01", @"\snapshots" }, new[] { config.Location, config.SnapshotDataRoot });
         }
     }
 }

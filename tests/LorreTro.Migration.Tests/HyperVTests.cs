@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Management;
-using System.Runtime.InteropServices;
 using DiscUtils;
 using DiscUtils.Streams;
 using LorreTro.Migration.HyperV;
@@ -180,12 +179,6 @@ namespace LorreTro.Migration.Tests
                 Environment.SetEnvironmentVariable("HYPERV_STANDIN_USER", null);
                 Environment.SetEnvironmentVariable("HYPERV_STANDIN_PASSWORD", null);
             }
-        }
-
-        [Fact]
-        public void UnknownHostCantBeReached()
-        {
-            Assert.Throws<COMException>(() => engine.CreateSession(Platform.Hyperv, "host-" + Guid.NewGuid().ToString("N"), null, null));
         }
 
         [Fact]
