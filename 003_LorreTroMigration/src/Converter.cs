@@ -168,8 +168,9 @@ namespace LorreTro.Migration
                     {
                         errors = "Failed to convert virtual hard disks.";
                         Tracer.TraceError("Converter.Convert: failed to obtain and convert virtual hard disks.");
-                        //recover target directory
-                        Directory.Delete(tempRemoteRoot, true);
+                        //recover target directory, when this run created it
+                        if (string.IsNullOrEmpty(virtualDiskLocation))
+                            Directory.Delete(tempRemoteRoot, true);
                         retrieveAndConvert = false;
                     }
                 }

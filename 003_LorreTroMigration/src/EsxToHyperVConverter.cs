@@ -164,9 +164,10 @@ namespace LorreTro.Migration
 					{
 						errors = "Failed to obtain and convert virtual hard disks.";
 						Tracer.TraceError(errors);
-						// Only the target folder is removed here; the temp folder is removed in
-						// the finally block on every path.
-						Directory.Delete(remoteSharePath, true);
+						// Only a target folder this run created is removed here; the temp folder
+						// is removed in the finally block on every path.
+						if( string.IsNullOrEmpty( virtualDiskLocation))
+							Directory.Delete(remoteSharePath, true);
 						isSuccess = false;
 					}
 				}

@@ -62,6 +62,24 @@ namespace LorreTro.Migration.Tests
 			}
 		}
 
+		[Fact]
+		public void ConvertFromEsxToHyperVThatFailsKeepsTheGivenDiskFolder()
+		{
+			using (var vm = EsxDatastore.AddVm("web03"))
+			{
+				var config = engine.GetGuestConfiguration(esx, EsxDatastore.FindVm(esx, vm.Name).Id);
+				File.Delete(Path.Combine(vm.Folder, vm.Name + "-flat.vmdk"));
+				string disks = Path.Combine(hyperVRoot, "disks");
+				Directory.CreateDirectory(disks);
+				File.WriteAllText(Path.Combine(disks, "other.vhd"), "kept");
+
+				string errors;
+				Assert.False(engine.ConvertFromEsxToHyperV(config, disks.Replace('/', '\\'), esx, hyperV, temp.Replace('/', '\\'), Worker(), false, false, out errors));
+				Assert.Equal("Failed to obtain and convert virtual hard disks.", errors);
+				Assert.True(File.Exists(Path.Combine(disks, "other.vhd")));
+			}
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
