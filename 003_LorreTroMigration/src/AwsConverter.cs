@@ -16,8 +16,8 @@ namespace LorreTro.Migration
     public static class AwsConverter
     {
         /// <summary>
-        /// Returns the S3 keys uploaded, in IDE then SCSI order; an empty list means the last
-        /// upload reported failure.
+        /// Returns the S3 keys uploaded, in IDE then SCSI order; an empty list means an upload
+        /// reported failure.
         /// </summary>
         public static List<string> Upload(AmazonProvider provider, GuestConfiguration config, string tempFolder, BackgroundWorker worker)
         {
@@ -27,9 +27,9 @@ namespace LorreTro.Migration
 
             var s3Keys = new List<string>();
 
-            // Holds only the result of the most recent upload, so an earlier failed disk is masked
-            // if a later one succeeds, and a guest with no VHD disks returns empty.
-            bool isSuccess = false;
+            // Turns false at the first failed upload, and no later disk is uploaded; a guest with
+            // no VHD disks returns empty.
+            bool isSuccess = true;
             try
             {
                 for (int controller = 0; controller < config.IDEControllers.Length; controller++)
@@ -56,7 +56,7 @@ namespace LorreTro.Migration
 
                             // The callbacks let the provider report percent and poll cancellation;
                             // the trailing 10 is passed through as given.
-                            isSuccess = provider.Upload(
+                            isSuccess = isSuccess && provider.Upload(
                                 config.S3Bucket
                                 , key
                                 , vhdPath
@@ -86,7 +86,7 @@ namespace LorreTro.Migration
                             message = String.Format("Uploading {0} SCSI controller {1} volume {2}...", config.Name, (controller + 1), (drive + 1));
                             Tracer.TraceVerbose(message);
 
-                            isSuccess = provider.Upload(
+                            isSuccess = isSuccess && provider.Upload(
                                 config.S3Bucket
                                 , key
                                 , vhdPath

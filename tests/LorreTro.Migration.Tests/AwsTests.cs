@@ -55,6 +55,14 @@ namespace LorreTro.Migration.Tests
         }
 
         [Fact]
+        public void UploadWhoseFirstDiskFailsReturnsNoKeys()
+        {
+            var config = Guest(Path.Combine(folder, "missing.vhd"), Disk("data.vhd", 100));
+
+            Assert.Empty(AwsConverter.Upload(provider, config, folder, worker));
+        }
+
+        [Fact]
         public void ImportReturnsTheImageMadeOfTheUploadedDisks()
         {
             var config = Guest(Disk("boot.vhd", 3000), Disk("data.vhd", 100));
