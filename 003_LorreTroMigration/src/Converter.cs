@@ -431,8 +431,8 @@ namespace LorreTro.Migration
         }
 
         /// <summary>
-        /// Takes the last path segment of the input and replaces its last extension. For example,
-        /// "C:\tmp\web\disk1.vmdk" becomes "disk1.vhd".
+        /// Takes the last path segment of the input and replaces its last extension with the target
+        /// format's. For example, "C:\tmp\web\disk1.vmdk" becomes "disk1.vhd".
         /// </summary>
         private static string GetRelativeOutputPath(string fileUrl, DiskFormat toFormat)
         {
@@ -448,7 +448,7 @@ namespace LorreTro.Migration
                 ExceptionPolicy.RaiseException(new ArgumentException("Invalid input file URL", "fileUrl"));
             }
 
-            string innerResult = fileUrl.Substring(0, i) + ".vhd";
+            string innerResult = fileUrl.Substring(0, i) + (toFormat == DiskFormat.VMDK ? ".vmdk" : ".vhd");
 
             i = innerResult.LastIndexOf('\\');
             // A backslash is required before the file name, so a bare file name is rejected.

@@ -48,6 +48,7 @@ namespace LorreTro.Migration
             {
                 errors = "Invalid target provider";
                 Tracer.TraceError(errors);
+                Directory.Delete(outputPath, true);
                 return false;
             }
 
@@ -78,14 +79,21 @@ namespace LorreTro.Migration
             // The folder is removed right after upload, whether or not the upload succeeded.
             Directory.Delete(outputPath, true);
 
-            // Upload and import failures return false with errors left empty.
             if (!s3Keys.Any())
+            {
+                errors = "Failed to upload virtual hard disks.";
+                Tracer.TraceError(errors);
                 return false;
+            }
 
             var imageId = AwsConverter.Import(awsProvider, _config, s3Keys, _worker);
 
             if (string.IsNullOrEmpty(imageId))
+            {
+                errors = "Failed to import virtual hard disks.";
+                Tracer.TraceError(errors);
                 return false;
+            }
 
             // The instance result is not checked, so success means only that an image was
             // imported.

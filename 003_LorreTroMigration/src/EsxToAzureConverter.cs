@@ -47,6 +47,7 @@ namespace LorreTro.Migration
             {
                 errors = "Invalid target provider";
                 Tracer.TraceError(errors);
+                Directory.Delete(outputPath, true);
                 return false;
             }
 

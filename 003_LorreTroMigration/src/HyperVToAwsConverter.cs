@@ -54,9 +54,7 @@ namespace LorreTro.Migration
             if (_config.MakeSnapshot)
             {
                 var snapshotPath = hypervProvider.ExportSnapshot(_config.Id, Path.Combine(temporaryPath, "Snapshot"), _worker);
-                var srcDisksPath = Path.Combine(snapshotPath, "Virtual Hard Disks");
-                // Path.Combine throws on a null snapshotPath before the empty check runs, so a
-                // null result surfaces as an exception, not as this error.
+                var srcDisksPath = string.IsNullOrEmpty(snapshotPath) ? null : Path.Combine(snapshotPath, "Virtual Hard Disks");
                 if (string.IsNullOrEmpty(snapshotPath) || !Directory.Exists( srcDisksPath))
                 {
                     errors = string.Format("Error while creating or exporting snapshot for {0}", _config.Name);
@@ -95,16 +93,17 @@ namespace LorreTro.Migration
             }
 
             var localPaths = AwsConverter.Upload(amazonProvider, _config, temporaryPath, _worker);
-            // An empty upload result, or an empty import task id below, ends the run with errors
-            // still empty.
+            // An empty upload result, or an empty import task id below, ends the run.
             if (!localPaths.Any())
             {
+                errors = "Failed to upload virtual hard disks.";
                 return false;
             }
 
             var importTaskId = AwsConverter.Import(amazonProvider, _config, localPaths, _worker);
             if (string.IsNullOrEmpty(importTaskId))
             {
+                errors = "Failed to import virtual hard disks.";
                 return false;
             }
 

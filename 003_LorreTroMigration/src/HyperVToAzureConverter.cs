@@ -54,7 +54,7 @@ namespace LorreTro.Migration
                 if (_config.MakeSnapshot)
                 {
                     var snapshotPath = hypervProvider.ExportSnapshot(_config.Id, Path.Combine(temporaryPath, "Snapshot"), _worker);
-                    var srcDisksPath = Path.Combine(snapshotPath, "Virtual Hard Disks");
+                    var srcDisksPath = string.IsNullOrEmpty(snapshotPath) ? null : Path.Combine(snapshotPath, "Virtual Hard Disks");
                     if (string.IsNullOrEmpty(snapshotPath) || !Directory.Exists(srcDisksPath))
                     {
                         errors = string.Format("Error while creating or exporting snapshot for {0}", _config.Name);

@@ -33,9 +33,17 @@ namespace LorreTro.Migration
 				ExceptionPolicy.RaiseException( new NotImplementedException(
 					string.Format("Provider for platform '{0}' is not supported.", platform)));
 
-			// Authentication happens before the session exists, so a failed login leaves no
-			// session to dispose.
-			provider.Authenticate(address, userName, password);
+			// Authentication happens before the session exists, so a failed login disposes the
+			// provider here.
+			try
+			{
+				provider.Authenticate(address, userName, password);
+			}
+			catch
+			{
+				provider.Dispose();
+				throw;
+			}
 			return new ProviderSession(address, provider);
 		}
 	}
