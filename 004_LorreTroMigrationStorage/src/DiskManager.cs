@@ -36,6 +36,11 @@ namespace LorreTro.Migration.Storage
         private string _password = "PASSWORD_PLACEHOLDER";
 
         /// <summary>
+        /// Set by the constructor that takes an account; null connects as the caller.
+        /// </summary>
+        private ConnectionOptions connectionOptions;
+
+        /// <summary>
         /// Lets DiscUtils open VHD and VMDK files.
         /// </summary>
         static DiskManager()
@@ -69,6 +74,7 @@ namespace LorreTro.Migration.Storage
         {
             _useName = userName;
             _password = password;
+            connectionOptions = CreateConnectionOptions();
         }
 
         /// <summary>
@@ -425,8 +431,8 @@ namespace LorreTro.Migration.Storage
                 int bDynamicDrvExpandable = int.Parse("0", CultureInfo.CurrentCulture);
                 int bSupportsPersistentReservations = int.Parse("0", CultureInfo.CurrentCulture);
                 // Hyper-V disk creation is served from the v2 virtualization namespace on the
-                // target server.
-                ManagementScope scope = new ManagementScope("\\\\" + serverName + "\\root\\virtualization\\v2");
+                // target server, under the account the manager was built with.
+                ManagementScope scope = new ManagementScope("\\\\" + serverName + "\\root\\virtualization\\v2", connectionOptions);
                 // Create a virtual hard disk object.
                 VirtualHardDiskSettingData newVhd = new VirtualHardDiskSettingData(
                     vhdType,
@@ -676,7 +682,7 @@ namespace LorreTro.Migration.Storage
                     // returned in the constructor.
                     var query = new RelatedObjectQuery(
                         string.Format("Win32_DiskDrive.DeviceID='{0}'",
-                        this.owner.diskPath),
+                        this.owner.diskPath.Replace(@"\", @"\\")),
                         "Win32_DiskPartition");
                     int idx = -1;
                     using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(this.scope, query))

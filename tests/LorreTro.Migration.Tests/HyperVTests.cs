@@ -56,6 +56,7 @@ namespace LorreTro.Migration.Tests
         {
             session.Dispose();
             Environment.SetEnvironmentVariable("HYPERV_STANDIN_ROOT", null);
+            Environment.SetEnvironmentVariable("HYPERV_STANDIN_USER", null);
         }
 
         [Fact]
@@ -181,17 +182,23 @@ namespace LorreTro.Migration.Tests
             }
         }
 
-        [Fact]
-        public void DiskManagerConvertsAFlatVmdkToAVhdOnTheHost()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void DiskManagerConvertsAFlatVmdkToAVhdOnTheHost(bool hostRequiresAnAccount)
         {
             var content = new byte[4 * 1024 * 1024];
             new Random(7).NextBytes(content);
             string folder = Directory.CreateDirectory(Path.Combine(host.Root, "esx")).FullName;
             File.WriteAllBytes(Path.Combine(folder, "source-flat.vmdk"), content);
             File.WriteAllText(Path.Combine(folder, "source.vmdk"), "# Disk DescriptorFile\nversion=1\ncreateType=\"vmfs\"\nRW 8192 VMFS \"source-flat.vmdk\"\n");
-            string target = Path.Combine(host.Root, "converted", "target.vhd");
+            string target = Path.Combine(host.Root, "converted", hostRequiresAnAccount + ".vhd");
 
-            Assert.True(new DiskManager(Environment.MachineName).Convert(DiskFormat.VMDKFlat, DiskFormat.Vhd, Path.Combine(folder, "source.vmdk"), target, null));
+            if (hostRequiresAnAccount)
+                Environment.SetEnvironmentVariable("HYPERV_STANDIN_USER", "admin");
+            var manager = hostRequiresAnAccount ? new DiskManager(Environment.MachineName, "admin", "") : new DiskManager(Environment.MachineName);
+
+            Assert.True(manager.Convert(DiskFormat.VMDKFlat, DiskFormat.Vhd, Path.Combine(folder, "source.vmdk"), target, null));
 
             using (var created = new DiscUtils.Vhd.Disk(target, FileAccess.Read))
             {
