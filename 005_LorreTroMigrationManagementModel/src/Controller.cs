@@ -68,7 +68,9 @@ namespace LorreTro.Migration.ManagementModel
 
             // Setting Owner marks the disk Modified, and the Added flag is set on top of that.
             disk.Owner = this;
-            this.disks.Add(disk);
+            // A removed disk that RemoveDisk kept in the list is not listed a second time.
+            if (!this.disks.Contains(disk))
+                this.disks.Add(disk);
             // Clearing Deleted first lets a disk that was removed and then re-added count as added
             // rather than deleted.
             disk.Status &= ~DeviceStatus.Deleted;

@@ -1,4 +1,5 @@
 using System;
+using LorreTro.Migration.ManagementModel;
 using Xunit;
 
 namespace LorreTro.Migration.Tests
@@ -9,6 +10,18 @@ namespace LorreTro.Migration.Tests
         public void CreateSessionRefusesAnEmptyAddress()
         {
             Assert.Throws<ArgumentException>(() => ConversionEngine.GetInstance().CreateSession(Platform.VMware, "", "u", "p"));
+        }
+
+        [Fact]
+        public void ADiskRemovedAndAddedAgainIsListedOnce()
+        {
+            var controller = new GuestSCSIController();
+            var disk = new GuestHardDiskDrive();
+            controller.AddDisk(disk);
+            controller.RemoveDisk(0);
+            controller.AddDisk(disk);
+
+            Assert.Equal(new DiskDrive[] { disk }, controller.Disks);
         }
     }
 }
