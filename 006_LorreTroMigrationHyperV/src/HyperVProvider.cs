@@ -42,6 +42,11 @@ namespace LorreTro.Migration.HyperV
 		/// <param name="password">The password.</param>
 		public void Authenticate(string address, string userName, string password)
 		{
+			// A manager from an earlier call is released, and the host configuration read through
+			// it dropped.
+			Dispose();
+			hostConfiguration = null;
+
 			// Impersonate reads the saved credentials, so they must stay in step with the manager
 			// built from them.
 			hyperVManager = new HyperVManager(address, userName, password);
@@ -58,7 +63,8 @@ namespace LorreTro.Migration.HyperV
 		/// <returns>The object that models the platform host (it represents hypervisor instance).</returns>
 		public ManagedEntity GetHostConfiguration()
 		{
-			// Built once per instance and reused; a later Authenticate does not rebuild it.
+			ValidateState();
+			// Built once per authenticated session and reused; a later Authenticate drops it.
 			if (hostConfiguration == null)
 			{
 				hostConfiguration = new ManagedEntity("hypervhost", hyperVManager.HostId.ToString(),
@@ -266,8 +272,8 @@ namespace LorreTro.Migration.HyperV
 			{
 				if (NativeMethods.DuplicateToken(LogonToken, 2, ref DuplicateToken) != 0)
 				{
-					WindowsIdentity windowsIdentity = new WindowsIdentity(DuplicateToken);
-					context.Wic = windowsIdentity.Impersonate();
+					using (WindowsIdentity windowsIdentity = new WindowsIdentity(DuplicateToken))
+						context.Wic = windowsIdentity.Impersonate();
 				}
 			}
 
