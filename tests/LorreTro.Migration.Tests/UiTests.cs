@@ -8,6 +8,7 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
+using LorreTro.Migration.EasyConvertor.AssemblyResources;
 using LorreTro.Migration.EasyConvertor.Dialogs;
 using LorreTro.Migration.EasyConvertor.Wizard;
 using LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple;
@@ -24,18 +25,47 @@ namespace LorreTro.Migration.Tests
         public void SimpleWizardConvertsTheChosenMachine()
         {
             using (HyperVHostFolder host = new HyperVHostFolder())
-            using (EsxTestVm vm = EsxDatastore.AddVm("wizard01", running: true))
+            using (EsxTestVm vm = EsxDatastore.AddVm("wizard01", diskMB: 20, running: true))
             {
+                EditVmx(vm, "numvcpus = \"2\"", "numvcpus = \"8\"");
+                string kept = null;
                 RunWizard(host, false, (definition, wizard) =>
                 {
                     ((ListView)Find(definition.Steps[1], "lvVMs")).Items.Cast<ListViewItem>().Single(item => item.Text == vm.Name).Selected = true;
                     Click(wizard, "btnNext");
+                    Assert.Equal(4, ((NumericUpDown)Find(definition.Steps[2], "nupProcessors")).Value);
                     ((NumericUpDown)Find(definition.Steps[2], "nupMemory")).Value = 2048;
+                }, onTempDisks: (definition, v2v) =>
+                {
+                    // The space needed is that of the 20 MB disk, in GB.
+                    Assert.Equal(string.Format(MultipleResource.ConvertWizardSelectTempDiskNeedFreeSpace, 0.02), Find(definition.Steps[5], "lNeededFreeSpace").Text);
+                    // A V2V folder already there keeps its files when the question is not answered Yes.
+                    Directory.CreateDirectory(v2v);
+                    File.WriteAllText(kept = Path.Combine(v2v, "kept-" + Guid.NewGuid().ToString("N")), "kept");
                 });
 
                 GuestConfiguration converted = OnHyperV(vm.Name);
                 Assert.Equal(new object[] { 2048L, GuestState.RUN }, new object[] { converted.Memory, converted.State });
                 Assert.False(Directory.Exists(Path.Combine(vm.Folder, vm.Name + ".vmx.lck")));
+                Assert.True(File.Exists(kept));
+                File.Delete(kept);
+            }
+        }
+
+        [Fact]
+        public void SimpleWizardConvertsAMachineWithoutDisks()
+        {
+            using (HyperVHostFolder host = new HyperVHostFolder())
+            using (EsxTestVm vm = EsxDatastore.AddVm("wizard02"))
+            {
+                EditVmx(vm, "scsi0:0.present = \"TRUE\"", "scsi0:0.present = \"FALSE\"");
+                RunWizard(host, false, (definition, wizard) =>
+                {
+                    ((ListView)Find(definition.Steps[1], "lvVMs")).Items.Cast<ListViewItem>().Single(item => item.Text == vm.Name).Selected = true;
+                    Click(wizard, "btnNext");
+                });
+
+                Assert.Empty(OnHyperV(vm.Name).SCSIControllers.SelectMany(c => c.Disks));
             }
         }
 
@@ -46,12 +76,28 @@ namespace LorreTro.Migration.Tests
             using (EsxTestVm first = EsxDatastore.AddVm("batch01"))
             using (EsxTestVm second = EsxDatastore.AddVm("batch02"))
             {
+                EditVmx(second, "numvcpus = \"2\"", "numvcpus = \"8\"");
                 string disks = host.Root.Replace('/', '\\') + @"\Disks of batch01";
                 RunWizard(host, true, (definition, wizard) =>
                 {
                     foreach (ListViewItem item in ((ListView)Find(definition.Steps[1], "lvVMs")).Items)
                         item.Checked = item.Text == first.Name || item.Text == second.Name;
                     Click(wizard, "btnNext");
+                    ((ComboBox)Find(definition.Steps[2], "cbxSelectForReview")).SelectedIndex = 1;
+                    Assert.Equal(4, ((NumericUpDown)Find(definition.Steps[2], "nupProcessors")).Value);
+                }, (definition, v2v) =>
+                {
+                    // Each 4 MB disk needs about 0 GB.
+                    Assert.Equal(string.Format(MultipleResource.ConvertWizardSelectTempDiskNeedFreeSpace, 0), Find(definition.Steps[5], "lNeededFreeSpace").Text);
+                    // A file where the V2V folder goes is reported, not thrown; the volume is then
+                    // chosen again once the file is gone.
+                    if (Directory.Exists(v2v))
+                        Directory.Delete(v2v, true);
+                    File.WriteAllText(v2v, "");
+                    ListViewItem volume = ((ListView)Find(definition.Steps[5], "lvAvailalbleTempDisks")).Items[0];
+                    volume.Selected = true;
+                    File.Delete(v2v);
+                    volume.Selected = false;
                 }, definition =>
                 {
                     // A disk path chosen for one machine must survive looking at the other, which
@@ -74,9 +120,10 @@ namespace LorreTro.Migration.Tests
         /// Runs a wizard against the ESX stand-in and the Hyper-V stand-in in host (which stays
         /// set for the test): this machine as source, selectVms on the machine page (it leaves
         /// the page), the defaults elsewhere, onResources on the host resources page, every
-        /// network and the first temporary volume; Finish answers the closing message box.
+        /// network, onTempDisks (given the first volume's V2V folder) and that volume; message
+        /// boxes from the temporary volume page on are closed unanswered.
         /// </summary>
-        private static void RunWizard(HyperVHostFolder host, bool multiple, Action<WizardDefinition, Form> selectVms, Action<WizardDefinition> onResources = null)
+        private static void RunWizard(HyperVHostFolder host, bool multiple, Action<WizardDefinition, Form> selectVms, Action<WizardDefinition, string> onTempDisks = null, Action<WizardDefinition> onResources = null)
         {
             Environment.SetEnvironmentVariable("HYPERV_STANDIN_ROOT", host.Root);
             RunOnUiThread(() => ShowWizard(multiple, (definition, wizard) =>
@@ -96,13 +143,16 @@ namespace LorreTro.Migration.Tests
                 if (onResources != null)
                     onResources(definition);
                 Click(wizard, "btnNext");
-                ((ListView)Find(definition.Steps[5], "lvAvailalbleTempDisks")).Items[0].Selected = true;
-                Click(wizard, "btnNext");
-                ((CheckBox)Find(definition.Steps[6], "cbxStartAfterDeploying")).Checked = !multiple;
                 using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 100 })
                 {
                     answer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => f.Close());
                     answer.Start();
+                    ListView volumes = (ListView)Find(definition.Steps[5], "lvAvailalbleTempDisks");
+                    if (onTempDisks != null)
+                        onTempDisks(definition, ((string)volumes.Items[0].Tag + @"\V2V").Replace('\\', '/'));
+                    volumes.Items[0].Selected = true;
+                    Click(wizard, "btnNext");
+                    ((CheckBox)Find(definition.Steps[6], "cbxStartAfterDeploying")).Checked = !multiple;
                     Click(wizard, "btnFinish");
                 }
                 Assert.Equal(DialogResult.OK, wizard.DialogResult);
@@ -244,6 +294,12 @@ namespace LorreTro.Migration.Tests
                 calls.Add(Name + "-" + isCancelable);
                 e.Cancel = Refusals-- > 0;
             }
+        }
+
+        private static void EditVmx(EsxTestVm vm, string setting, string replacement)
+        {
+            string vmx = Path.Combine(vm.Folder, vm.Name + ".vmx");
+            File.WriteAllText(vmx, File.ReadAllText(vmx).Replace(setting, replacement));
         }
 
         private static Control Find(Control parent, string name)

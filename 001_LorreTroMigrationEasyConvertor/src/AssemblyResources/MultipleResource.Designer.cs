@@ -421,6 +421,15 @@ namespace LorreTro.Migration.EasyConvertor.AssemblyResources {
         /// <summary>
         ///   Looks up a localized string.
         /// </summary>
+        internal static string ConvertWizardSelectTempDiskDeleteFolder {
+            get {
+                return ResourceManager.GetString("ConvertWizardSelectTempDiskDeleteFolder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string.
+        /// </summary>
         internal static string ConvertWizardSelectTempDiskNeedFreeSpace {
             get {
                 return ResourceManager.GetString("ConvertWizardSelectTempDiskNeedFreeSpace", resourceCulture);

@@ -117,7 +117,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 
 			// minNeedSpace is in KB, so *1024 gives bytes and the three divisions give GB. For
 			// example, 10,485,760 KB shows as 10.
-			lNeededFreeSpace.Text = String.Format(CultureInfo.CurrentCulture, MultipleResource.ConvertWizardSelectTempDiskNeedFreeSpace, Math.Round(minNeedSpace*1024.0/1024/1024, 2));
+			lNeededFreeSpace.Text = String.Format(CultureInfo.CurrentCulture, MultipleResource.ConvertWizardSelectTempDiskNeedFreeSpace, Math.Round(minNeedSpace*1024.0/1024/1024/1024, 2));
 			Wizard.SetCanContinue(false, false);
 
 			lvAvailalbleTempDisks.Items.Clear();
@@ -172,8 +172,9 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 		private void GetAvailableDisks(ulong minNeedSpace) {
 			// DriveType 3 means local fixed disks and 4 means network drives; removable and
 			// optical drives are left out.
-			ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_LogicalDisk WHERE DriveType='3' OR DriveType='4'");
-			foreach (ManagementObject moLogicalDisk in searcher.Get()) {
+			using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_LogicalDisk WHERE DriveType='3' OR DriveType='4'"))
+			using (ManagementObjectCollection logicalDisks = searcher.Get())
+			foreach (ManagementObject moLogicalDisk in logicalDisks) {
 				int rating = GetDiskRating(moLogicalDisk, minNeedSpace);
 				ListView.ListViewItemCollection items = lvAvailalbleTempDisks.Items;
 				ListViewItem lvItem = new ListViewItem(
@@ -188,6 +189,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 				// uses to build the folder path.
 				lvItem.Tag = moLogicalDisk["Name"].ToString();
 				items.Add(lvItem);
+				moLogicalDisk.Dispose();
 			}
 			tempDiskHeader.AdjustColumnWidths();
 		}
@@ -213,6 +215,9 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 				// free space than needed it is 0, which the multiplication keeps. When nothing is
 				// needed the rating is 5.
 				rating *= minNeedSpace > 0 ? freeSpace/minNeedSpace : 5;
+			}
+			else {
+				rating = 0;
 			}
 
 			// Caps the rating at 5, the last index of the six rating images added in the
@@ -251,13 +256,18 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 
 				string path = tbSelectedPath.Text;
 				var di = new DirectoryInfo(path);
-				if (di.Exists) {
-					// Selecting a volume deletes any existing V2V folder on it, with all its
-					// contents, before recreating it empty.
-					di.Delete(true);
-				}
+				try {
+					// An existing V2V folder on the volume is emptied only if the user agrees.
+					if (di.Exists && ShowMessage(String.Format(CultureInfo.CurrentCulture, MultipleResource.ConvertWizardSelectTempDiskDeleteFolder, path),
+						MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes) {
+						di.Delete(true);
+					}
 
-				di.Create();
+					di.Create();
+				}
+				catch (Exception error) when (error is IOException || error is UnauthorizedAccessException) {
+					ShowMessage(error.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 			}
 
 			// Continuing is enabled only while a volume is selected; choosing a folder alone does

@@ -163,7 +163,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
                 Wizard.Cursor = oldCursor;
             }
 
-            Wizard.SetCanContinue(true, false);
+            UpdateCanContinue();
         }
 
         /// <summary>
@@ -260,10 +260,10 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 
             txtStartupDelay.Text = configuration.StartupDelay.ToString();
             // NumericUpDown.Value throws ArgumentOutOfRangeException outside its Minimum..Maximum
-            // range, here 1..32768 MB for memory and 1..4 for processors, so a source VM outside
-            // those limits makes this line throw.
-            nupMemory.Value = configuration.Memory;
-            nupProcessors.Value = configuration.CPU.LogicalProcessors;
+            // range, here 1..32768 MB for memory and 1..4 for processors, so a source VM's values
+            // are brought into that range.
+            nupMemory.Value = Math.Min(Math.Max(configuration.Memory, nupMemory.Minimum), nupMemory.Maximum);
+            nupProcessors.Value = Math.Min(Math.Max(configuration.CPU.LogicalProcessors, nupProcessors.Minimum), nupProcessors.Maximum);
 
             // Out-of-range action values leave the combo on its current selection rather than
             // throwing.

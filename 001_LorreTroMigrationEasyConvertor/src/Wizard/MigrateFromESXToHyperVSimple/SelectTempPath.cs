@@ -120,7 +120,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             // KB times 1024 gives bytes, then three divisions by 1024 give GB; for example
             // 20971520 KB is shown as 20 GB.
             lNeededFreeSpace.Text = string.Format(System.Globalization.CultureInfo.CurrentCulture,
-                MultipleResource.ConvertWizardSelectTempDiskNeedFreeSpace, Math.Round(needFreeSpaceInKB * 1024.0 / 1024 / 1024, 2));
+                MultipleResource.ConvertWizardSelectTempDiskNeedFreeSpace, Math.Round(needFreeSpaceInKB * 1024.0 / 1024 / 1024 / 1024, 2));
             // Continue stays disabled until a disk is selected again, because the list is rebuilt
             // from scratch.
             this.Wizard.SetCanContinue(false, false);
@@ -182,9 +182,10 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         /// </summary>
         private void GetAvailableDisks(ulong needFreeSpace)
         {
-            ManagementObjectSearcher mosLogicalDisks = new ManagementObjectSearcher(
-                                                           "SELECT * FROM Win32_LogicalDisk WHERE DriveType='3' OR DriveType='4'");
-            foreach (ManagementObject moLogicalDisk in mosLogicalDisks.Get())
+            using (ManagementObjectSearcher mosLogicalDisks = new ManagementObjectSearcher(
+                                                           "SELECT * FROM Win32_LogicalDisk WHERE DriveType='3' OR DriveType='4'"))
+            using (ManagementObjectCollection logicalDisks = mosLogicalDisks.Get())
+            foreach (ManagementObject moLogicalDisk in logicalDisks)
             {
                 int diskRating = GetDiskRating(moLogicalDisk, needFreeSpace);
 				ListViewItem listItem = new ListViewItem(new ListViewItem.ListViewSubItem[] {
@@ -201,6 +202,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 	            // temporary folder.
 	            listItem.Tag = moLogicalDisk["Name"].ToString();
 				lvAvailalbleTempDisks.Items.Add(listItem);
+				moLogicalDisk.Dispose();
 			}
 
             tempDiskHeader.AdjustColumnWidths();
@@ -228,7 +230,11 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         		// The rating is how many times the needed space fits in free space, capped at 5;
         		// for example 50 GB free with 20 GB needed gives 2, and less free space than
         		// needed gives 0.
-        		rating *= (freeSpace/needFreeSpace);
+        		rating *= needFreeSpace > 0 ? freeSpace/needFreeSpace : 5;
+			}
+			else
+			{
+				rating = 0;
 			}
 
         	if (rating > 5)
@@ -263,12 +269,20 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 tbSelectedPath.Text = (string)lvAvailalbleTempDisks.SelectedItems[0].Tag + "\\V2V";
 				string tbSelectedPathText = tbSelectedPath.Text;
 				DirectoryInfo dirInfo = new DirectoryInfo(tbSelectedPathText);
-				// An existing V2V folder is deleted with all its contents and then created empty.
-				if (dirInfo.Exists)
+				try
 				{
-					dirInfo.Delete(true);
+					// An existing V2V folder is emptied only if the user agrees, then created.
+					if (dirInfo.Exists && ShowMessage(string.Format(System.Globalization.CultureInfo.CurrentCulture, MultipleResource.ConvertWizardSelectTempDiskDeleteFolder, tbSelectedPathText),
+						MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+					{
+						dirInfo.Delete(true);
+					}
+					dirInfo.Create();
 				}
-            	dirInfo.Create();
+				catch (Exception error) when (error is IOException || error is UnauthorizedAccessException)
+				{
+					ShowMessage(error.Message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
             }
 
             this.Wizard.SetCanContinue(0 < lvAvailalbleTempDisks.SelectedIndices.Count, false);

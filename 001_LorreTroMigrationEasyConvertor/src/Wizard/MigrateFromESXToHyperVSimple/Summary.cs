@@ -68,14 +68,12 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         protected override void OnPageDeactivated(bool isCancelable, System.ComponentModel.CancelEventArgs e)
         {
             var aContext = this.Wizard == null ? null : this.Wizard.Context;
-            if (aContext == null)
+            if (aContext == null || aContext.TargetVmConfiguration == null)
             {
                 e.Cancel = isCancelable;
                 return;
             }
             aContext.StartVmAfterMigration = this.cbxStartAfterDeploying.Checked;
-            // Throws when TargetVmConfiguration is null, which the activation check does not rule
-            // out here.
             aContext.TargetVmConfiguration.UseNetwork = GetVirtualNetworks(aContext);
         }
 
