@@ -169,8 +169,9 @@ namespace LorreTro.Migration.EasyConvertor
             // DriveType 3 is a local disk and 4 is a network drive in Win32_LogicalDisk.
             ObjectQuery query = new ObjectQuery("Select * From Win32_LogicalDisk where DriveType='3' OR DriveType='4'");
             using (ManagementObjectSearcher localDiskSearcher = new ManagementObjectSearcher(this.scope, query))
+            using (ManagementObjectCollection disks = localDiskSearcher.Get())
             {
-                foreach (ManagementObject diskObj in localDiskSearcher.Get())
+                foreach (ManagementObject diskObj in disks)
                 {
                     // The Win32_Directory related to a disk is its root folder. Only the first one
                     // is used, and the break below limits each disk to one root.
@@ -263,6 +264,7 @@ namespace LorreTro.Migration.EasyConvertor
                     {
                         if (!isDirectory && !IsInFilter(childObj, fileFilter))
                         {
+                            childObj.Dispose();
                             continue;
                         }
 
@@ -303,7 +305,10 @@ namespace LorreTro.Migration.EasyConvertor
                     }
                     catch (Exception e)
                     {
-                        ExceptionPolicy.HandleException(e);
+                        if (ExceptionPolicy.HandleException(e))
+                        {
+                            throw;
+                        }
                     }
 
                     childObj.Dispose();
@@ -344,8 +349,8 @@ namespace LorreTro.Migration.EasyConvertor
 
         /// <summary>
         /// The CIM date string starts with yyyyMMddHHmmss. Characters 0-3 are the year, then two
-        /// each for month, day, hour, minute and second. The offset after the seconds is not read,
-        /// and the result is always tagged Utc.
+        /// each for month, day, hour, minute and second. The offset in minutes from UTC, at
+        /// characters 21-24, is taken off, so the result is in Utc.
         /// </summary>
         private static DateTime DateTimeFromCIMDateTime(object cimDateTime)
         {
@@ -389,7 +394,13 @@ namespace LorreTro.Migration.EasyConvertor
                 second = 0;
             }
 
-            return new DateTime(year, month, day, hour, minute, second, DateTimeKind.Utc);
+            int offset;
+            if (str.Length < 25 || !int.TryParse(str.Substring(21, 4), out offset))
+            {
+                offset = 0;
+            }
+
+            return new DateTime(year, month, day, hour, minute, second, DateTimeKind.Utc).AddMinutes(-offset);
         }
     }
 }

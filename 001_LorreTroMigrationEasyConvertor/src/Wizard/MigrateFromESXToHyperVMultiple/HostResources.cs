@@ -346,18 +346,20 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
             
             ManagementScope scope = Context.Engine.GetManagementScope(Context.HyperVSession);
 
-            SelectFileDlg dlg = new SelectFileDlg();
-            dlg.Options = SelectFileOptions.SelectDirectory;
-            // The folder dialog connects to the host by name, using the connection options of the
-            // host's management scope. If there is no scope, null options are passed.
-            dlg.TargetConnection = new TargetConnection(Host.Name,
-                scope == null ? null : scope.Options as ConnectionOptions);
-            dlg.StartPosition = FormStartPosition.CenterParent;
-
-            if (dlg.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+            using (SelectFileDlg dlg = new SelectFileDlg())
             {
-                path = dlg.SelectedEntry;
-                return true;
+                dlg.Options = SelectFileOptions.SelectDirectory;
+                // The folder dialog connects to the host by name, using the connection options of the
+                // host's management scope. If there is no scope, null options are passed.
+                dlg.TargetConnection = new TargetConnection(Host.Name,
+                    scope == null ? null : scope.Options as ConnectionOptions);
+                dlg.StartPosition = FormStartPosition.CenterParent;
+
+                if (dlg.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+                {
+                    path = dlg.SelectedEntry;
+                    return true;
+                }
             }
 
             return false;

@@ -217,15 +217,17 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 
         private bool GetCredentials(string host, ref string user, ref string password)
         {
-            GetCredentialsDlg dlg = new GetCredentialsDlg { Host = host, StartPosition = FormStartPosition.CenterParent };
-            // Returns false when the dialog is not confirmed with OK; user and password are left
-            // untouched then.
-            if (dlg.ShowDialog(Wizard) != System.Windows.Forms.DialogResult.OK)
-                return false;
+            using (GetCredentialsDlg dlg = new GetCredentialsDlg { Host = host, StartPosition = FormStartPosition.CenterParent })
+            {
+                // Returns false when the dialog is not confirmed with OK; user and password are left
+                // untouched then.
+                if (dlg.ShowDialog(Wizard) != System.Windows.Forms.DialogResult.OK)
+                    return false;
 
-            user = dlg.User;
-            password = dlg.Password;
-            return true;
+                user = dlg.User;
+                password = dlg.Password;
+                return true;
+            }
         }
 
         #endregion

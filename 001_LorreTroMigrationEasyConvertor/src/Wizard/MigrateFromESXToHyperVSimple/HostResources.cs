@@ -218,13 +218,15 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 				return false;
 
 			System.Management.ManagementScope scope = Context.Engine.GetManagementScope(Context.HyperVSession);
-			SelectFileDlg selectionDlg = new SelectFileDlg { Options = SelectFileOptions.SelectDirectory,
-															 TargetConnection = new TargetConnection(Host.Name, scope == null ? null : scope.Options) };
-			selectionDlg.StartPosition = FormStartPosition.CenterParent;
-			if (selectionDlg.ShowDialog(this) == DialogResult.OK)
+			using (SelectFileDlg selectionDlg = new SelectFileDlg { Options = SelectFileOptions.SelectDirectory,
+															 TargetConnection = new TargetConnection(Host.Name, scope == null ? null : scope.Options) })
 			{
-				path = selectionDlg.SelectedEntry;
-				return true;
+				selectionDlg.StartPosition = FormStartPosition.CenterParent;
+				if (selectionDlg.ShowDialog(this) == DialogResult.OK)
+				{
+					path = selectionDlg.SelectedEntry;
+					return true;
+				}
 			}
 			return false;
 		}

@@ -224,15 +224,17 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         /// </summary>
         private bool GetCredentials(string host, ref string user, ref string password)
         {
-            GetCredentialsDlg dlg = new GetCredentialsDlg() { Host = host, StartPosition = FormStartPosition.CenterParent };
-            if (dlg.ShowDialog(this.Wizard) != DialogResult.OK)
+            using (GetCredentialsDlg dlg = new GetCredentialsDlg() { Host = host, StartPosition = FormStartPosition.CenterParent })
             {
-                return false;
-            }
+                if (dlg.ShowDialog(this.Wizard) != DialogResult.OK)
+                {
+                    return false;
+                }
 
-            user = dlg.User;
-            password = dlg.Password;
-            return true;
+                user = dlg.User;
+                password = dlg.Password;
+                return true;
+            }
         }
 
         private void OnAssess(object sender, EventArgs e)

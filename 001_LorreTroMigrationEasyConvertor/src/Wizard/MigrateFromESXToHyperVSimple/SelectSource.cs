@@ -66,23 +66,25 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             bool ok = false;
             try
             {                
-                BackgroundHyperVActionDlg hyperVDlg = new BackgroundHyperVActionDlg();
-                // The user name and password text are passed exactly as typed. The disabled
-                // Windows-credentials check box is never read.
-                ESXConnectionContext eSXConnectionContext= new ESXConnectionContext() { MigrationContext = context, Host = txtAddress.Text, User = txtUserName.Text, Password = txtPassword.Text };
-                // The connection runs through the background dialog. A result other than OK counts
-                // as failure.
-                hyperVDlg.SetAction(SelectSource.StartSession, eSXConnectionContext, MultipleResource.BackgroundStatusConnectingVMWareHost);
-                hyperVDlg.Location = this.Wizard.GetBackgroundMessageLocation(hyperVDlg);
-                hyperVDlg.StartPosition = FormStartPosition.Manual;
-
-                if (hyperVDlg.ShowDialog(this.Wizard) != DialogResult.OK)                
+                using (BackgroundHyperVActionDlg hyperVDlg = new BackgroundHyperVActionDlg())
                 {
-                    ok = false;
-                }
-                else
-                {                    
-                    ok = true;
+                    // The user name and password text are passed exactly as typed. The disabled
+                    // Windows-credentials check box is never read.
+                    ESXConnectionContext eSXConnectionContext= new ESXConnectionContext() { MigrationContext = context, Host = txtAddress.Text, User = txtUserName.Text, Password = txtPassword.Text };
+                    // The connection runs through the background dialog. A result other than OK counts
+                    // as failure.
+                    hyperVDlg.SetAction(SelectSource.StartSession, eSXConnectionContext, MultipleResource.BackgroundStatusConnectingVMWareHost);
+                    hyperVDlg.Location = this.Wizard.GetBackgroundMessageLocation(hyperVDlg);
+                    hyperVDlg.StartPosition = FormStartPosition.Manual;
+
+                    if (hyperVDlg.ShowDialog(this.Wizard) != DialogResult.OK)                
+                    {
+                        ok = false;
+                    }
+                    else
+                    {                    
+                        ok = true;
+                    }
                 }
             }
             catch (Exception ex)

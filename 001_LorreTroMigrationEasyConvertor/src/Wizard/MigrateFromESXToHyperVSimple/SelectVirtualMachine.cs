@@ -464,8 +464,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 			if (wizard == null || lvVMs == null)
 				return;
 
-			// With no selection, the continue state is left as it is. Callers disable it
-			// beforehand.
+			// With no selection, continuing is disabled.
 			if (lvVMs.SelectedIndices.Count > 0)
 			{
 				ManagedEntity vm = lvVMs.SelectedItems[0].Tag as ManagedEntity;
@@ -483,6 +482,8 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 
 				wizard.SetCanContinue(true, false);
 			}
+			else
+				wizard.SetCanContinue(false, false);
 		}
 
 		private void OnAfterContainerSelect(object sender, TreeViewEventArgs e)
