@@ -25,7 +25,6 @@ namespace LorreTro.Migration.ManagementModel
             this.values = new Dictionary<string, object>();
             this.properties = new Dictionary<string, Property>();
             this.canAcceptChanges = true;
-            new Stack();
         }
 
         protected PropertyContainer(string objectId):
@@ -142,10 +141,7 @@ namespace LorreTro.Migration.ManagementModel
             lock (this.syncLock)
             {
                 Property prop = this.GetPropertyByName(managementPropertyName);
-                object tmp = prop.Value;
-
-                
-                return tmp;
+                return prop.Value;
             }
         }
 
