@@ -378,8 +378,8 @@ namespace LorreTro.Migration.HyperV
 			// This scope names no server and passes no options, so it targets the local machine
 			// under the current, possibly impersonated, identity rather than the authenticated
 			// manager.
-			ManagementScope vsms = new ManagementScope("root\\virtualization\\v2", null);
-			using (ManagementObject targetMachine = Utility.GetTargetComputer(vmName, vsms))
+			ManagementScope scope = new ManagementScope("root\\virtualization\\v2", null);
+			using (ManagementObject targetMachine = Utility.GetTargetComputer(vmName, scope))
 			{
 				if (targetMachine == null)
 				{
