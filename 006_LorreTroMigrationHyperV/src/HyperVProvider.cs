@@ -263,24 +263,24 @@ namespace LorreTro.Migration.HyperV
 					domain = this.address;
 				}
 			}
-            IntPtr LogonToken = IntPtr.Zero;
-			IntPtr DuplicateToken = IntPtr.Zero;
+            IntPtr logonToken = IntPtr.Zero;
+			IntPtr duplicateToken = IntPtr.Zero;
 
 			// Impersonation starts only when both the logon and the token duplicate succeed;
 			// otherwise the returned context has no Wic.
-			if (NativeMethods.LogonUser(user, domain, password, 9, 0, ref LogonToken) != 0)
+			if (NativeMethods.LogonUser(user, domain, password, 9, 0, ref logonToken) != 0)
 			{
-				if (NativeMethods.DuplicateToken(LogonToken, 2, ref DuplicateToken) != 0)
+				if (NativeMethods.DuplicateToken(logonToken, 2, ref duplicateToken) != 0)
 				{
-					using (WindowsIdentity windowsIdentity = new WindowsIdentity(DuplicateToken))
+					using (WindowsIdentity windowsIdentity = new WindowsIdentity(duplicateToken))
 						context.Wic = windowsIdentity.Impersonate();
 				}
 			}
 
             // Both handles are stored even on partial failure so RevertImpersonation can close
             // whatever was opened.
-            context.AuthenticationToken = LogonToken;
-            context.DuplicateToken = DuplicateToken;
+            context.AuthenticationToken = logonToken;
+            context.DuplicateToken = duplicateToken;
 
 			return context;
 		}
