@@ -565,7 +565,7 @@ namespace LorreTro.Migration.HyperV
 					// Caps processors at the host's physical cores, e.g. 8 requested on a 4-core
 					// host gives 4. Skipped when the provider has no session.
 					this.config.CPU.LogicalProcessors = Math.Min(this.config.CPU.LogicalProcessors, 
-						(long)provider.hyperVManager.GetTotalPhysicalCores());
+						provider.hyperVManager.GetTotalPhysicalCores());
 				}
 				// Limit and Weight are overwritten for every guest regardless of incoming values.
 				this.config.CPU.Limit = 100000;
