@@ -103,7 +103,7 @@ namespace LorreTro.Migration.EasyConvertor
                 if (info.IsReady && info.DriveType == DriveType.Fixed)
                 {
                     FileSystemEntry entry;
-                    if ((entry = FileSytemEntryFromDriveInfo(info)) != null)
+                    if ((entry = FileSystemEntryFromDriveInfo(info)) != null)
                     {
                         children.Add(entry);
                     }
@@ -113,7 +113,7 @@ namespace LorreTro.Migration.EasyConvertor
             return children.AsReadOnly();
         }
 
-        private FileSystemEntry FileSytemEntryFromDriveInfo(DriveInfo di)
+        private FileSystemEntry FileSystemEntryFromDriveInfo(DriveInfo di)
         {
             string driveName;
             // A drive whose name cannot be read yields an empty name and is left out of the roots.
