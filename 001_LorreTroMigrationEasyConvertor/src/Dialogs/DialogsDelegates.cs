@@ -5,5 +5,5 @@ namespace LorreTro.Migration.EasyConvertor.Dialogs
     /// <summary>
     /// The index selects which machine in the multiple-migration lists to act on.
     /// </summary>
-    internal delegate bool HyperVMultipleActionDelegate(object context, int i);
+    internal delegate bool HyperVMultipleActionDelegate(object context, int index);
 }
