@@ -122,9 +122,7 @@ namespace LorreTro.Migration.EasyConvertor
                 return null;
             }
 
-            FileSystemEntry entry = new FileSystemEntry() { Name = driveName, FullName = di.RootDirectory.FullName, IsRoot = true, Size = di.TotalSize };
-
-            return entry;
+            return new FileSystemEntry() { Name = driveName, FullName = di.RootDirectory.FullName, IsRoot = true, Size = di.TotalSize };
         }
 
         private static string GetDriveName(DriveInfo info)
