@@ -165,7 +165,7 @@ namespace LorreTro.Migration.EasyConvertor
             // keeps every file.
             string[] filters = string.IsNullOrEmpty(filter) ? new string[] { } : filter.Split(new char[] { ';' });
             FileSystemInfo[] fileEntries = selectDirectories ? (FileSystemInfo[])rootInfo.GetDirectories("*.*", SearchOption.TopDirectoryOnly)
-                : (FileSystemInfo[])rootInfo.GetFiles("*.*");
+                : rootInfo.GetFiles("*.*");
 
             foreach (FileSystemInfo fileInfo in fileEntries)
             {
