@@ -273,7 +273,7 @@ namespace LorreTro.Migration.Azure
         /// Integer division drops any partial gigabyte, e.g. 1,610,612,736 bytes (1.5 GB) gives 1;
         /// anything under 1 GB gives 0.
         /// </summary>
-        private static int GetGbFromButes(long bytes)
+        private static int GetGbFromBytes(long bytes)
         {
             // 1024 * 1024 * 1024 is 1,073,741,824, which still fits in an int; the division runs
             // in long because bytes is long.
