@@ -31,7 +31,7 @@ namespace LorreTro.Migration.Storage
         /// </summary>
         private string serverName = ".";
 
-        private string _useName = "administrator";
+        private string _userName = "administrator";
 
         private string _password = "PASSWORD_PLACEHOLDER";
 
@@ -72,7 +72,7 @@ namespace LorreTro.Migration.Storage
         public DiskManager(string serverName, string userName, string password)
             : this(serverName)
         {
-            _useName = userName;
+            _userName = userName;
             _password = password;
             connectionOptions = CreateConnectionOptions();
         }
@@ -91,9 +91,9 @@ namespace LorreTro.Migration.Storage
             // WMI requires that this string is 'all-lowercase'
             options.Locale = "MS_409";
 
-            if (!string.IsNullOrEmpty(_useName) && !string.IsNullOrEmpty(_useName))
+            if (!string.IsNullOrEmpty(_userName) && !string.IsNullOrEmpty(_userName))
             {
-                options.Username = _useName;
+                options.Username = _userName;
                 options.Password = _password;
             }
 
