@@ -91,7 +91,7 @@ namespace LorreTro.Migration.Storage
             // WMI requires that this string is 'all-lowercase'
             options.Locale = "MS_409";
 
-            if (!string.IsNullOrEmpty(_userName) && !string.IsNullOrEmpty(_userName))
+            if (!string.IsNullOrEmpty(_userName))
             {
                 options.Username = _userName;
                 options.Password = _password;
