@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Management;
 using System.Text;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using DiscUtils;
 using DiscUtils.Streams;
@@ -426,10 +425,10 @@ namespace LorreTro.Migration.Storage
                     }
                 }
                 // The size in bytes equals the source capacity.
-                long vhdSize = long.Parse(sourceDisk.Capacity.ToString(), CultureInfo.CurrentCulture);
-                int bIsDifferencingDrv = int.Parse("0", CultureInfo.CurrentCulture);
-                int bDynamicDrvExpandable = int.Parse("0", CultureInfo.CurrentCulture);
-                int bSupportsPersistentReservations = int.Parse("0", CultureInfo.CurrentCulture);
+                long vhdSize = sourceDisk.Capacity;
+                int bIsDifferencingDrv = 0;
+                int bDynamicDrvExpandable = 0;
+                int bSupportsPersistentReservations = 0;
                 // Hyper-V disk creation is served from the v2 virtualization namespace on the
                 // target server, under the account the manager was built with.
                 ManagementScope scope = new ManagementScope("\\\\" + serverName + "\\root\\virtualization\\v2", connectionOptions);
