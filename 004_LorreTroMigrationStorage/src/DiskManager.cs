@@ -161,7 +161,7 @@ namespace LorreTro.Migration.Storage
         }
 
         /// <summary>
-        /// Gets a disk's format string from the the <see cref="Formats.DiskFormat"/> enum.
+        /// Gets a disk's format string from the <see cref="DiskFormat"/> enum.
         /// </summary>
         /// <param name="format"></param>
         /// <returns></returns>
@@ -186,7 +186,7 @@ namespace LorreTro.Migration.Storage
         }
 
         /// <summary>
-        /// Gets a disk's variant string from the the <see cref="Formats.DiskFormat"/> enum.
+        /// Gets a disk's variant string from the <see cref="DiskFormat"/> enum.
         /// </summary>
         /// <param name="format"></param>
         /// <returns></returns>
