@@ -118,7 +118,7 @@ namespace LorreTro.Migration.Storage
             }
 
             // We need to get 'strings' format representation of the disk,
-            // format and variant to call the 'ConvertImpl' method. This is because
+            // format and variant to call the 'StorageConvertImpl' method. This is because
             // we abstract-away 'DiscUtils' types opened for input and output 
             // streams with our versions.
 
