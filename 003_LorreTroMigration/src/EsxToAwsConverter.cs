@@ -13,7 +13,7 @@ namespace LorreTro.Migration
     internal sealed class EsxToAwsConverter : EsxConverterBase
     {
         private readonly ProviderSession _sourceProviderSession;
-        private readonly ProviderSession _taragetProviderSession;
+        private readonly ProviderSession _targetProviderSession;
         private string _tempPath;
         private readonly BackgroundWorker _worker;
 
@@ -23,7 +23,7 @@ namespace LorreTro.Migration
             BackgroundWorker worker)
         {
             _sourceProviderSession = sourceProviderSession;
-            _taragetProviderSession = targetProviderSession;
+            _targetProviderSession = targetProviderSession;
             _config = config;
             _tempPath = tempPath;
             _worker = worker;
@@ -43,7 +43,7 @@ namespace LorreTro.Migration
                 return false;
             }
 
-            var awsProvider = _taragetProviderSession.Provider as AmazonProvider;
+            var awsProvider = _targetProviderSession.Provider as AmazonProvider;
             if (awsProvider == null)
             {
                 errors = "Invalid target provider";

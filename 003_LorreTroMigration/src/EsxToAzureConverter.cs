@@ -13,7 +13,7 @@ namespace LorreTro.Migration
     internal sealed class EsxToAzureConverter : EsxConverterBase
     {
         private readonly ProviderSession _sourceProviderSession;
-        private readonly ProviderSession _taragetProviderSession;
+        private readonly ProviderSession _targetProviderSession;
         private string _tempPath;
         private readonly BackgroundWorker _worker;
 
@@ -23,7 +23,7 @@ namespace LorreTro.Migration
             BackgroundWorker worker)
         {
             _sourceProviderSession = sourceProviderSession;
-            _taragetProviderSession = targetProviderSession;
+            _targetProviderSession = targetProviderSession;
             _config = config;
             _tempPath = tempPath;
             _worker = worker;
@@ -42,7 +42,7 @@ namespace LorreTro.Migration
                 return false;
             }
 
-            var azureProvider = _taragetProviderSession.Provider as AzureProvider;
+            var azureProvider = _targetProviderSession.Provider as AzureProvider;
             if (azureProvider == null)
             {
                 errors = "Invalid target provider";

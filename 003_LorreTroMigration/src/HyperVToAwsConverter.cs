@@ -16,7 +16,7 @@ namespace LorreTro.Migration
     internal sealed class HyperVToAwsConverter
     {
         private readonly ProviderSession _sourceProviderSession;
-        private readonly ProviderSession _taragetProviderSession;
+        private readonly ProviderSession _targetProviderSession;
         private GuestConfiguration _config;
         private string _tempPath;
         private readonly BackgroundWorker _worker;
@@ -25,7 +25,7 @@ namespace LorreTro.Migration
             GuestConfiguration config, string tempPath, BackgroundWorker worker)
         {
             _sourceProviderSession = sourceProviderSession;
-            _taragetProviderSession = targetProviderSession;
+            _targetProviderSession = targetProviderSession;
             _config = config;
             _tempPath = tempPath;
             _worker = worker;
@@ -85,7 +85,7 @@ namespace LorreTro.Migration
                 }
             }
 
-            var amazonProvider = _taragetProviderSession.Provider as AmazonProvider;
+            var amazonProvider = _targetProviderSession.Provider as AmazonProvider;
             if (amazonProvider == null)
             {
                 errors = "Invalid target provider";

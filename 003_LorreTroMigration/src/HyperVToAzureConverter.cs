@@ -16,7 +16,7 @@ namespace LorreTro.Migration
     internal sealed class HyperVToAzureConverter
     {
         private readonly ProviderSession _sourceProviderSession;
-        private readonly ProviderSession _taragetProviderSession;
+        private readonly ProviderSession _targetProviderSession;
         private GuestConfiguration _config;
         private string _tempPath;
         private readonly BackgroundWorker _worker;
@@ -25,7 +25,7 @@ namespace LorreTro.Migration
             GuestConfiguration config, string tempPath, BackgroundWorker worker)
         {
             _sourceProviderSession = sourceProviderSession;
-            _taragetProviderSession = targetProviderSession;
+            _targetProviderSession = targetProviderSession;
             _config = config;
             _tempPath = tempPath;
             _worker = worker;
@@ -87,7 +87,7 @@ namespace LorreTro.Migration
                     }
                 }
 
-                var azureProvider = _taragetProviderSession.Provider as AzureProvider;
+                var azureProvider = _targetProviderSession.Provider as AzureProvider;
                 if (azureProvider == null)
                 {
                     errors = "Invalid target provider";
