@@ -92,22 +92,22 @@ namespace LorreTro.Migration
                 return false;
             }
 
-            var localPaths = AwsConverter.Upload(amazonProvider, _config, temporaryPath, _worker);
-            // An empty upload result, or an empty import task id below, ends the run.
-            if (!localPaths.Any())
+            var s3Keys = AwsConverter.Upload(amazonProvider, _config, temporaryPath, _worker);
+            // An empty upload result, or an empty image id below, ends the run.
+            if (!s3Keys.Any())
             {
                 errors = "Failed to upload virtual hard disks.";
                 return false;
             }
 
-            var importTaskId = AwsConverter.Import(amazonProvider, _config, localPaths, _worker);
-            if (string.IsNullOrEmpty(importTaskId))
+            var imageId = AwsConverter.Import(amazonProvider, _config, s3Keys, _worker);
+            if (string.IsNullOrEmpty(imageId))
             {
                 errors = "Failed to import virtual hard disks.";
                 return false;
             }
 
-            AwsConverter.Run(amazonProvider, importTaskId, _config);
+            AwsConverter.Run(amazonProvider, imageId, _config);
             return true;
         }
     }
