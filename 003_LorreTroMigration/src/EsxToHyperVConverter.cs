@@ -389,7 +389,7 @@ namespace LorreTro.Migration
 					{
 						// When the resource value holds a list of files, those files are deleted
 						// instead of the connection file itself.
-						List<string> deltas = ((Resource)disk).Value as List<string>;
+						List<string> deltas = disk.Value as List<string>;
 						if (deltas != null)
 						{
 							foreach (string delta in deltas)
@@ -397,7 +397,7 @@ namespace LorreTro.Migration
 								Tracer.TraceVerbose("ConversionEngine.ConvertControllerDisks: deleting '{0}'.", delta);
 								File.Delete(delta);
 							}
-							((Resource)disk).Value = null;
+							disk.Value = null;
 						}
 						else
 						{
