@@ -277,9 +277,9 @@ namespace LorreTro.Migration
 				rmShare += pathDisks;
 
 			// change ':' sign to '$'
-			int til = rmShare.IndexOf(':');
-			if (til > 0)
-				rmShare = rmShare.Substring(0, til) + "$" + rmShare.Substring(til + 1);
+			int colonPos = rmShare.IndexOf(':');
+			if (colonPos > 0)
+				rmShare = rmShare.Substring(0, colonPos) + "$" + rmShare.Substring(colonPos + 1);
 
 			return rmShare;
 		}
