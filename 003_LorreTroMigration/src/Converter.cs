@@ -376,8 +376,8 @@ namespace LorreTro.Migration
                         continue;
                     }
 
-                    // The output name is the source file name with a .vhd extension. This is true
-                    // even when the target format is VMDK.
+                    // The output name is the source file name with the target format's extension,
+                    // .vhd or .vmdk.
                     string relativeOutputPath = GetRelativeOutputPath(drive.Connection,toFormat);
 
                     var targetFile = targetPath + @"\" + relativeOutputPath;
