@@ -61,7 +61,7 @@ namespace LorreTro.Migration
                                 , key
                                 , vhdPath
                                 , (int percents) => ReportProgress(percents, message, worker)
-                                , () => Cancel(worker)
+                                , () => IsCancelled(worker)
                                 , 10);
                         }
                     }
@@ -91,7 +91,7 @@ namespace LorreTro.Migration
                                 , key
                                 , vhdPath
                                 , (int percents) => ReportProgress(percents, message, worker)
-                                , () => Cancel(worker)
+                                , () => IsCancelled(worker)
                                 , 10);
                         }
                     }
@@ -125,7 +125,7 @@ namespace LorreTro.Migration
             {
                 res = provider.Import("vhd", config.S3Bucket, s3Keys
                     , (int percents) => ReportProgress(percents, message, worker)
-                    , () => Cancel(worker));
+                    , () => IsCancelled(worker));
             }
             catch (Exception ex)
             {
@@ -158,7 +158,7 @@ namespace LorreTro.Migration
         }
 
         /// <summary>
-        /// Reports nothing without a worker, as Cancel treats null as never cancelled.
+        /// Reports nothing without a worker, as IsCancelled treats null as never cancelled.
         /// </summary>
         private static void ReportProgress(int percent, string message, BackgroundWorker worker)
         {
@@ -166,7 +166,7 @@ namespace LorreTro.Migration
                 worker.ReportProgress(percent, message);
         }
 
-        private static bool Cancel(BackgroundWorker worker)
+        private static bool IsCancelled(BackgroundWorker worker)
         {
             if (worker == null)
                 return false;
