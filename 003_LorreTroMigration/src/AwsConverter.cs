@@ -55,7 +55,7 @@ namespace LorreTro.Migration
                             Tracer.TraceVerbose(message);
 
                             // The callbacks let the provider report percent and poll cancellation;
-                            // the trailing 10 is passed through as given.
+                            // the trailing 10 is the number of tries.
                             isSuccess = isSuccess && provider.Upload(
                                 config.S3Bucket
                                 , key
