@@ -121,7 +121,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             }
             // Reached only after the configuration was applied; an early return leaves Continue
             // disabled.
-            UpdateCanContitue();
+            UpdateCanContinue();
         }
 
         /// <summary>
@@ -162,7 +162,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         /// Continue requires a non-empty name and a startup delay that parses as an integer of 0 or
         /// more; "abc", "-1" or an empty text block it.
         /// </summary>
-        private void UpdateCanContitue()
+        private void UpdateCanContinue()
         {
             int aStartupDelay;
             bool aCanContinue = int.TryParse(this.txtStartupDelay.Text, out aStartupDelay) && aStartupDelay >= 0 && this.txtName.TextLength > 0;
@@ -187,17 +187,17 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 this.errorProvider.SetError(this.txtStartupDelay, null);
                 isValidDelay = true;
             }
-            UpdateCanContitue();
+            UpdateCanContinue();
             return isValidDelay;
         }
 
         private void OnNameChanged(object sender, EventArgs e)
         {
-            // Skipped while no wizard is attached, because UpdateCanContitue dereferences Wizard.
+            // Skipped while no wizard is attached, because UpdateCanContinue dereferences Wizard.
             if (this.Wizard == null || sender != this.txtName)
                 return;
 
-            UpdateCanContitue();
+            UpdateCanContinue();
         }
 
         private void OnDelayChanged(object sender, EventArgs e)
