@@ -109,9 +109,9 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 }
             }
 
-            foreach (GuestSCSIController soapController in guestConfig.SCSIControllers)
+            foreach (GuestSCSIController scsiController in guestConfig.SCSIControllers)
             {
-                foreach (DiskDrive dd in soapController.Disks)
+                foreach (DiskDrive dd in scsiController.Disks)
                 {
                     needFreeSpaceInKB += dd.capacityInKB;
                 }
@@ -134,18 +134,18 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 
             Cursor oldCursor = this.Wizard.Cursor;
             this.Wizard.Cursor = Cursors.WaitCursor;
-            Control loggerControl = null;
+            Control backgroundMessage = null;
             try
             {
-                loggerControl = this.Wizard.ShowBackgroundMessage(MultipleResource.BackgroundStatusReadingConfiguration);
+                backgroundMessage = this.Wizard.ShowBackgroundMessage(MultipleResource.BackgroundStatusReadingConfiguration);
                 GetAvailableDisks(needFreeSpaceInKB);
             }
             finally
             {
                 this.Wizard.Cursor = oldCursor;
-                if (null != loggerControl)
+                if (null != backgroundMessage)
                 {
-                    this.Wizard.HideBackgroundMessage(loggerControl);
+                    this.Wizard.HideBackgroundMessage(backgroundMessage);
                 }
             }
         }
