@@ -283,7 +283,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 
             if (entity != null &&
                 entity.Properties.TryGetValue("State", out value) &&
-                value != null && value.GetType().IsEnum && (int)value == 1/*PowerState.poweredOn enum value; not available as managed assembly*/)
+                value != null && value.GetType().IsEnum && (int)value == (int)VMPowerStates.PoweredOn)
             {
                 return (int)ImageIndex.ESXGuestRunningImage;
             }
