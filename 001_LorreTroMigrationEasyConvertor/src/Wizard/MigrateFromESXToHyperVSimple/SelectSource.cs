@@ -70,10 +70,10 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 {
                     // The user name and password text are passed exactly as typed. The disabled
                     // Windows-credentials check box is never read.
-                    ESXConnectionContext eSXConnectionContext= new ESXConnectionContext() { MigrationContext = context, Host = txtAddress.Text, User = txtUserName.Text, Password = txtPassword.Text };
+                    ESXConnectionContext connectionContext= new ESXConnectionContext() { MigrationContext = context, Host = txtAddress.Text, User = txtUserName.Text, Password = txtPassword.Text };
                     // The connection runs through the background dialog. A result other than OK counts
                     // as failure.
-                    hyperVDlg.SetAction(SelectSource.StartSession, eSXConnectionContext, MultipleResource.BackgroundStatusConnectingVMWareHost);
+                    hyperVDlg.SetAction(SelectSource.StartSession, connectionContext, MultipleResource.BackgroundStatusConnectingVMWareHost);
                     hyperVDlg.Location = this.Wizard.GetBackgroundMessageLocation(hyperVDlg);
                     hyperVDlg.StartPosition = FormStartPosition.Manual;
 

@@ -195,10 +195,10 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
 						state = MultipleResource.ConvertWizardSelectVMStatusOff;
 
 					// Get the OS
-					object oName;
+					object oOperatingSystem;
 					string os;
-					if (vm.Properties.TryGetValue("OperatingSystem", out oName))
-						os = oName as string;
+					if (vm.Properties.TryGetValue("OperatingSystem", out oOperatingSystem))
+						os = oOperatingSystem as string;
 					else
 						os = MultipleResource.ConvertWizardSelectVMOSUnknown;
 
