@@ -118,14 +118,14 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
         /// </summary>
         private void AddHost(string hostAddress, ProviderSession session)
         {
-            ManagedEntity host, testHost;           
+            ManagedEntity host;           
             MigrationContext context = this.Wizard == null ? null : this.Wizard.Context;
-            if (context == null || context.Engine == null || String.IsNullOrEmpty(hostAddress) || session == null || (testHost = context.Engine.GetHostConfiguration(session)) == null)
+            if (context == null || context.Engine == null || String.IsNullOrEmpty(hostAddress) || session == null || (host = context.Engine.GetHostConfiguration(session)) == null)
             {
                 return;
             }
 
-            HostConfiguration hostConfiguration = Utils.GetManagedEntityProperty(host = testHost, "HostConfiguration") as HostConfiguration;
+            HostConfiguration hostConfiguration = Utils.GetManagedEntityProperty(host, "HostConfiguration") as HostConfiguration;
             if (hostConfiguration == null)
             {
                 return;
