@@ -176,7 +176,6 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 			using (ManagementObjectCollection logicalDisks = searcher.Get())
 			foreach (ManagementObject moLogicalDisk in logicalDisks) {
 				int rating = GetDiskRating(moLogicalDisk, minNeedSpace);
-				ListView.ListViewItemCollection items = lvAvailalbleTempDisks.Items;
 				ListViewItem lvItem = new ListViewItem(
 					new ListViewItem.ListViewSubItem[] {
 						new ListViewItem.ListViewSubItem(null, String.Empty),
@@ -188,7 +187,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 				// The Tag holds the volume name, for example "C:", which OnSelectedTempDiskChanged
 				// uses to build the folder path.
 				lvItem.Tag = moLogicalDisk["Name"].ToString();
-				items.Add(lvItem);
+				lvAvailalbleTempDisks.Items.Add(lvItem);
 				moLogicalDisk.Dispose();
 			}
 			tempDiskHeader.AdjustColumnWidths();
