@@ -106,8 +106,8 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
                 this.txtStartupDelay.Text = aPrivateConfiguration.StartupDelay.ToString();
                 // NumericUpDown throws if the value lies outside Minimum and Maximum (1 to 32768
                 // for memory, 1 to 4 for processors), so the value is brought into that range.
-                this.nupMemory.Value = Math.Min(Math.Max((decimal)aPrivateConfiguration.Memory, nupMemory.Minimum), nupMemory.Maximum);
-                this.nupProcessors.Value = Math.Min(Math.Max((decimal)aPrivateConfiguration.CPU.LogicalProcessors, nupProcessors.Minimum), nupProcessors.Maximum);
+                this.nupMemory.Value = Math.Min(Math.Max(aPrivateConfiguration.Memory, nupMemory.Minimum), nupMemory.Maximum);
+                this.nupProcessors.Value = Math.Min(Math.Max(aPrivateConfiguration.CPU.LogicalProcessors, nupProcessors.Minimum), nupProcessors.Maximum);
                 // Out-of-range enum values leave the combo box on its current selection rather
                 // than throwing.
                 if ((int)aPrivateConfiguration.AutomaticStartupAction >= 0 && (int)aPrivateConfiguration.AutomaticStartupAction < cbxStartAction.Items.Count)
