@@ -148,13 +148,13 @@ namespace LorreTro.Migration.ManagementModel
         /// </summary>
         public string ExtentPath
         {
-            // Unlike HostResource and Connection, ExtentPath and capacityInKB do not mark the
+            // Unlike HostResource and Connection, ExtentPath and CapacityInKB do not mark the
             // drive modified when set.
             get;
             set;
         }
 
-        public ulong capacityInKB
+        public ulong CapacityInKB
         {
             get;
             set;

@@ -55,7 +55,7 @@ namespace LorreTro.Migration.Tests
                 Assert.IsType<GuestDVDDrive>(config.IDEControllers[1].Disks.Single());
                 var disk = Assert.IsType<GuestHardDiskDrive>(Assert.IsType<GuestSCSIController>(config.SCSIControllers.Single()).Disks.Single());
                 Assert.Equal("[" + EsxDatastore.Name + "] config01/config01.vmdk", disk.Connection);
-                Assert.Equal((ulong)vm.Disk.Length / 1024, disk.capacityInKB);
+                Assert.Equal((ulong)vm.Disk.Length / 1024, disk.CapacityInKB);
                 Assert.False(disk.IsPhysicalDisk);
                 Assert.Equal(EsxDatastore.MacAddress, config.NetworkAdapters.Single().Address);
             }

@@ -139,7 +139,7 @@ namespace LorreTro.Migration.VMware
 				if (device.IsCdrom)
 					drive = new GuestDVDDrive();
 				else
-					drive = new GuestHardDiskDrive() { capacityInKB = (ulong)device.CapacityInKB, IsPhysicalDisk = device.IsRawDeviceMapping };
+					drive = new GuestHardDiskDrive() { CapacityInKB = (ulong)device.CapacityInKB, IsPhysicalDisk = device.IsRawDeviceMapping };
 				drive.Address = device.UnitNumber.ToString();
 				drive.Connection = device.FileName;
 				controller.AddDisk(drive);

@@ -98,14 +98,14 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 				foreach (Controller controller in guestConfiguration.IDEControllers) {
 					GuestIDEController ideController = (GuestIDEController) controller;
 					foreach (DiskDrive diskDrive in ideController.Disks) {
-						guestSpace += diskDrive.capacityInKB;
+						guestSpace += diskDrive.CapacityInKB;
 					}
 				}
 				
 				foreach (Controller controller in guestConfiguration.SCSIControllers) {
 					GuestSCSIController scsiController = (GuestSCSIController) controller;
 					foreach (DiskDrive diskDrive in scsiController.Disks) {
-						guestSpace += diskDrive.capacityInKB;
+						guestSpace += diskDrive.CapacityInKB;
 					}
 				}
 				

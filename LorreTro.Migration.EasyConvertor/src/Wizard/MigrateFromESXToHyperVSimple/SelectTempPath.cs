@@ -105,7 +105,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             {
                 foreach (DiskDrive dd in idc.Disks)
                 {
-                    needFreeSpaceInKB += dd.capacityInKB;
+                    needFreeSpaceInKB += dd.CapacityInKB;
                 }
             }
 
@@ -113,7 +113,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVSimple
             {
                 foreach (DiskDrive dd in scsiController.Disks)
                 {
-                    needFreeSpaceInKB += dd.capacityInKB;
+                    needFreeSpaceInKB += dd.CapacityInKB;
                 }
             }
             
