@@ -144,7 +144,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
                     // TargetVmsConfiguration can end up shorter than SourceVms while displayNames
                     // still lists every VM; the review index then no longer lines up with the
                     // configuration list past the first skipped entry.
-                    GuestConfiguration guestConfiguration = createTargetVmConfiguration(i);
+                    GuestConfiguration guestConfiguration = CreateTargetVmConfiguration(i);
 
                     if (guestConfiguration != null)
                     {
@@ -210,7 +210,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
         /// only when none is cached; returns null if the context is incomplete or the engine
         /// returns none.
         /// </summary>
-        private GuestConfiguration createTargetVmConfiguration(int selected)
+        private GuestConfiguration CreateTargetVmConfiguration(int selected)
         {
             MigrationContext context = Wizard == null ? null : Wizard.Context;
             if (context == null || context.Engine == null || context.VMWareSession == null || context.SourceVms == null)
@@ -238,7 +238,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
         }
 
         //Updates UI controls according to target vm configuration.
-        private void updateControls(int selected)
+        private void UpdateControls(int selected)
         {
             MigrationContext context = Wizard == null ? null : Wizard.Context;
             if (context == null || context.TargetVmsConfiguration == null)
@@ -283,7 +283,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 
         private void cbxSelectForReview_SelectedIndexChanged(object sender, EventArgs e)
         {
-            updateControls(cbxSelectForReview.SelectedIndex);
+            UpdateControls(cbxSelectForReview.SelectedIndex);
         }
 
         private void OnNameChanged(object sender, EventArgs e)
@@ -311,7 +311,7 @@ namespace LorreTro.Migration.EasyConvertor.Wizard.MigrateFromESXToHyperVMultiple
 
             GuestConfiguration configuration = context.TargetVmsConfiguration[cbxSelectForReview.SelectedIndex];
             // The combo index is cast straight to StartupAction, so startActionNames must stay in
-            // the same order as that enum's values; updateControls relies on the same mapping in
+            // the same order as that enum's values; UpdateControls relies on the same mapping in
             // reverse.
             configuration.AutomaticStartupAction = (StartupAction)(short)cbxStartAction.SelectedIndex;
         }
